@@ -1,0 +1,10 @@
+namespace Foundation.Configuration
+{
+    public enum ConfigurationSectionType
+    {
+        /// <summary>
+        /// Shape of a configuration section.
+        /// </summary>
+        Dictionary, List, Value
+    }
+}

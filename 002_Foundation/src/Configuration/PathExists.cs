@@ -1,0 +1,12 @@
+namespace Foundation.Configuration
+{
+    /// <summary>
+    /// Requirement on a path before it is set.
+    /// </summary>
+    public enum PathExists
+    {
+        Optional,
+        Required,
+        Missing
+    }
+}

@@ -1,0 +1,8 @@
+using System.Data;
+
+namespace Foundation.Data {
+    /// <summary>
+    /// Synchronous callback that handles data read through the supplied reader.
+    /// </summary>
+    public delegate void ProcessDataItem(IDataReader detail);
+}

@@ -1,0 +1,6 @@
+namespace Foundation.Reflection {
+    /// <summary>
+    /// Converts an untyped value and returns the result as object.
+    /// </summary>
+    public delegate object CastObjectDelegate(object value);
+}

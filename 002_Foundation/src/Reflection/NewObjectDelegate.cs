@@ -1,0 +1,6 @@
+namespace Foundation.Reflection {
+    /// <summary>
+    /// Parameterless factory that returns an untyped new object.
+    /// </summary>
+    public delegate object NewObjectDelegate();
+}

@@ -1,0 +1,61 @@
+using Foundation.Configuration;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Foundation.Routing.Constraints
+{
+    /// <summary>
+    /// An object that enforces a maximum length the target of
+    /// a route variable.
+    /// </summary>
+    public class MaxLengthConstraint
+        : IRouteParameterConstraint,
+        ICommandInitialize
+    {
+        /// <summary>
+        /// Gets or sets a maximum length allowed.
+        /// </summary>
+        public long? Maximum { get; set; }
+
+        /// <summary>
+        /// Initializes a range constraint configuration instance.
+        /// </summary>
+        /// <param name="args">
+        /// args[0] = The maximum length to enforce
+        /// </param>
+        public virtual void Initialize(IList<object> args)
+        {
+            if (args == null || args.Count == 0)
+                return;
+
+            // An unparsable argument leaves the maximum unset, which means no limit.
+            if (Int64.TryParse(args[0]?.ToString(), out long max))
+                Maximum = max;
+        }
+
+        /// <summary>
+        /// Enforce the constraint against the provided value.
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="parameter">The parameter that is being verified.</param>
+        /// <param name="property">The property that provided the parameter value.</param>
+        public bool EnforceConstraint(object value, IRouteParameter parameter = null, MemberInfo property = null)
+        {
+            // Uses the shared length rules: strings are trimmed, and null or unmeasurable values
+            // fail.
+            return LengthConstraint.Verify(value, null, Maximum);
+        }
+
+        /// <summary>
+        /// Create a copy of this instance.
+        /// </summary>
+        public IRouteParameterConstraint Copy()
+        {
+            return new MaxLengthConstraint()
+            {
+                Maximum = Maximum
+            };
+        }
+    }
+}

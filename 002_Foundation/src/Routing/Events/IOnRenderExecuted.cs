@@ -1,0 +1,10 @@
+namespace Foundation.Routing.Events
+{
+    /// <summary>
+    /// Called after the response has been rendered.
+    /// </summary>
+    public interface IOnRenderExecuted
+    {
+        void OnRenderExecuted(IRouteEventContext context);
+    }
+}

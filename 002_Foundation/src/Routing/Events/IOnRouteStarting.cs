@@ -1,0 +1,10 @@
+namespace Foundation.Routing.Events
+{
+    /// <summary>
+    /// Called when routing of a request begins.
+    /// </summary>
+    public interface IOnRouteStarting
+    {
+        void OnRouteStarting(IRouteEventContext context);
+    }
+}

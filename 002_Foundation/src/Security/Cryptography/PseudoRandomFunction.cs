@@ -1,0 +1,17 @@
+using System.Security.Cryptography.X509Certificates;
+using Foundation.Assertions;
+using static Foundation.Assertions.Requires;
+
+namespace Foundation.Security.Cryptography
+{
+    /// <summary>
+    /// HMAC variants, listed from SHA-512 down to SHA-1.
+    /// </summary>
+    public enum PseudoRandomFunction
+    {
+        HMACSHA512,
+        HMACSHA384,
+        HMACSHA256,
+        HMACSHA1
+    }
+}

@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+
+namespace Enterprise.ServiceModel
+{
+  /// <summary>
+  /// The HTTP response class as a code from 0 to 3, where Unknown is -1. The contract name differs
+  /// from the enum name.
+  /// </summary>
+  [DataContract(Name = "ResponseCodeDetail", Namespace = "urn:enterprise:entities")]
+  public enum ResponseCodeClass
+  {
+    [EnumMember]
+    Unknown = -1,
+    [EnumMember]
+    Success = 0,
+    [EnumMember]
+    Redirection = 1,
+    [EnumMember]
+    ClientError = 2,
+    [EnumMember]
+    ServerError = 3
+  }
+}

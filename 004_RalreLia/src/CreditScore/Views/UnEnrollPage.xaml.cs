@@ -1,0 +1,36 @@
+using RalreLia.CreditScore.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RalreLia.CreditScore.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UnEnrollPage : Controls.SytadorDialogPage
+    {
+        UnEnrollViewModel _vm => BindingContext as UnEnrollViewModel;
+
+        public UnEnrollPage()
+        {
+            // The view model is set before InitializeComponent so the XAML bindings find their
+            // commands and button width at once.
+            BindingContext = new UnEnrollViewModel(Navigation, this);
+
+            InitializeComponent();
+        }
+
+        protected override void OnDisappearing()
+        {
+            // Only the view model's flag decides the result, so any way of leaving the page that
+            // skips the confirm command reports a cancellation.
+            if (_vm.DidUserUnEnroll)
+            {
+                OnAccepted(new Controls.SytadorDialogEventArgs(CreditScoreResources.UnEnrollTitleText));
+            }
+            else
+            {
+                OnCanceled(new Controls.SytadorDialogEventArgs(string.Empty));
+            }
+            base.OnDisappearing();
+        }
+    }
+}

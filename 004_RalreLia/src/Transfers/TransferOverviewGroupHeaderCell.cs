@@ -1,0 +1,38 @@
+using RalreLia.CustomRenderers;
+using Xamarin.Forms;
+
+namespace RalreLia.Transfers
+{
+    /// <summary>
+    /// Group header row whose style, text and text colour all come from bindings to
+    /// TransferResponseOverview properties on the group.
+    /// </summary>
+    public class TransferOverviewGroupHeaderCell : ViewCell
+    {
+        public TransferOverviewGroupHeaderCell()
+        {
+            var label = new AppLabel
+            {
+                VerticalOptions = LayoutOptions.Center
+            };
+            label.SetBinding(VisualElement.StyleProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderStyle)));
+            label.SetBinding(AppLabel.TextProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderLabel)));
+            label.SetBinding(Label.TextColorProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderTextColor)));
+
+            var layout = new StackLayout
+            {
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromHex(ColorResources.DarkGrayText),
+                Padding = new Thickness(20, 5),
+                Orientation = StackOrientation.Horizontal,
+                Children =
+                {
+                    label
+                }
+            };
+
+            View = layout;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using Xamarin.Forms;
+using RalreLia.WesternUnion.ViewCells;
+using RalreLia.WesternUnion.ViewModels;
+using RalreLia.CustomRenderers;
+
+namespace RalreLia.WesternUnion.Views
+{
+    /// <summary>
+    /// Carries a chosen pickup notification option to event handlers.
+    /// </summary>
+    public class PickupNotificationSelectedEventArg : System.EventArgs
+    {
+        public PickupNotificationSelectedEventArg(Core.Mobile.WesternUnion.PickupNotifications selectedPickupNotifications)
+        {
+            SelectedPickupNotification = selectedPickupNotifications;
+        }
+
+        public Core.Mobile.WesternUnion.PickupNotifications SelectedPickupNotification { get; set; }
+    }
+}

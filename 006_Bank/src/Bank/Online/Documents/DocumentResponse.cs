@@ -1,0 +1,29 @@
+using _Data = System.Runtime.Serialization;
+using Enterprise.Serialization;
+using Enterprise.ServiceModel;
+using Bank.Online.Documents.Styles;
+using f = Xamarin.Forms;
+namespace Bank.Online.Documents
+{
+	[DataRoot("response")]
+	public partial class DocumentResponse:Ack
+	{
+		/// <summary>
+		/// One root Content plus optional Children, with the styles and resource catalogs they
+		/// reference.
+		/// </summary>
+		[ DataProperty("content", Set = DataSetType.All)]
+        public DocumentComponent Content
+        { get; protected internal set; }
+		[ DataProperty("children", Set = DataSetType.All)]
+        public DocumentCollection Children
+        { get; protected internal set; }
+        [ DataProperty("styles", Set = DataSetType.All)]
+        public StyleSheetDictionary Styles
+        { get; protected internal set; }
+        [ DataProperty("resources", Set = DataSetType.All)]
+        public ResourceCatalogDictionary Resources
+        { get; protected internal set; }
+
+    }
+}

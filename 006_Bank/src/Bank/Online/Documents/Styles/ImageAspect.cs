@@ -1,0 +1,14 @@
+namespace Bank.Online.Documents.Styles
+{
+    /// <summary>
+    /// Member order fixes the numeric values.
+    /// </summary>
+    public enum ImageAspect
+    {
+        Fit,
+
+        Clip,
+
+        Fill,
+    }
+}

@@ -1,0 +1,21 @@
+using Enterprise.Serialization;
+using System.Runtime.Serialization;
+
+namespace Bank.Online.Security
+{
+	/// <summary>
+	/// Default is 0 and so applies when no value is given.
+	/// </summary>
+	[DataContract(Name="ChallengeStrength", Namespace="urn:bank:online:security")]
+    public enum ChallengeStrength
+    {
+		[EnumMember]
+		Default,
+
+		[EnumMember]
+		WeakestPermitted,
+
+		[EnumMember]
+        StrongestAvailable,
+    }
+}
