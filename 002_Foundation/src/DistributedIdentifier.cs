@@ -28,27 +28,27 @@ namespace Foundation
     /// <summary>
     /// The numeric position of the initial instance in the cluster.
     /// </summary>
-    [Data("node")]
+    [DataProperty("node")]
     public uint Node { get; set; }
 
     /// <summary>
     /// The primary identifying sequence for this instance.
     /// </summary>
-    [Data("sequence")]
+    [DataProperty("sequence")]
     public ulong Sequence { get; set; }
 
     /// <summary>
     /// The implicit sequence offset used for identifier grouping and sorting in
     /// single bursts where the node is fully consistent.
     /// </summary>
-    [Data("offset")]
+    [DataProperty("offset")]
     public ushort Offset { get; set; }
 
     /// <summary>
     /// The numeric identifier to which this identifier was merged and all
     /// related information should be queried.
     /// </summary>
-    [Data("redirect_to")]
+    [DataProperty("redirect_to")]
     public uint? RedirectTo { get; set; }
 
     /// <summary>

@@ -213,7 +213,7 @@ namespace Foundation
         {
             if (_length == 0) { return string.Empty; }
             byte[] buffer = ToCharArray();
-            return Encoding.UTF8.GetString(buffer);
+            return System.Text.Encoding.UTF8.GetString(buffer);
         }
         /// <summary>
         /// Each '0' in the format takes one digit, filled from the right; other characters pass

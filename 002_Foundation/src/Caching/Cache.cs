@@ -518,8 +518,8 @@ namespace Foundation.Caching
                 // cache. These callbacks run while _syncRoot is held.
                 this._indexes[i].ConfigureStores(
                     settings: this.Settings,
-                    clearStores: ReviewStores,
-                    fetchEntry: GetEntryAsync,
+                    reviewStores: ReviewStores,
+                    getEntry: GetEntryAsync,
                     setEntry: Set);
             }
 

@@ -102,6 +102,15 @@ namespace Foundation.Configuration
 			return false;
 		}
 
+		/// <summary>(See IConfigurationSection.Insert) A dictionary has no index to insert at.</summary>
+		public override void Insert(IConfigurationSection value, int? index = null)
+		{
+			if (IsReadOnly)
+				throw ThrowReadOnly();
+
+			throw new NotSupportedException();
+		}
+
 
 		public IEnumerator<KeyValuePair<string, IConfigurationSection>> GetEnumerator()
 		{

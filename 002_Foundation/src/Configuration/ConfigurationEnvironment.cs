@@ -1,4 +1,3 @@
-using Foundation.Logging;
 using System;
 using System.Collections;
 using System.Collections.Generic;

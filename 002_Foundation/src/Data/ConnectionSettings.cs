@@ -2,7 +2,6 @@ namespace Foundation.Data
 {
     using System;
     using System.Data.Common;
-    using Foundation.Data.Expressions;
     using Foundation.Serialization;
 
     [DataObject("connection_settings")]

@@ -81,7 +81,7 @@ namespace Foundation.Data
 			{
 				// Errors are logged and turned into a failed result, so a database fault never
 				// escapes to the cache caller.
-				Trace.TraceError(ex, hasBubbled: true);
+				Trace.TraceError(ex);
 			}
 
 			// A failed TryCache tells the cache the lookup missed rather than storing a null URI.
@@ -114,7 +114,7 @@ namespace Foundation.Data
 			}
 			catch (Exception ex)
 			{
-				Trace.TraceError(ex, hasBubbled: true);
+				Trace.TraceError(ex);
 			}
 
 			return new TryCache<KeyValuePair<TKey, string>>(false, default);

@@ -5,7 +5,7 @@ namespace Foundation.Diagnostics
     /// <summary>
     /// Tracking facility for service health metrics.
     /// </summary>
-    public class HealthMonitor
+    public class HealthMonitor : IHealthMonitor
     {
         /// <summary>
         /// MinValue makes the first push treat all history as expired and fill every slot.

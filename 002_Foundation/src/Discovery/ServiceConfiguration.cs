@@ -10,8 +10,8 @@ namespace Foundation.Discovery
         public bool IsReadOnly { get; set; }
         public bool IsDisabled { get; set; }
 
-        public Configuration.IConfigurationSection Settings { get; set; }
-        public Configuration.IConfigurationSection Connectivity { get; set; }
+        public Foundation.Configuration.IConfigurationSection Settings { get; set; }
+        public Foundation.Configuration.IConfigurationSection Connectivity { get; set; }
 
         public bool TryGetShared<T>(out T config)
         {

@@ -265,7 +265,7 @@ namespace Foundation.Http
         {
             return string.IsNullOrWhiteSpace(address)
                 ? null
-                : new Uri(address);
+                : new Uri(address, UriKind.RelativeOrAbsolute);
         }
 
         protected virtual HttpClient InitializeClient()

@@ -6,8 +6,6 @@ using System.Net.Http;
 using Foundation.Serialization.Json;
 using Foundation.ServiceModel;
 using Foundation.Serialization;
-using Foundation.Serialization.Xml;
-using Foundation.Http.Extensions;
 using System.Threading.Tasks;
 using System.Collections;
 using System.Threading;

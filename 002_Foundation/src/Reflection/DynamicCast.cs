@@ -1,5 +1,4 @@
 using Foundation;
-using Foundation.Interface;
 using Foundation.Reflection.Primitives;
 using System;
 using System.Collections.Generic;

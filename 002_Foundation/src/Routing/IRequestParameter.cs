@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Reflection;
-using Foundation.Identity.Authorization;
 using Foundation.Reflection;
 using Foundation.Serialization;
 

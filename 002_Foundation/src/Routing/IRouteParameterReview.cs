@@ -1,4 +1,3 @@
-using Foundation.Identity.Authorization;
 using Foundation.Routing.Tokens;
 using Foundation.Serialization;
 

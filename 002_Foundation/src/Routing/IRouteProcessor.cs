@@ -1,11 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using Foundation.Assertions;
 using Foundation.Collections;
 using Foundation.Http;
 using Foundation.Routing.Tokens;
 using Foundation.ServiceModel;
-using static Foundation.Http.Responses.StatusCodes;
 
 namespace Foundation.Routing
 {

@@ -1,5 +1,4 @@
 using System;
-using Foundation.Assertions;
 using Foundation.Discovery;
 using Foundation.Serialization;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Foundation.Http;
-using Foundation.Http.Responses;
 using Foundation.ServiceModel;
 using Foundation.Routing.Tokens;
 

@@ -1,10 +1,7 @@
 using System;
-using Foundation.Assertions;
 using Foundation.Collections;
 using Foundation.Http;
 using Foundation.Serialization;
-using Foundation.Identity;
-using Foundation.Identity.Authorization;
 using Foundation.Serialization.Json;
 using Foundation.Discovery;
 using System.Collections.Concurrent;

@@ -1,7 +1,6 @@
 using System.Security.Authentication;
 using System.Security.Principal;
 using Foundation.Routing.Tokens;
-using static Foundation.Http.Responses.StatusCodes;
 
 
 namespace Foundation.Routing

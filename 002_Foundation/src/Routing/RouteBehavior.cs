@@ -120,7 +120,7 @@ namespace Foundation.Routing
 		{
 			// A response whose anomaly content cannot be repaired also counts as a failure.
 			var isFaulted = context.IsFaulted
-				|| context.Response?.Content is IAnomalyContainer ac && !ac.IsRepairable();
+				|| context.Response?.Content is IAnomalyContainer ac && !Responses.IsRepairable(ac);
 			_monitor.LogOutcome(!isFaulted, context.Elapsed);
 			Controller.Finalize(context);
 		}

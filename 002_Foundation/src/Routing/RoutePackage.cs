@@ -5,6 +5,7 @@ using Foundation.Discovery;
 using System.Reflection;
 using System.Linq;
 using Foundation.Routing.Tables;
+using Foundation.Packaging;
 
 namespace Foundation.Routing
 {

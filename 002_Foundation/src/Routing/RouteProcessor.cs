@@ -315,7 +315,7 @@ namespace Foundation.Routing
             string json = JsonSerializer.Serialize(context.Response.Content, options);
             Stream stream = context.Response.GetResponseStream();
 
-            byte[] buffer = Encoding.UTF8.GetBytes(json);
+            byte[] buffer = System.Text.Encoding.UTF8.GetBytes(json);
             // Passing RequestAborted cancels the write when the client disconnects.
             await stream.WriteAsync(buffer, 0, buffer.Length, context.Request.RequestAborted);
 

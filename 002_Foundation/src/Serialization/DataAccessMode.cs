@@ -1,10 +1,6 @@
 using System;
-using Foundation.Assertions;
 using Foundation.Collections;
 using Foundation.Discovery;
-using Foundation.Linq;
-using Foundation.Extensions;
-using Foundation.Observable;
 using Foundation.Reflection;
 
 namespace Foundation.Serialization

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using Foundation.Assertions;
-using static Foundation.Assertions.Requires;
 using Foundation.Discovery;
-using Foundation.Identity.Authorization;
-using Foundation.Linq;
 using Foundation.Reflection;
 using Foundation.ServiceModel;
 

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Concurrent;
-using Foundation.Assertions;
-using static Foundation.Assertions.Requires;
 using Foundation.Collections;
-using Foundation.Extensions;
 using Foundation.Reflection;
 
 namespace Foundation.Serialization

@@ -304,7 +304,7 @@ namespace Foundation.Serialization
 
 		private void ImportFromBaseType()
 		{
-			if (PrimitiveType == DataPrimitiveType.Unknown && BaseType.PrimitiveType != DataPrimitiveType.Unknown)
+			if (PrimitiveType == DataPrimitiveType.Default && BaseType.PrimitiveType != DataPrimitiveType.Default)
 			{
 				PrimitiveType = BaseType.PrimitiveType;
 			}
@@ -321,7 +321,7 @@ namespace Foundation.Serialization
 
 		private void ImportFromInterface(ITypeMap implements)
 		{
-			if (PrimitiveType == DataPrimitiveType.Unknown && implements.PrimitiveType != DataPrimitiveType.Unknown)
+			if (PrimitiveType == DataPrimitiveType.Default && implements.PrimitiveType != DataPrimitiveType.Default)
 			{
 				PrimitiveType = implements.PrimitiveType;
 			}
@@ -536,7 +536,7 @@ namespace Foundation.Serialization
 			{
 				map.Name = prop.Name.Trim();
 			}
-			if (prop.PrimitiveType != DataPrimitiveType.Unknown)
+			if (prop.PrimitiveType != DataPrimitiveType.Default)
 			{
 				map.PrimitiveType = prop.PrimitiveType;
 			}
@@ -562,11 +562,11 @@ namespace Foundation.Serialization
 			{
 				map.IsRequired = true;
 			}
-			if (prop.EmitNull != EmitValue.AsDefined)
+			if (prop.EmitNull != EmitValue.Default)
 			{
 				map.EmitNull = prop.EmitNull;
 			}
-			if (prop.EmitDefaultValue != EmitValue.AsDefined)
+			if (prop.EmitDefaultValue != EmitValue.Default)
 			{
 				map.EmitDefaultValue = prop.EmitDefaultValue;
 			}

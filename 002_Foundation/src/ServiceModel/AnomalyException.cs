@@ -6,7 +6,7 @@ namespace Foundation.ServiceModel
     /// Represents an exception that encapsulates anomalies that were encountered as
     /// part of the exception.
     /// </summary>
-    public class AnomalyException : Exception, IAnomalyContainer
+    public class AnomalyException : Exception, IAnomalyContainer, IServiceClientException
     {
         #region Constructors
 

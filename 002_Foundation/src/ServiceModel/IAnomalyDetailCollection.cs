@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Foundation.Http.Messages;
 using Foundation.Serialization;
 
 namespace Foundation.ServiceModel

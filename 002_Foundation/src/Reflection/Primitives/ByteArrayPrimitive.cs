@@ -1,7 +1,5 @@
 using System;
 
-using Foundation.Reflection.Primitives.Operations.Binary;
-using Foundation.Core.Operation;
 using Foundation.Encoding;
 
 // This is a generated library class. 

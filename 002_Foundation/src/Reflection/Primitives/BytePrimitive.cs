@@ -1,7 +1,5 @@
 using System;
 
-using Foundation.Reflection.Primitives.Operations.Binary;
-using Foundation.Core.Operation;
 
 // This is a generated library class.
 // If you edit it, your changes will be overwritten the next time you run Fabricate.

@@ -1,6 +1,5 @@
 using System;
 using Foundation.Documentation;
-using Foundation.Http.Messages;
 using Foundation.Serialization;
 using Foundation.Serialization.Documentation;
 

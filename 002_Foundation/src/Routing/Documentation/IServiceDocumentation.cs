@@ -1,5 +1,4 @@
 using Foundation.Documentation;
-using Foundation.Http.Messages;
 using Foundation.Serialization;
 using Foundation.Serialization.Documentation;
 

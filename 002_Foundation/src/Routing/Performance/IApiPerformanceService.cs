@@ -2,7 +2,6 @@ using System;
 using Foundation.Diagnostics;
 using Foundation.Discovery;
 using Foundation.Documentation;
-using Foundation.Http.Messages;
 
 namespace Foundation.Routing.Performance
 {

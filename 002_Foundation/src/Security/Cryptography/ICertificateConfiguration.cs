@@ -1,6 +1,4 @@
-using System.ComponentModel;
 using System.Security.Cryptography.X509Certificates;
-using Foundation.Assertions;
 using Foundation.Serialization;
 
 namespace Foundation.Security.Cryptography

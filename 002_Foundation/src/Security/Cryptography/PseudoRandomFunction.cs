@@ -1,6 +1,4 @@
 using System.Security.Cryptography.X509Certificates;
-using Foundation.Assertions;
-using static Foundation.Assertions.Requires;
 
 namespace Foundation.Security.Cryptography
 {

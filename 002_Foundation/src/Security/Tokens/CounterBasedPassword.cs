@@ -21,9 +21,10 @@ namespace Foundation.Security.Tokens
         /// <returns>Returns the string value that represents the hashed one-time password.</returns>
         public string Calculate(byte[] secret, long counter)
         {
-            // BitConverter uses the machine byte order, so the counter bytes, and therefore the
-            // password, depend on the platform's endianness.
+            // RFC 4226 hashes the counter as 8 bytes in big-endian order, whatever the machine's.
             var counterBytes = BitConverter.GetBytes(counter);
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(counterBytes);
             return Calculate(secret, counterBytes);
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using Foundation.Identity.Authorization;
 using Foundation.Documentation;
 
 namespace Foundation.Serialization.Documentation

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using Foundation.Identity.Authorization;
 
 namespace Foundation.Serialization.Documentation
 {

@@ -449,7 +449,7 @@ namespace Foundation.Serialization.Documentation
             var def = new MessageDefinitionReference();
             // The namespace is kept only for custom types and enums; identifier-coded types and
             // object leave it null so clients treat them as built-in names.
-            def.Namespace = (code == IdentifierType.None && type != typeof(object)) || type.IsEnum ? type.Namespace : null;
+            def.Namespace = (code == IdentifierType.Unknown && type != typeof(object)) || type.IsEnum ? type.Namespace : null;
             def.Name = type.Name;
             if(nullable)
                 def.Nullable = true;

@@ -23,7 +23,7 @@ namespace Foundation.Serialization.Json
             get { return _encoding; }
             set { _encoding = value; }
         }
-        private static IJsonStringEncoder _encoding = null;
+        private static IJsonStringEncoder _encoding = new JsonStringEncoder();
 
         #region Parse
         /// <summary>
@@ -228,8 +228,8 @@ namespace Foundation.Serialization.Json
             //next
             input.MoveNext();
 
-            // Decoding goes through the shared StringEncoding service, which must be assigned
-            // before any string is parsed, since _encoding starts out null.
+            // Decoding goes through the shared StringEncoding service, which starts out as a
+            // JsonStringEncoder and may be replaced.
             return JsonParser.StringEncoding.Decode(token);
         }
         #endregion

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using Foundation.Reflection;
-using Foundation.Serialization.Services;
 
 namespace Foundation.Serialization.Json
 {

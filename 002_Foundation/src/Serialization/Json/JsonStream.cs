@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.IO;
-using Foundation.Serialization.Services;
 
 namespace Foundation.Serialization.Json
 {

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using System.Globalization;
-using Foundation.Serialization.Services;
 
 namespace Foundation.Serialization.Json
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Foundation.Assertions;
 using Foundation.Collections;
 using Foundation.Reflection;
 using Foundation.Serialization;

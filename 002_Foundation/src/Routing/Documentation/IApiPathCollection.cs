@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Foundation.Routing.Documentation
+{
+    /// <summary>
+    /// Collection of IApiPath items, implemented by ApiPathCollection.
+    /// </summary>
+    public interface IApiPathCollection : IList<IApiPath>
+    {
+    }
+}

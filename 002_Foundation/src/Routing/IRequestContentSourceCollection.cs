@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Foundation.Routing
+{
+    /// <summary>
+    /// Collection of IRequestContentSource items.
+    /// </summary>
+    public interface IRequestContentSourceCollection : IReadOnlyList<IRequestContentSource>
+    {
+    }
+}

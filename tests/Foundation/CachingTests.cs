@@ -1,0 +1,53 @@
+using System;
+using System.Threading.Tasks;
+using Foundation.Caching;
+using Xunit;
+
+namespace Tests.Foundation
+{
+    public class CachingTests
+    {
+        [Fact]
+        public async Task FetchedValueIsCachedUntilRemoved()
+        {
+            var fetches = 0;
+            var cache = new Cache<int, string>(key => { fetches++; return Task.FromResult("account-" + key); }, TimeSpan.FromMinutes(5));
+
+            Assert.Equal("account-7", await cache.GetAsync(7));
+            Assert.Equal("account-7", await cache.GetAsync(7));
+            Assert.Equal(1, fetches);
+
+            cache.Remove(7);
+            Assert.Equal("account-7", await cache.GetAsync(7));
+            Assert.Equal(2, fetches);
+        }
+
+        [Fact]
+        public async Task BatchCacheLoadsOnceAndAnswersByKeyAndIndex()
+        {
+            var loads = 0;
+            var cache = new BatchPopulatedCache<int, string, string>(append =>
+            {
+                loads++;
+                append(1, "Checking", "CHK");
+                append(2, "Savings", "SAV");
+                return Task.CompletedTask;
+            }, TimeSpan.FromMinutes(5));
+
+            Assert.Equal("Savings", await cache.GetAsync(2));
+            Assert.Equal("Checking", await cache.GetIndexAsync("CHK"));
+            Assert.Equal(2, (await cache.GetIndexKeyAsync("SAV")));
+            Assert.False((await cache.TryGetAsync(3)).Success);
+            Assert.Equal(1, loads);
+        }
+
+        [Fact]
+        public async Task PreventFetchReturnsDefaultForUncachedKey()
+        {
+            var cache = new Cache<string, string>(key => Task.FromResult(key.ToUpperInvariant()), TimeSpan.FromMinutes(5));
+
+            Assert.Null(await cache.GetAsync("branch", preventFetch: true));
+            Assert.False(cache.TryPeek("branch", out _));
+        }
+    }
+}
