@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Reflection;
+using Enterprise.Reflection;
 
 namespace Enterprise
 {

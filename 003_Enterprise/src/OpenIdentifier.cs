@@ -1,4 +1,3 @@
-using Enterprise.Insights;
 using Enterprise.Reflection;
 using System;
 using System.Runtime.Serialization;
@@ -60,7 +59,7 @@ namespace Enterprise
 
 		#region Properties
 
-		[Data("type", DataSetType.Content)]
+		[DataAttribute("type", DataSetType.Content)]
 		public Enum<IdentifierType> Code { get; private set; }
 
 		/// <summary>
@@ -100,7 +99,7 @@ namespace Enterprise
 		/// The readable text form written with the "type" field. Reading it back only stores the
 		/// text until Value is first read.
 		/// </summary>
-		[Data("literal", DataSetType.Content)]
+		[DataAttribute("literal", DataSetType.Content)]
 		public string LiteralStringValue
 		{
 			get => ToString();
@@ -267,7 +266,7 @@ namespace Enterprise
 			byte[] bytes = null;
 			bool padding = false;
 
-			switch (Code)
+			switch (Code.Value)
 			{
 				case IdentifierType.Binary:
 					bytes = (byte[])Value;
@@ -395,7 +394,7 @@ namespace Enterprise
 			var valBytes = new byte[bytes.Length - 1];
 			Array.Copy(bytes, 1, valBytes, 0, valBytes.Length);
 
-			switch (Code)
+			switch (Code.Value)
 			{
 				case IdentifierType.Binary:
 					_value = valBytes;
@@ -983,7 +982,7 @@ namespace Enterprise
 			try
 			{
 				// we want to see if we can have them both in the same type.
-				switch (Code)
+				switch (Code.Value)
 				{
 					case IdentifierType.Binary:
 						result = CompareBytes((byte[])left, value.Get<byte[]>());

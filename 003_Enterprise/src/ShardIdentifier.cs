@@ -42,7 +42,7 @@ namespace Enterprise
 
         [LocalKey]
         [DataMember(Name = "Value")]
-        [Data("full", DataSetType.All)]
+        [DataAttribute("full", DataSetType.All)]
         public long FullIdentifier
         {
             get { return _id; }

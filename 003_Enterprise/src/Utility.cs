@@ -45,7 +45,7 @@ namespace Enterprise
         /// Null gives null and an empty array gives an empty string; other input gives standard
         /// base64 with trailing '=' padding removed and '+' and '/' replaced by '-' and '_'.
         /// </summary>
-        public static string ToBase64Url(byte[] value)
+        public static string ToBase64Url(this byte[] value)
         {
             if (value == null)
             {
@@ -88,7 +88,7 @@ namespace Enterprise
 
             return new string(result);
         }
-        public static string ToBase64Url(Guid value)
+        public static string ToBase64Url(this Guid value)
         {
             return ToBase64Url(value.ToByteArray());
         }
@@ -100,7 +100,7 @@ namespace Enterprise
         {
             return FromBase64Mixed(value);
         }
-        public static byte[] FromBase64Mixed(string value)
+        public static byte[] FromBase64Mixed(this string value)
         {
             if (value == null)
             {

@@ -17,4 +17,11 @@ namespace Enterprise.Collections
 
     bool TryGet<TValue>( string key, out TValue value ) where TValue : TObject;
   }
+
+  /// <summary>
+  /// A property bag holding values of any type.
+  /// </summary>
+  public interface IPropertyBag : IPropertyBag<object>
+  {
+  }
 }

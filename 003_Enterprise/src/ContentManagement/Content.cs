@@ -117,14 +117,14 @@ namespace Enterprise.ContentManagement
 		}
 
 		/// <summary>
-		/// None always yields defaultTag, even if a mapping for it were added. Displays without a
+		/// Default always yields defaultTag, even if a mapping for it were added. Displays without a
 		/// mapping also yield defaultTag.
 		/// </summary>
 		public static String GetHtmlTag(ContentDisplay type, String defaultTag)
 		{
 			String    result  =   null;
 
-			if(type == ContentDisplay.None || !Content._tags.TryGetValue(type, out result))
+			if(type == ContentDisplay.Default || !Content._tags.TryGetValue(type, out result))
 			{
 				return defaultTag;
 			}

@@ -116,7 +116,12 @@ namespace Enterprise.Reflection
                 case IdentifierType.Double: return new DoublePrimitive();
                 case IdentifierType.Boolean: return new BoolPrimitive();
                 case IdentifierType.String: return new StringPrimitive();
-                case IdentifierType.DateTime: return new DateTimePrimitive();
+                case IdentifierType.DateTime:
+                    // DateTimeOffset shares the DateTime code but keeps its offset in a primitive
+                    // of its own.
+                    if (TypeBase == _additionalPrimitives[1])
+                        return new DateTimeOffsetPrimitive();
+                    return new DateTimePrimitive();
                 default:
                     // Indices 0 to 3 must stay aligned with the order of _additionalPrimitives.
                     if (TypeBase == _additionalPrimitives[0])

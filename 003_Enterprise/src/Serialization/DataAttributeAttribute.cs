@@ -15,10 +15,10 @@ namespace Enterprise.Serialization
         /// <summary>
         /// The data set defaults to Content when none is given.
         /// </summary>
-        public DataAttributeAttribute(String name, DataSetType set = DataSetType.Content)
+        public DataAttributeAttribute(String name, DataSetType type = DataSetType.Content)
         {
             this.Name = name;
-            base.DataSet = set;
+            base.DataSet = type;
         }
 
         public String Format { get; set; }

@@ -34,7 +34,40 @@ namespace Enterprise.Serialization
     /// </summary>
     Content    = 0x01,
     Header    = 0x02,
-    Verbose    = 0x04
+    Verbose    = 0x04,
+
+    /// <summary>
+    /// No set. As the output of a member it adds nothing, so the member's value inherits the
+    /// containing sets, the same as Inherit.
+    /// </summary>
+    None    = Inherit,
+    Never    = Inherit,
+    Null    = Inherit,
+
+    /// <summary>
+    /// Direction: In marks a member that is read from a message, Out one that is written to it. A
+    /// serializer asked for Out writes only the members that carry Out; a deserializer asked for
+    /// In (JsonDeserializationOptions.InputData) reads only the members that carry In.
+    /// </summary>
+    In    = 0x08,
+    Out    = 0x10,
+    Read    = In,
+    InBound    = In,
+    OnSend    = Out,
+
+    /// <summary>
+    /// Sets a member can be grouped in. Message and Sync members go both ways, so they also carry
+    /// In and Out. Always is every set.
+    /// </summary>
+    Key    = 0x20,
+    Optional    = 0x40,
+    Message    = 0x80 | In | Out,
+    Sync    = 0x100 | In | Out,
+    Online    = 0x200,
+    Explicit    = 0x400,
+    Csv    = 0x800,
+    Xml    = 0x1000,
+    Always    = All
   }
 
   /// <summary>
@@ -43,6 +76,10 @@ namespace Enterprise.Serialization
   public enum DataValue
   {
     Standard    = 0,
+    /// <summary>
+    /// The member's own object, unconverted; the same as Standard.
+    /// </summary>
+    ObjectType    = Standard,
     LocalKey    = 1,
     GlobalKey    = 2,
     FriendlyKey    = 3,

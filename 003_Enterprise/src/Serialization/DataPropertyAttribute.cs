@@ -12,15 +12,15 @@ namespace Enterprise.Serialization
         {
         }
 
-        public DataPropertyAttribute(String name, DataSetType partOf = DataSetType.Content, DataSetType output = DataSetType.Inherit)
+        public DataPropertyAttribute(String name, DataSetType type = DataSetType.Content, DataSetType include = DataSetType.Inherit)
         {
             this.Name = name;
             // At most 256 by default, unless IgnoreAfter is set.
             this.IgnoreAfter = 256;
-            base.DataSet = partOf;
+            base.DataSet = type;
             // Output sets are only overwritten for an explicit value.
-            if(output != DataSetType.Inherit)
-                base.OutputSets = output;
+            if(include != DataSetType.Inherit)
+                base.OutputSets = include;
         }
 
         public String Namespace { get; set; }

@@ -548,6 +548,12 @@ namespace Enterprise.Serialization
 
 		private bool TryDeserializeAttribute( DataBaseMap attr, JsonDeserializerOptions options, object source, ref object destination )
 		{
+			// A member outside the sets the options read is consumed without being read.
+			if ( !CanDeserialize( options, attr ) )
+			{
+				return true;
+			}
+
 			if ( !CanSetValue( attr, options ) )
 			{
 				return false;
@@ -590,6 +596,11 @@ namespace Enterprise.Serialization
 
 		private bool TryDeserializeProperty( DataBaseMap prop, JsonDeserializerOptions options, DataEnumerationRules rules, object source, ref object destination )
 		{
+			if ( !CanDeserialize( options, prop ) )
+			{
+				return true;
+			}
+
 			if( destination == null )
 			{
 				destination = CreateInstance();
@@ -598,7 +609,7 @@ namespace Enterprise.Serialization
 			var dataType = prop.Accessor.ArgumentType;
 			// The current value is read first so a read-only collection property can be filled in
 			// place.
-			var value = prop.Accessor.GetValue( destination, allowNull: true );
+			var value = prop.Accessor.GetValue( destination, nonPublic: true );
 
 			// check if we can write out...
 			if( !CanSetValue( prop, options ) && value == null )
@@ -623,6 +634,29 @@ namespace Enterprise.Serialization
 			return true;
 		}
 
+		/// <summary>
+		/// Mirrors the serializer's set rule: with no input sets every member is read, a member
+		/// marked All always is, and otherwise the member must carry every bit of one requested set.
+		/// For example, InputData [In] reads members marked In, Read or Message but not Out.
+		/// </summary>
+		private static bool CanDeserialize( JsonDeserializerOptions options, DataBaseMap map )
+		{
+			if ( options.InputData.Count == 0 || map.DataSet == DataSetType.All )
+			{
+				return true;
+			}
+
+			foreach ( DataSetType inputType in options.InputData )
+			{
+				if ( ( map.DataSet & inputType ) == inputType )
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
 		protected virtual bool CanSetValue( DataBaseMap prop, JsonDeserializerOptions options )
 		{
 			return prop.Accessor.CanWrite;
@@ -634,7 +668,7 @@ namespace Enterprise.Serialization
 			// never reassigned.
 			if( CanSetValue( prop, options ) )
 			{
-				prop.Accessor.SetValue( destination, value, allowNull: true );
+				prop.Accessor.SetValue( destination, value, nonPublic: true );
 			}
 		}
 

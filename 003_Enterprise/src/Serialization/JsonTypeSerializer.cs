@@ -685,7 +685,7 @@ namespace Enterprise.Serialization
             if (!String.IsNullOrWhiteSpace(map.Format) && mapValue is IFormattable)
                 serializedCast = ((IFormattable)mapValue).ToString(map.Format, null);
             else if (mapValue is IParsableString)
-                serializedCast = ((IParsableString)mapValue).ToParsableString();
+                serializedCast = ((IParsableString)mapValue).ToParsableString(map.Format);
             else
                 serializedCast = mapValue.ToString();
 
@@ -878,7 +878,7 @@ namespace Enterprise.Serialization
                 // A parsable key form wins over primitive conversion, and ToString is the last
                 // resort. Two keys that give the same string keep the last value.
                 if (key is IParsableString)
-                    stringKey = ((IParsableString)key).ToParsableString();
+                    stringKey = ((IParsableString)key).ToParsableString(null);
                 else if (!SerializationMap.ToPrimativeString(key, out stringKey))
                     stringKey = key.ToString();
 

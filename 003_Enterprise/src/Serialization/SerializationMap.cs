@@ -268,6 +268,9 @@ namespace Enterprise.Serialization
                     result = din.ToString(format, DecimalPrimitive.DefaultCulture);
                     return true;
                 case IdentifierType.DateTime:
+                    // DateTimeOffset shares the DateTime code; the DateV2 branch below writes it.
+                    if (type == _primatives[2])
+                        goto default;
                     var dtn = ((DateTime)graph);
                     // With no format this writes the round-trip "o" pattern. "date" and "time" are
                     // mapped by GetDateFormat, and the invariant culture keeps the output the same
@@ -568,7 +571,9 @@ namespace Enterprise.Serialization
         /// <param name="assembly">The data serialization library to search.</param>
         private static void GenerateMappings(System.Reflection.Assembly assembly)
         {
-            // skip any assembilies that this library has already evaluated
+            // skip any assembilies that this library has already evaluated. The scan runs under
+            // the lock, so a second thread asking for a map waits until every type of the assembly
+            // is mapped instead of reading derived types that are not registered yet.
             lock (_loaded)
             {
                 if (_loaded.Contains(assembly))
@@ -576,21 +581,21 @@ namespace Enterprise.Serialization
                     return;
                 }
                 _loaded.Add(assembly);
-            }
 
-            // skip assemblies that dont use this library
-            if (!Utility.UsesEnterpriseCore(assembly))
-            {
-                return;
-            }
-            // search for any serializaiton instructions
-            foreach (var type in assembly.DefinedTypes)
-            {
-                if (type.IsClass || type.IsValueType || type.IsInterface)
+                // skip assemblies that dont use this library
+                if (!Utility.UsesEnterpriseCore(assembly))
                 {
-                    // fromBackground is true so these nested calls do not start assembly scans of
-                    // their own. Only the caller's own assembly is scanned eagerly.
-                    Generate(type.AsType(), true);
+                    return;
+                }
+                // search for any serializaiton instructions
+                foreach (var type in assembly.DefinedTypes)
+                {
+                    if (type.IsClass || type.IsValueType || type.IsInterface)
+                    {
+                        // fromBackground is true so these nested calls do not start assembly scans of
+                        // their own. Only the caller's own assembly is scanned eagerly.
+                        Generate(type.AsType(), true);
+                    }
                 }
             }
         }

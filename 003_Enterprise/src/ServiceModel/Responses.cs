@@ -271,7 +271,7 @@ namespace Enterprise.ServiceModel
         /// instead of a client exception. Errors on the reply are not carried over, only message
         /// and status.
         /// </summary>
-        public static Exception BuildException(IAck response)
+        public static Exception BuildException(this IAck response)
         {
             if (response == null)
                 return new NullReferenceException("The response provided is null");
@@ -286,7 +286,7 @@ namespace Enterprise.ServiceModel
         /// A reply can be treated as a result on success, or on a primary code of 404 when
         /// allowNotFound is true. Null is never castable.
         /// </summary>
-        public static bool CanCast(IAck response, bool allowNotFound = true)
+        public static bool CanCast(this IAck response, bool allowNotFound = true)
         {
             // The primary code is compared, so a code with a sub-code part such as 404.x still
             // counts as 404.

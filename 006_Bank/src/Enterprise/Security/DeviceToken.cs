@@ -9,7 +9,7 @@ namespace Enterprise.Security
 	/// The device token.
 	/// </summary>
     [DataRoot("token")]
-	[PrimaryKey(DataValue.Required)]
+	[PrimaryKey(DataValue.LocalKey)]
 	[DataContract(Name="DeviceToken", Namespace="urn:enterprise:security")]
 	public class DeviceToken
 	{

@@ -126,14 +126,14 @@ namespace Foundation.Anomalies {
                 Resource = entry.Actor,
             };
             // Informational takes precedence over repairable, and null counts as false. For
-            // example, informational=null with repairable=true gives Recoverable, and both null
-            // gives Critical.
+            // example, informational=null with repairable=true gives Warning, and both null
+            // gives Error.
             if (entry.IsInformational.GetValueOrDefault()) {
-                error.Severity = RequestErrorSeverity.Information;
+                error.Severity = RequestErrorSeverity.Informational;
             } else if (entry.IsRepairable.GetValueOrDefault()) {
-                error.Severity = RequestErrorSeverity.Recoverable;
+                error.Severity = RequestErrorSeverity.Warning;
             } else {
-                error.Severity = RequestErrorSeverity.Critical;
+                error.Severity = RequestErrorSeverity.Error;
             }
             return error;
         }

@@ -14,7 +14,7 @@ namespace Foundation.Anomalies {
         /// </summary>
         /// <param name="destination">The destination to append to.</param>
         /// <param name="raised">The anomalies to append</param>
-        public static void Append(IAnomalyContainer destination, IEnumerable<IAnomalyDetail> raised) {
+        public static void Append(this IAnomalyContainer destination, IEnumerable<IAnomalyDetail> raised) {
             // A null set is a no-op, and the destination's collection is not created in that case.
             if (raised == null) {
                 return;
@@ -70,7 +70,7 @@ namespace Foundation.Anomalies {
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
             // A blank or whitespace code falls back to invalid_request. The defaults are
-            // informational false and repairable true, which translate to Recoverable.
+            // informational false and repairable true, which translate to Warning.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = string.IsNullOrWhiteSpace(code) ? AnomalyCodes.InvalidRequest : code,
@@ -97,7 +97,7 @@ namespace Foundation.Anomalies {
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
             // The required code cannot be overridden. It defaults to repairable, so it translates
-            // to Recoverable.
+            // to Warning.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.Required,
@@ -123,7 +123,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Attributed to the client and repairable by default, which translates to Recoverable.
+            // Attributed to the client and repairable by default, which translates to Warning.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.NotFound,
@@ -149,7 +149,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Attributed to the client and repairable by default, which translates to Recoverable.
+            // Attributed to the client and repairable by default, which translates to Warning.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.AuthenticationRequired,
@@ -175,7 +175,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Not repairable by default, so it translates to Critical unless repairable is passed
+            // Not repairable by default, so it translates to Error unless repairable is passed
             // as true.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
@@ -202,7 +202,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Not repairable by default, which translates to Critical.
+            // Not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.Conflict,
@@ -226,7 +226,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Takes no path. It is not repairable by default, which translates to Critical.
+            // Takes no path. It is not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.Gone,
@@ -249,7 +249,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Takes no path. It is repairable by default, which translates to Recoverable.
+            // Takes no path. It is repairable by default, which translates to Warning.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Client,
                 Code = AnomalyCodes.TooLarge,
@@ -279,7 +279,7 @@ namespace Foundation.Anomalies {
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
             // Attributed to the service. A blank code falls back to unhandled_exception. Not
-            // repairable by default, which translates to Critical.
+            // repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = string.IsNullOrWhiteSpace(code) ? AnomalyCodes.UnhandledException : code,
@@ -305,7 +305,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Service actor, not repairable by default, which translates to Critical.
+            // Service actor, not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = AnomalyCodes.NotImplemented,
@@ -331,7 +331,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Service actor, not repairable by default, which translates to Critical.
+            // Service actor, not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = AnomalyCodes.Unavailable,
@@ -357,7 +357,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Service actor, not repairable by default, which translates to Critical.
+            // Service actor, not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = AnomalyCodes.Maintenance,
@@ -383,7 +383,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Service actor, not repairable by default, which translates to Critical.
+            // Service actor, not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = AnomalyCodes.NotSupported,
@@ -409,7 +409,7 @@ namespace Foundation.Anomalies {
           bool? informational = null,
           bool? repairable = null,
           IEnumerable<IAnomalyDetail> inner = null) {
-            // Service actor, not repairable by default, which translates to Critical.
+            // Service actor, not repairable by default, which translates to Error.
             return new AnomalyDetail() {
                 Actor = AnomalyActors.Service,
                 Code = AnomalyCodes.Timeout,

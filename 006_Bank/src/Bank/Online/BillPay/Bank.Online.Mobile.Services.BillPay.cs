@@ -22,6 +22,11 @@ namespace Bank.Online.BillPay
 		public string TryGet( string name ) { string value; return TryGetValue( name, out value ) ? value : null; }
 
 		/// <summary>
+		/// Stores a parameter under its wire name, replacing any earlier value.
+		/// </summary>
+		public void Set( string name, string value ) { this[ name ] = value; }
+
+		/// <summary>
 		/// Each property is a typed view over one dictionary entry, so the key string here must
 		/// match the wire name exactly; a renamed key silently reads null.
 		/// </summary>

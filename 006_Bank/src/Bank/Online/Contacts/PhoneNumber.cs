@@ -1,5 +1,6 @@
 namespace Bank.Online.Contacts
 {
+    using Enterprise;
     using Enterprise.Serialization;
     using Geography;
     using System;

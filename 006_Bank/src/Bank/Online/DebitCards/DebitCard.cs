@@ -2,6 +2,7 @@ using Bank.Online.Accounts;
 using Bank.Online.Contacts;
 using Bank.Online.Security;
 using Enterprise.Serialization;
+using Enterprise.ServiceModel;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,4 +1,5 @@
 using Enterprise.Serialization;
+using Enterprise.ServiceModel;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

@@ -13,18 +13,18 @@ namespace Bank.Online.Documents
 		public string Target
         { get; set; }
 
-		[ DataProperty("path", Set = DataSetType.All)]
+		[ DataProperty("path", DataSet = DataSetType.All)]
         public string Path
         { get; set; }
 
 		/// <summary>
 		/// Untyped value; the serializer decides its runtime type.
 		/// </summary>
-		[ DataProperty("value", Set = DataSetType.All)]
+		[ DataProperty("value", DataSet = DataSetType.All)]
         public Object Value
         { get; set; }
 
-		[ DataProperty("format", Set = DataSetType.All)]
+		[ DataProperty("format", DataSet = DataSetType.All)]
         public string Format
         { get; set; }
     }

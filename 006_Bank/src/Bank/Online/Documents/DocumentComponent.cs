@@ -11,22 +11,31 @@ namespace Bank.Online.Documents
 		/// </summary>
 		public abstract g.Element Build(DocumentContext context, DocumentComponent parent = null);
 
-		[ DataProperty("id", Set = DataSetType.All)]
+		/// <summary>
+		/// The element for a component this client cannot render: an empty view that keeps the
+		/// component's id, so the rest of the document still builds around it.
+		/// </summary>
+		protected g.Element BuildUnknownElement()
+		{
+			return new g.ContentView { AutomationId = Id };
+		}
+
+		[ DataProperty("id", DataSet = DataSetType.All)]
         public string Id
         { get; set; }
 
 		/// <summary>
 		/// Bindings, Style and Gestures may all be null; Build implementations must allow for that.
 		/// </summary>
-		[ DataProperty("bindings", Set = DataSetType.All)]
+		[ DataProperty("bindings", DataSet = DataSetType.All)]
         public DataBindingCollection Bindings
         { get; set; }
 
-		[ DataProperty("style", Set = DataSetType.All)]
+		[ DataProperty("style", DataSet = DataSetType.All)]
         public Styles.StyleSheet Style
         { get; set; }
 
-		[ DataProperty("gestures", Set = DataSetType.All)]
+		[ DataProperty("gestures", DataSet = DataSetType.All)]
         public GestureCollection Gestures
         { get; set; }
 	}

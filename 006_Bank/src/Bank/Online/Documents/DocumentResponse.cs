@@ -12,16 +12,16 @@ namespace Bank.Online.Documents
 		/// One root Content plus optional Children, with the styles and resource catalogs they
 		/// reference.
 		/// </summary>
-		[ DataProperty("content", Set = DataSetType.All)]
+		[ DataProperty("content", DataSet = DataSetType.All)]
         public DocumentComponent Content
         { get; protected internal set; }
-		[ DataProperty("children", Set = DataSetType.All)]
+		[ DataProperty("children", DataSet = DataSetType.All)]
         public DocumentCollection Children
         { get; protected internal set; }
-        [ DataProperty("styles", Set = DataSetType.All)]
+        [ DataProperty("styles", DataSet = DataSetType.All)]
         public StyleSheetDictionary Styles
         { get; protected internal set; }
-        [ DataProperty("resources", Set = DataSetType.All)]
+        [ DataProperty("resources", DataSet = DataSetType.All)]
         public ResourceCatalogDictionary Resources
         { get; protected internal set; }
 

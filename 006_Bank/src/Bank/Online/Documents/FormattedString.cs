@@ -6,19 +6,19 @@ namespace Bank.Online.Documents
 	[ DataRoot("string")]
 	public partial class FormattedString:TextStyles
 	{
-		[ DataProperty("text", Set = DataSetType.All)]
+		[ DataProperty("text", DataSet = DataSetType.All)]
         public string Text
         { get; set; }
-        [ DataProperty("catalog", Set = DataSetType.All)]
+        [ DataProperty("catalog", DataSet = DataSetType.All)]
         public string ResourceCatalog
         { get; set; }
-        [ DataProperty("name", Set = DataSetType.All)]
+        [ DataProperty("name", DataSet = DataSetType.All)]
         public string ResourceName
         { get; set; }
-        [ DataProperty("culture", Set = DataSetType.All)]
+        [ DataProperty("culture", DataSet = DataSetType.All)]
         public string Culture
         { get; set; }
-        [ DataProperty("spans", Set = DataSetType.All)]
+        [ DataProperty("spans", DataSet = DataSetType.All)]
         public TextSpanCollection Spans
         { get; set; }
         /// <summary>

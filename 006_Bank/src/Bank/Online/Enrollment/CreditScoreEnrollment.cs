@@ -16,11 +16,11 @@ namespace Bank.Online.Enrollment
 		public bool IsEnrolled
 		{ get { return EnrollmentUtc.HasValue; } }
 
-		[ DataAttribute("enrollment_date", Set= DataSetType.All)]
+		[ DataAttribute("enrollment_date", DataSet = DataSetType.All)]
         public DateTime? EnrollmentUtc
         { get; set; }
 
-		[ DataAttribute("is_locked", Set= DataSetType.All)]
+		[ DataAttribute("is_locked", DataSet = DataSetType.All)]
         public bool IsLocked
         { get; set; }
 

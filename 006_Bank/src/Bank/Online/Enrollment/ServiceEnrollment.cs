@@ -14,26 +14,26 @@ namespace Bank.Online.Enrollment
 	[_Data.DataContract(Name = "ServiceEnrollment", Namespace = "urn:bank:online:enrollment"), DataRoot("service")]
 	public abstract class ServiceEnrollment:IServiceEnrollment
 	{
-		[_Data.DataMember, DataAttribute("decision", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("decision", DataSet = DataSetType.All)]
 		public Enum<OptInDecision> Decision
 		{ get; protected internal set; }
 
-		[_Data.DataMember, DataAttribute("last_changed", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("last_changed", DataSet = DataSetType.All)]
 		public DateTime? LastChanged
 		{ get; protected internal set; }
 
-		[_Data.DataMember, DataAttribute("agree_terms", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("agree_terms", DataSet = DataSetType.All)]
 		public bool AgreeToTerms
 		{ get; set; }
 
 		/// <summary>
 		/// Nullable; null means no terms type was given.
 		/// </summary>
-		[_Data.DataMember, DataAttribute("terms", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("terms", DataSet = DataSetType.All)]
 		public TermsAndConditionsType? TermsType
 		{ get; set; }
 
-		[_Data.DataMember, DataAttribute("uri", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("uri", DataSet = DataSetType.All)]
 		public string Uri
 		{ get; set; }
 	}

@@ -7,13 +7,13 @@ namespace Bank.Online.Geography
 		/// <summary>
 		/// All three are plain strings, so leading zeros and plus signs are preserved.
 		/// </summary>
-		[ DataProperty("digits", Set = DataSetType.All)]
+		[ DataProperty("digits", DataSet = DataSetType.All)]
 		public string Digits { get; set; }
 
-		[ DataProperty("code", Set = DataSetType.All)]
+		[ DataProperty("code", DataSet = DataSetType.All)]
 		public string Code { get; set; }
 
-		[ DataProperty("name", Set = DataSetType.All)]
+		[ DataProperty("name", DataSet = DataSetType.All)]
 		public string Name { get; set; }
 	}
 }

@@ -15,27 +15,27 @@ namespace Bank.Online.Geography
             this.Lines = new List<string>();
         }
 
-		[ DataProperty("line", Set= DataSetType.All)]
+		[ DataProperty("line", DataSet = DataSetType.All)]
         public List<string> Lines
         { get; private set; }
 
-		[ DataProperty("city", Set= DataSetType.All)]
+		[ DataProperty("city", DataSet = DataSetType.All)]
         public string City
         { get; set; }
 
-		[ DataProperty("state", Set= DataSetType.All)]
+		[ DataProperty("state", DataSet = DataSetType.All)]
         public string State
         { get; set; }
 
-		[ DataProperty("country", Set= DataSetType.All)]
+		[ DataProperty("country", DataSet = DataSetType.All)]
         public string Country
         { get; set; }
 
-		[ DataProperty("postal_code", Set= DataSetType.All)]
+		[ DataProperty("postal_code", DataSet = DataSetType.All)]
         public string PostalCode
         { get; set; }
 
-        [ DataProperty("coordinates", Set = DataSetType.All)]
+        [ DataProperty("coordinates", DataSet = DataSetType.All)]
         public GeographicPoint Coordinates { get; set; }
 
     }

@@ -9,15 +9,15 @@ namespace Bank.Online.Geography
 		/// These values are set only inside this assembly or by derived types; outside code reads
 		/// them.
 		/// </summary>
-		[ DataAttribute("id", Set= DataSetType.All)]
+		[ DataAttribute("id", DataSet = DataSetType.All)]
         public string Id
         { get; protected internal set; }
 
-		[ DataProperty("name", Set= DataSetType.All)]
+		[ DataProperty("name", DataSet = DataSetType.All)]
         public string Name
         { get; protected internal set; }
 
-		[ DataProperty("type", Set= DataSetType.All)]
+		[ DataProperty("type", DataSet = DataSetType.All)]
         public string Type
         { get; protected internal set; }
 

@@ -4,19 +4,19 @@ namespace Bank.Online.Geography
 	[ DataRoot("codes")]
     public partial class RegionCodes
     {
-		[ DataAttribute("iso", Set= DataSetType.All)]
+		[ DataAttribute("iso", DataSet = DataSetType.All)]
         public string ISO
         { get; set; }
-		[ DataAttribute("iso_long", Set= DataSetType.All)]
+		[ DataAttribute("iso_long", DataSet = DataSetType.All)]
         public string ISOLong
         { get; set; }
-		[ DataAttribute("iso_numeric", Set= DataSetType.All)]
+		[ DataAttribute("iso_numeric", DataSet = DataSetType.All)]
         public string ISONumeric
         { get; set; }
-		[ DataAttribute("ansi", Set= DataSetType.All)]
+		[ DataAttribute("ansi", DataSet = DataSetType.All)]
         public string ANSI
         { get; set; }
-		[ DataAttribute("domestic", Set= DataSetType.All)]
+		[ DataAttribute("domestic", DataSet = DataSetType.All)]
         public string Domestic
         { get; set; }
 

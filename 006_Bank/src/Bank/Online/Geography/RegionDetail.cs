@@ -5,22 +5,22 @@ namespace Bank.Online.Geography
 	[ DataRoot("region")]
     public partial class RegionDetail
     {
-		[ DataAttribute("id", Set= DataSetType.All)]
+		[ DataAttribute("id", DataSet = DataSetType.All)]
         public string Id
         { get; protected internal set; }
 
-		[ DataProperty("name", Set= DataSetType.All)]
+		[ DataProperty("name", DataSet = DataSetType.All)]
         public string Name
         { get; protected internal set; }
 
-		[ DataProperty("type", Set= DataSetType.All)]
+		[ DataProperty("type", DataSet = DataSetType.All)]
         public string Type
         { get; protected internal set; }
 
-		[ DataProperty("codes", Set= DataSetType.All)]
+		[ DataProperty("codes", DataSet = DataSetType.All)]
         public RegionCodes Codes
         { get; protected internal set; }
-		[ DataProperty("locked", Set= DataSetType.All)]
+		[ DataProperty("locked", DataSet = DataSetType.All)]
 		public bool IsLocked
 		{ get; set; }
 		/// <summary>

@@ -10,16 +10,16 @@ namespace Bank.Online.Org
 		/// Start and Duration are nullable; null means no time was given, not midnight or zero
 		/// length.
 		/// </summary>
-		[_Data.DataMember, DataAttribute("start", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("start", DataSet = DataSetType.All)]
 		public TimeSpan? Start { get; protected internal set; }
 
-		[_Data.DataMember, DataAttribute("duration", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("duration", DataSet = DataSetType.All)]
 		public TimeSpan? Duration { get; protected internal set; }
 
-		[_Data.DataMember, DataAttribute("reason", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("reason", DataSet = DataSetType.All)]
 		public LocationDayEventReason Reason { get; set; }
 
-		[_Data.DataMember, DataAttribute("unexpected", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("unexpected", DataSet = DataSetType.All)]
 		public bool? Unexpected { get; protected internal set; }
 
 		/// <summary>

@@ -9,13 +9,13 @@ namespace Bank.Online.Org
 		/// <summary>
 		/// Id, Uri and Name are all optional; any of them may be null.
 		/// </summary>
-		[_Data.DataMember, DataAttribute("id", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("id", DataSet = DataSetType.All)]
 		public Guid? Id { get; set; }
 
-		[_Data.DataMember, DataAttribute("uri", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("uri", DataSet = DataSetType.All)]
 		public string Uri { get; set; }
 
-		[_Data.DataMember, DataAttribute("name", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("name", DataSet = DataSetType.All)]
 		public string Name { get; set; }
 	}
 }

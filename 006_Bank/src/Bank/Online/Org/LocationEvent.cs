@@ -16,26 +16,26 @@ namespace Bank.Online.Org
 			DriveThru = new LocationHoursCollection();
 		}
 
-		[_Data.DataMember, DataAttribute("uri", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("uri", DataSet = DataSetType.All)]
 		public string Uri { get; set; }
 
-		[_Data.DataMember, DataAttribute("name", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("name", DataSet = DataSetType.All)]
 		public string Name { get; set; }
 
 		/// <summary>
 		/// Serialized with the "date" format, so only the date part of From and Thru is meant to
 		/// travel.
 		/// </summary>
-		[_Data.DataMember, DataAttribute("from", Format = "date", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("from", Format = "date", DataSet = DataSetType.All)]
 		public DateTime From { get; set; }
 
-		[_Data.DataMember, DataAttribute("thru", Format = "date", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("thru", Format = "date", DataSet = DataSetType.All)]
 		public DateTime Thru { get; set; }
 
-		[_Data.DataMember, DataProperty("lobby", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("lobby", DataSet = DataSetType.All)]
 		public LocationHoursCollection Lobby { get; set; }
 
-		[_Data.DataMember, DataProperty("drivethru", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("drivethru", DataSet = DataSetType.All)]
 		public LocationHoursCollection DriveThru { get; set; }
 	}
 }

@@ -6,7 +6,7 @@ namespace Bank.Online.Org
 	[_Data.DataContract(Name = "LocationResponse", Namespace = "http://schemas.sample-bank.example/bank/online/org"), DataRoot("response")]
 	public partial class LocationResponse : Ack
 	{
-		[_Data.DataMember, DataProperty("location", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("location", DataSet = DataSetType.All)]
 		public Location Location
 		{ get; set; }
 

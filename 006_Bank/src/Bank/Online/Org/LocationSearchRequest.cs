@@ -12,22 +12,22 @@ namespace Bank.Online.Org
 		/// When true, the search is limited to the map viewport rather than the distance around a
 		/// point.
 		/// </summary>
-		[ DataAttribute("useViewPortOnly", Set = DataSetType.All)]
+		[ DataAttribute("useViewPortOnly", DataSet = DataSetType.All)]
 		public bool UseViewPortOnly { get; set; }
 
 		/// <summary>
 		/// Not a DataContract, so only the Enterprise DataRoot serializer handles this request.
 		/// </summary>
-		[ DataProperty("page", Set = DataSetType.All)]
+		[ DataProperty("page", DataSet = DataSetType.All)]
 		public ResultPage Page { get; set; }
 
-		[ DataProperty("coordinates", Set = DataSetType.All)]
+		[ DataProperty("coordinates", DataSet = DataSetType.All)]
 		public GeographicPoint Coordinates { get; set; }
 
-		[ DataProperty("address", Set = DataSetType.All)]
+		[ DataProperty("address", DataSet = DataSetType.All)]
 		public MapAddress Address { get; set; }
 
-		[ DataProperty("distance", Set = DataSetType.All)]
+		[ DataProperty("distance", DataSet = DataSetType.All)]
 		public GeographicDistance Distance { get; set; }
 	}
 }

@@ -19,29 +19,29 @@ namespace Bank.Online.Org
 			Locations = new List<Location>();
 		}
 
-		[_Data.DataMember, DataProperty("page", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("page", DataSet = DataSetType.All)]
 		public ResultPage Page
 		{ get; set; }
 
-		[_Data.DataMember, DataProperty("coordinates", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("coordinates", DataSet = DataSetType.All)]
 		public GeographicPoint Coordinates
         { get; set; }
 
 		/// <summary>
 		/// The map area covered by the results, alongside the searched coordinates and distance.
 		/// </summary>
-		[_Data.DataMember, DataProperty("viewport", Set = DataSetType.All)]
+		[_Data.DataMember, DataProperty("viewport", DataSet = DataSetType.All)]
 		public GeographicViewPort ViewPort
 		{ get; set; }
-        [_Data.DataMember, DataProperty("distance", Set = DataSetType.All)]
+        [_Data.DataMember, DataProperty("distance", DataSet = DataSetType.All)]
 		public GeographicDistance Distance
 		{ get; set; }
 
-		[_Data.DataMember, DataAttribute("formatted_address", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("formatted_address", DataSet = DataSetType.All)]
 		public string FormattedAddress
         { get; set; }
 
-        [_Data.DataMember, DataProperty("locations", Set = DataSetType.All)]
+        [_Data.DataMember, DataProperty("locations", DataSet = DataSetType.All)]
 		public List<Location> Locations
         { get; set; }
     }

@@ -5,7 +5,7 @@ namespace Bank.Online.Org
 	[_Data.DataContract(Name = "LocationService", Namespace = "http://schemas.sample-bank.example/bank/online/org"),DataRoot("service")]
 	public partial class LocationService
 	{
-		[_Data.DataMember, DataAttribute("uri", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("uri", DataSet = DataSetType.All)]
 		public string Uri { get; set; }
 
 		/// <summary>

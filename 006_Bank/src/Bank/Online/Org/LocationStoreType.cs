@@ -5,7 +5,7 @@ namespace Bank.Online.Org
 	[_Data.DataContract(Name = "LocationStoreType", Namespace = "http://schemas.sample-bank.example/bank/online/org"),DataRoot("storeType")]
 	public partial class LocationStoreType
 	{
-		[_Data.DataMember, DataAttribute("name", Set = DataSetType.All)]
+		[_Data.DataMember, DataAttribute("name", DataSet = DataSetType.All)]
 		public string Name { get; set; }
 
 		[_Data.DataMember, DataText]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Enterprise;
 using Enterprise.Serialization;
 using Enterprise.ServiceModel;
-using Enterprise.ServiceModel.Presentation;
 
 namespace Bank.Online.Payments
 {

@@ -1,7 +1,6 @@
 using System.Runtime.Serialization;
 using Enterprise.Security;
 using Enterprise.Serialization;
-using Enterprise.Data;
 using Enterprise.ServiceModel;
 
 namespace Bank.Online.Security

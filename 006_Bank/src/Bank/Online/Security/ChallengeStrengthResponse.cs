@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Enterprise.Data;
 using Enterprise.Security;
 using Enterprise.Serialization;
 using Enterprise.ServiceModel;

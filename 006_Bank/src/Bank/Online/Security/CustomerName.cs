@@ -1,6 +1,5 @@
 using System.Runtime.Serialization;
 using Enterprise.Serialization;
-using Enterprise.ServiceModel.Description;
 
 namespace Bank.Online.Security
 {

@@ -22,17 +22,17 @@ namespace Bank.Online.Security
 		/// <summary>
 		/// True unless the hide flag is set, so a missing Flags value shows the feature.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean AccountSummary { get { return !IsSet(FeatureVisibility.HideAccountSummary); } set { Set(FeatureVisibility.HideAccountSummary, !value); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean BillPayments { get { return !IsSet(FeatureVisibility.HideBillPayments); } set { Set(FeatureVisibility.HideBillPayments, !value); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean Transfers { get { return !IsSet(FeatureVisibility.HideTransfers); } set { Set(FeatureVisibility.HideTransfers, !value); } }
 		/// <summary>
 		/// Unlike the others this flag is positive, so a missing Flags value hides the pending
 		/// running balance.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean PendingRunningBalance { get { return IsSet(FeatureVisibility.ShowPendingRunningBalance); } set { Set(FeatureVisibility.ShowPendingRunningBalance, value); } }
 
 		/// <summary>
@@ -237,13 +237,13 @@ namespace Bank.Online.Security
 		[DataAttribute("allow", type: DataSetType.Read, Format = "d")]
 		public Enum<FeatureAccess> Allow { get; protected internal set; }
 
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean General { get { return IsAllowed(FeatureAccess.General); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean Pending { get { return IsAllowed(FeatureAccess.PendingTransactions); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean Posted { get { return IsAllowed(FeatureAccess.TransactionHistory); } }
-		[DataIgnore]
+		[IgnoreData]
 		public TransferDirection Transfers
 		{
 			get
@@ -262,25 +262,25 @@ namespace Bank.Online.Security
 				return TransferDirection.None;
 			}
 		}
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean BillPayments { get { return IsAllowed(FeatureAccess.BillPay); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean Statements { get { return IsAllowed(FeatureAccess.StatementImages); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean ChangeAddress { get { return IsAllowed(FeatureAccess.ChangeAccountAddress); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean RemoteDeposit { get { return IsAllowed(FeatureAccess.RemoteDeposit); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean EStatements { get { return IsAllowed(FeatureAccess.EstatementManagement); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean WesternUnionSend { get { return IsAllowed(FeatureAccess.WesternUnionSend); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean WesternUnionReceive { get { return IsAllowed(FeatureAccess.WesternUnionReceive); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean OrderCustomDebitCard { get { return IsAllowed(FeatureAccess.OrderCustomDebitCard); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean CardManagement { get { return IsAllowed(FeatureAccess.CardManagement); } }
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean CreditScore { get { return IsAllowed(FeatureAccess.CreditScore); } }
 
 		/// <summary>

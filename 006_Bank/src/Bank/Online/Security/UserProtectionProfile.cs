@@ -53,7 +53,7 @@ namespace Bank.Online.Security
         /// <summary>
         /// An enablement date in the future does not count yet.
         /// </summary>
-        [DataIgnore]
+        [IgnoreData]
         public Boolean HasAuthenticator { get { return (AuthenticatorEnabled.HasValue && (AuthenticatorEnabled.Value <= DateTime.UtcNow)); } }
 
 		[DataMember]
@@ -75,27 +75,27 @@ namespace Bank.Online.Security
 		/// <summary>
 		/// DoNotTrack is treated like Always, so every session is challenged.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean AlwaysIssueChallenge { get { return ((FrequencyOptIn == ChallengeFrequency.Always) || (FrequencyOptIn == ChallengeFrequency.DoNotTrack)); } }
 
 		/// <summary>
 		/// An unset strength (zero) is treated as permitting weak challenges.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean WeakChallengesPermited { get { return ((Int32)StrengthOptIn == 0) || (StrengthOptIn == ChallengeStrength.WeakestPermitted); } }
 
 		/// <summary>
 		/// Waiting means some protected system has a known future availability date; a missing date
 		/// counts as available now. Throws if any of the three profiles is null.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean IsWaiting { get { return (BillPayments.AvailableOn.GetValueOrDefault(DateTime.UtcNow) > DateTime.UtcNow) || (WesternUnion.AvailableOn.GetValueOrDefault(DateTime.UtcNow) > DateTime.UtcNow) || (RemoteDeposits.AvailableOn.GetValueOrDefault(DateTime.UtcNow) > DateTime.UtcNow); } }
 
 		/// <summary>
 		/// Unlike IsWaiting, a missing availability date counts as blocked indefinitely, so a
 		/// system with no date always blocks. Card management is not checked here or in IsWaiting.
 		/// </summary>
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean IsBlocking { get { return (BillPayments.AvailableOn.GetValueOrDefault(DateTime.MaxValue) > DateTime.UtcNow) || (WesternUnion.AvailableOn.GetValueOrDefault(DateTime.MaxValue) > DateTime.UtcNow) || (RemoteDeposits.AvailableOn.GetValueOrDefault(DateTime.MaxValue) > DateTime.UtcNow); } }
     }
 
@@ -160,7 +160,7 @@ namespace Bank.Online.Security
 		[DataAttribute("remote_deposits", type: DataSetType.Read)]
 		public Int32 OutstandingRemoteDeposits { get; protected internal set; }
 
-		[DataIgnore]
+		[IgnoreData]
 		public Boolean FlaggedForReview { get { return (SecurityViolations > 0) || RestrictedAccess || (OutstandingRemoteDeposits > 0); } }
 	}
 }

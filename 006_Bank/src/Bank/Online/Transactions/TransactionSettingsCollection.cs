@@ -2,8 +2,6 @@ using System.Runtime.Serialization;
 using System.Collections.Generic;
 using Enterprise.Serialization;
 using Enterprise.ServiceModel;
-using Enterprise.Data;
-using Enterprise.ServiceModel.Description;
 
 namespace Bank.Online.Transactions
 {

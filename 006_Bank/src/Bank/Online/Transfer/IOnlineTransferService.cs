@@ -1,7 +1,6 @@
 namespace Bank.Online.Transfer
 {
     using Enterprise;
-    using Enterprise.Portable.Services;
 
     /// <summary>
     /// Synchronous client contract for scheduling, listing, changing and cancelling transfers.

@@ -1,0 +1,91 @@
+using System;
+using Enterprise;
+using Enterprise.Security.Authentication;
+using Enterprise.Security.Authentication.Challenges;
+using Enterprise.Serialization;
+using Bank.Vendors.CSID.Enrollment;
+using Xunit;
+
+namespace Tests.Enterprise
+{
+    public class JsonSerializerTests
+    {
+        [Fact]
+        public void BankContractRoundTripHonoursEachMembersDirection()
+        {
+            var response = new CreditScoreEnrollmentResponse { Nonce = "n-1", IsLocked = true, Code = "ok" };
+
+            // Unfiltered, every member goes both ways.
+            var back = Deserializer.JsonContract<CreditScoreEnrollmentResponse>(Serializer.JsonContract(response));
+            Assert.Equal("n-1", back.Nonce);
+            Assert.True(back.IsLocked);
+            Assert.Equal("ok", back.Code);
+
+            // Written for Out: the Out members only, not the Read or Content ones.
+            var outbound = new JsonSerializationOptions();
+            outbound.OutputData.Add(DataSetType.Out);
+            var written = JsonObject.ParseDictionary(Serializer.JsonContract(response, outbound));
+            Assert.Equal("n-1", written["nonce"]);
+            Assert.False(written.ContainsKey("status_code"));
+
+            // Read for In: the Read members are taken, the Out-only ones skipped.
+            var inbound = new JsonDeserializationOptions();
+            inbound.InputData.Add(DataSetType.In);
+            var read = Deserializer.JsonContract<CreditScoreEnrollmentResponse>(
+                "{\"nonce\":\"n-2\",\"is_locked\":true,\"requires_challenge\":true}", inbound);
+            Assert.True(read.RequiresSecurityChallenge);
+            Assert.Null(read.Nonce);
+            Assert.False(read.IsLocked);
+        }
+
+        [Fact]
+        public void ChallengeIsReadAsTheDerivedTypeItsMessageNames()
+        {
+            // Read without ever writing the type first, as the app does with a server's answer.
+            var response = Deserializer.JsonContract<AuthenticationResponse>(
+                "{\"status_code\":\"200\",\"result\":{\"id\":\"1\"},\"challenges\":[{\"id\":\"3\",\"required\":true,\"question\":\"First pet?\",\"$type\":\"question\"}]}");
+
+            Assert.Equal(AuthenticationResult.Challenge, (AuthenticationResult)response.Result);
+            var challenge = Assert.IsType<SecurityQuestionChallenge>(Assert.Single(response.Challenges));
+            Assert.Equal(3, challenge.Id);
+            Assert.Equal("First pet?", challenge.Question);
+        }
+
+        [Fact]
+        public void NullsAreLeftOutAndEnumsReadByNameOrNumber()
+        {
+            var written = JsonObject.ParseDictionary(Serializer.JsonContract(new Sample { Day = DayOfWeek.Friday }));
+            Assert.False(written.ContainsKey("note"));
+            Assert.Equal("Friday", written["day"]);
+
+            var byName = Deserializer.JsonContract<Sample>("{\"day\":\"friday\",\"note\":null}");
+            Assert.Equal(DayOfWeek.Friday, byName.Day);
+            Assert.Null(byName.Note);
+            Assert.Equal(DayOfWeek.Tuesday, Deserializer.JsonContract<Sample>("{\"day\":2}").Day);
+        }
+
+        [Fact]
+        public void DateTimeOffsetMemberKeepsItsOffset()
+        {
+            var when = new DateTimeOffset(2024, 5, 1, 10, 0, 0, TimeSpan.FromHours(2));
+
+            var back = Deserializer.JsonContract<Sample>(Serializer.JsonContract(new Sample { At = when }));
+
+            Assert.Equal(when, back.At);
+            Assert.Equal(TimeSpan.FromHours(2), back.At.Offset);
+        }
+
+        [DataRoot("sample")]
+        public class Sample
+        {
+            [DataAttribute("day")]
+            public DayOfWeek Day { get; set; }
+
+            [DataAttribute("note")]
+            public string Note { get; set; }
+
+            [DataAttribute("at")]
+            public DateTimeOffset At { get; set; }
+        }
+    }
+}
