@@ -1,0 +1,443 @@
+// Stand-in for the bank's online service and the money transfer network behind it (stubs/BankService):
+// membership cards, destinations, quotes (fee and exchange rate from the data file), sending from an
+// account (after the user confirms who they are again) and receiving a transfer into an account.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Bank.Online.Accounts;
+using Bank.Online.WesternUnion;
+using Enterprise.ServiceModel;
+using Microsoft.AspNetCore.Builder;
+
+namespace BankService
+{
+    public static class WesternUnionEndpoints
+    {
+        /// <summary>How long a confirmed identity allows sending.</summary>
+        public static readonly TimeSpan TrustLifetime = TimeSpan.FromMinutes(10);
+
+        public static void Map(WebApplication app)
+        {
+            app.Api<WesternUnionNonceResponse>("POST", "western_union/nonce", Nonce);
+            app.Api<WesternUnionProfileResponse>("POST", "western_union/profile", Profile);
+            app.Api<WesternUnionSearchResponse>("GET", "western_union", Search);
+            app.Api<MoneyTransferResponse>("POST", "western_union", Get);
+            app.Api<DestinationRegionResponse>("POST", "western_union/region", Region);
+            app.Api<DestinationRegionResponse>("POST", "western_union/places", Places);
+            app.Api<SendMoneyTransferResponse>("POST", "western_union/send", Quote);
+            app.Api<SendMoneyTransferResponse>("PUT", "western_union/send", Quote);
+            app.Api<SendMoneyTransferResponse>("POST", "western_union/send/validate", Validate);
+            app.Api<CompleteSendMoneyTransferResponse>("POST", "western_union/send/commit", Commit);
+            app.Api<ReceiveMoneyTransferResponse>("PUT", "western_union/receive", ReceiveValidate);
+            app.Api<CompleteReceiveMoneyTransferResponse>("POST", "western_union/receive/commit", ReceiveCommit);
+            // One route for reading a card, listing cards and adding one, told apart by the request.
+            app.Api("POST", "western_union/membership",
+                    c => IsAdd(c) ? typeof(VerifyMembershipResponse) : typeof(CardMembershipResponse),
+                    c => IsAdd(c) ? AddMembership(c) : (IAck)GetMembership(c));
+            app.Api<RemoveMembershipResponse>("DELETE", "western_union/membership", RemoveMembership);
+        }
+
+        private static WesternUnionRecord Network(Call c) => c.Bank.WesternUnion;
+
+        private static string NewNonce(Call c) => TransferEndpoints.Nonce(c, "western_union");
+
+        private static WesternUnionNonceResponse Nonce(Call c) => Contract.Fill(new WesternUnionNonceResponse(), new { Nonce = NewNonce(c) });
+
+        private static DestinationRegion ToRegion(WuCountry r, string type) =>
+            Contract.New<DestinationRegion>(new
+            {
+                r.Id,
+                r.Name,
+                Type = type,
+                EnglishName = r.Name,
+                LocalName = r.Name,
+                RequiresSubregion = r.Regions.Count > 0,
+                RequiresPlace = r.Places.Count > 0,
+                SupportsCurrencyFixation = true,
+            });
+
+        private static CardMembership ToCard(WuMembership m) =>
+            Contract.New<CardMembership>(new { Nonce = m.Number, Oid = m.Number, m.Number, m.GivenName, m.Surname, PointsEarned = (decimal?)m.Points });
+
+        private static BankAccountReferenceCollection Accounts(Call c)
+        {
+            var list = new BankAccountReferenceCollection();
+            list.AddRange(c.User.Accounts.Select(a => Mapping.Reference(c.Bank, c.User, a)));
+            return list;
+        }
+
+        private static IEnumerable<WuMembership> Cards(Call c) =>
+            Network(c).Memberships.Where(m => m.Owner == c.User.Username && m.Linked);
+
+        private static WesternUnionProfileResponse Profile(Call c)
+        {
+            var countries = new DestinationRegionCollection();
+            countries.AddRange(Network(c).Countries.Select(x => ToRegion(x, "country")));
+            var cards = new CardMembershipCollection();
+            cards.AddRange(Cards(c).Select(ToCard));
+            var nonce = NewNonce(c);
+            return Contract.Fill(new WesternUnionProfileResponse(), new
+            {
+                Nonce = nonce,
+                Profile = Contract.New<WesternUnionProfile>(new { Nonce = nonce, MissingInformation = false, SystemProtection = AccountEndpoints.Open() }),
+                Countries = countries,
+                ReceiveAccounts = Accounts(c),
+                SendAccounts = Accounts(c),
+                Memberships = cards,
+                Receivers = Receivers(c),
+            });
+        }
+
+        private static PersonCollection Receivers(Call c)
+        {
+            var people = new PersonCollection();
+            people.AddRange(c.User.WuTransfers.Where(t => t.Direction == "send" && t.Status == "Complete")
+                .GroupBy(t => (t.GivenName, t.Surname, t.Country)).Select(g => Person(c, g.Last())));
+            return people;
+        }
+
+        private static Person Person(Call c, WuTransferRecord t)
+        {
+            var country = Network(c).Countries.FirstOrDefault(x => x.Id == t.Country);
+            var region = country?.Regions.FirstOrDefault(x => x.Id == t.Region);
+            var place = region?.Places.FirstOrDefault(x => x.Id == t.Place);
+            var surname = new SurnameCollection();
+            surname.Add(t.Surname);
+            return Contract.New<Person>(new
+            {
+                Oid = $"{t.GivenName}-{t.Surname}-{t.Country}".ToUpperInvariant(),
+                Country = country == null ? null : ToRegion(country, "country"),
+                Region = region == null ? null : ToRegion(region, "region"),
+                Place = place == null ? null : Contract.New<DestinationPlace>(new { place.Id, place.Name, Type = "city" }),
+                t.GivenName,
+                Surname = surname,
+                t.Membership,
+            });
+        }
+
+        private static CurrencyDetail Currency(WuCountry country) =>
+            Contract.New<CurrencyDetail>(new { Code = country.Currency, Name = country.CurrencyName, UnitScale = 2, MinimumAmount = 1m, MaximumAmount = 1000000m });
+
+        private static SendMoneyTransfer ToSend(Call c, WuTransferRecord t)
+        {
+            var country = Network(c).Countries.First(x => x.Id == t.Country);
+            var account = c.User.FindAccount(t.Account);
+            var card = Network(c).Memberships.FirstOrDefault(m => m.Number == t.Membership);
+            return Contract.New<SendMoneyTransfer>(new
+            {
+                Id = t.Id.ToString(),
+                Status = Enum.Parse<MoneyTransferStatus>(t.Status),
+                Completed = t.Completed ?? t.Created,
+                MTCN = t.Mtcn,
+                Sender = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Receiver = Person(c, t),
+                Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
+                Membership = card == null ? null : ToCard(card),
+                PointsEarned = card == null ? null : (decimal?)Math.Floor(t.Amount / 10),
+                Currency = Currency(country),
+                Amount = (decimal?)t.Amount,
+                AmountCurrency = CurrencySource.Origination,
+                ServiceOffering = Offering(t),
+                QuestionAvailability = (QuestionAvailability?)QuestionAvailability.Optional,
+                t.Question,
+                ShowDisputeDisclosure = (bool?)true,
+            });
+        }
+
+        private static ReceiveMoneyTransfer ToReceive(Call c, WuTransferRecord t)
+        {
+            var country = Network(c).Countries.FirstOrDefault(x => x.Id == t.Country);
+            var account = c.User.FindAccount(t.Account);
+            return Contract.New<ReceiveMoneyTransfer>(new
+            {
+                Id = t.Id.ToString(),
+                Status = Enum.Parse<MoneyTransferStatus>(t.Status),
+                Completed = t.Completed ?? t.Created,
+                MTCN = t.Mtcn,
+                Sender = Person(c, t),
+                Receiver = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
+                Currency = Contract.New<CurrencyDetail>(new { Code = "USD", Name = "US Dollar", UnitScale = 2 }),
+                Amount = (decimal?)t.Amount,
+                ExchangeRate = (decimal?)1m,
+                PrincipalAmount = (decimal?)t.Amount,
+                GrossAmount = (decimal?)t.Amount,
+                Message = country == null ? null : $"Sent from {country.Name}",
+            });
+        }
+
+        private static ServiceOffering Offering(WuTransferRecord t) =>
+            Contract.New<ServiceOffering>(new
+            {
+                Reference = "MONEY_IN_MINUTES",
+                Code = "000",
+                Name = "Money in Minutes",
+                ExchangeRate = t.Rate,
+                IsFixedOnSend = (bool?)true,
+                PrincipalAmount = t.Amount,
+                GrossAmount = (decimal?)(t.Amount + t.Fee),
+                PayoutAmount = t.Payout,
+                TotalToReceiver = (decimal?)t.Payout,
+                PayoutMethod = "cash",
+                OriginatorFees = Contract.New<TransactionFees>(new { BaseCharges = (decimal?)t.Fee, Charges = (decimal?)t.Fee }),
+                AvailableForPickup = (DateTime?)DateTime.Now.AddMinutes(15),
+            });
+
+        private static WesternUnionSearchResponse Search(Call c)
+        {
+            var list = new MoneyTransferCollection();
+            list.AddRange(c.User.WuTransfers.Where(t => t.Status != "New").OrderByDescending(t => t.Created)
+                .Select(t => t.Direction == "send" ? (MoneyTransfer)ToSend(c, t) : ToReceive(c, t)));
+            return Contract.Fill(new WesternUnionSearchResponse(), new { IsEnd = (bool?)true, MoneyTransfers = list });
+        }
+
+        private static WuTransferRecord Find(Call c, string id) =>
+            c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == id || t.Mtcn == id) ?? throw new Fault(404, "The money transfer was not found.", "id");
+
+        private static MoneyTransferResponse Get(Call c)
+        {
+            var t = Find(c, c.Text("id"));
+            return Contract.Fill(new MoneyTransferResponse(), new { Transfer = t.Direction == "send" ? (MoneyTransfer)ToSend(c, t) : ToReceive(c, t) });
+        }
+
+        private static DestinationRegionResponse Region(Call c)
+        {
+            var id = c.Text("id");
+            var country = Network(c).Countries.FirstOrDefault(x => x.Id == id) ?? throw new Fault(404, "The country was not found.", "id");
+            var subregions = new DestinationRegionCollection();
+            subregions.AddRange(country.Regions.Select(r => ToRegion(r, "region")));
+            return Contract.Fill(new DestinationRegionResponse(), new { Region = ToRegion(country, "country"), Subregions = subregions });
+        }
+
+        private static DestinationRegionResponse Places(Call c)
+        {
+            var id = c.Text("id");
+            var region = Network(c).Countries.SelectMany(x => x.Regions.Append(x)).FirstOrDefault(r => r.Id == id) ?? throw new Fault(404, "The region was not found.", "id");
+            var places = new DestinationPlaceCollection();
+            places.AddRange(region.Places.Select(p => Contract.New<DestinationPlace>(new { p.Id, p.Name, Type = "city" })));
+            return Contract.Fill(new DestinationRegionResponse(), new { Region = ToRegion(region, "region"), Places = places });
+        }
+
+        /// <summary>Checks a send request and prices it: the draft the review page shows.</summary>
+        private static WuTransferRecord Draft(Call c, SendMoneyTransferRequest request)
+        {
+            var network = Network(c);
+            var account = request.FromAccount == null ? null : c.User.FindAccount(request.FromAccount.Value);
+            if (account == null)
+            {
+                throw new Fault(400, "Choose the account to send from.", "account");
+            }
+            var receiver = request.Receiver ?? throw new Fault(400, "Enter who you are sending money to.", "receiver");
+            var country = network.Countries.FirstOrDefault(x => x.Id == receiver.Country) ?? throw new Fault(400, "Choose the country the money goes to.", "country");
+            if (country.Regions.Count > 0 && country.Regions.All(r => r.Id != receiver.Region))
+            {
+                throw new Fault(400, $"Choose the state in {country.Name}.", "region");
+            }
+            if (string.IsNullOrWhiteSpace(receiver.GivenName) || receiver.Surname == null || receiver.Surname.Count == 0 || string.IsNullOrWhiteSpace(receiver.Surname[0]))
+            {
+                throw new Fault(400, "Enter the receiver's first and last name as on their ID.", "receiver");
+            }
+            if (request.Amount == null || request.Amount <= 0)
+            {
+                throw new Fault(400, "Enter the amount to send.", "amount");
+            }
+            var amount = request.AmountCurrency == CurrencySource.Destination ? Math.Round(request.Amount.Value / country.Rate, 2) : request.Amount.Value;
+            if (amount > network.MaxAmount)
+            {
+                throw new Fault(400, $"You can send up to {network.MaxAmount:C} at a time.", "amount");
+            }
+            if (account.Balance < amount + network.Fee)
+            {
+                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its {network.Fee:C} fee.", "amount");
+            }
+            if (request.Membership != null && Cards(c).All(m => m.Number != request.Membership))
+            {
+                throw new Fault(400, "That membership card is not on your profile.", "membership");
+            }
+            return new WuTransferRecord
+            {
+                Direction = "send",
+                Account = account.Id,
+                Amount = amount,
+                Fee = network.Fee,
+                Rate = country.Rate,
+                Currency = country.Currency,
+                Country = country.Id,
+                Region = receiver.Region,
+                Place = receiver.Place,
+                GivenName = receiver.GivenName.Trim().ToUpperInvariant(),
+                Surname = receiver.Surname[0].Trim().ToUpperInvariant(),
+                Membership = request.Membership,
+                Question = request.Question,
+                Answer = request.Answer,
+                Status = "New",
+                Created = DateTime.Now,
+            };
+        }
+
+        private static bool Trusted(Call c) =>
+            c.Session.Bag.TryGetValue(AuthenticationEndpoints.TrustedKey, out var at) && DateTime.UtcNow - (DateTime)at < TrustLifetime;
+
+        private static SendMoneyTransferResponse SendAnswer<T>(Call c, WuTransferRecord t) where T : SendMoneyTransferResponse, new()
+        {
+            var country = Network(c).Countries.First(x => x.Id == t.Country);
+            var offerings = new ServiceOfferingCollection();
+            offerings.Add(Offering(t));
+            var currencies = new CurrencyCollection();
+            currencies.Add(Currency(country));
+            return Contract.Fill(new T(), new
+            {
+                Nonce = NewNonce(c),
+                Transfer = ToSend(c, t),
+                ServiceOfferings = offerings,
+                DestinationCurrencies = currencies,
+                RequiresSecurityChallenge = (bool?)!Trusted(c),
+                SystemProtection = AccountEndpoints.Open(),
+            });
+        }
+
+        /// <summary>Creates the draft (POST) or replaces it (PUT) and returns the quote.</summary>
+        private static SendMoneyTransferResponse Quote(Call c)
+        {
+            var request = c.Require<SendMoneyTransferRequest>("request");
+            var draft = Draft(c, request);
+            var existing = request.Id == null ? null : c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == request.Id && t.Status == "New");
+            draft.Id = existing?.Id ?? c.Bank.NextId();
+            c.User.WuTransfers.RemoveAll(t => t.Status == "New");
+            c.User.WuTransfers.Add(draft);
+            return SendAnswer<SendMoneyTransferResponse>(c, draft);
+        }
+
+        private static WuTransferRecord CurrentDraft(Call c, string id) =>
+            c.User.WuTransfers.FirstOrDefault(t => t.Status == "New" && (id == null || t.Id.ToString() == id))
+            ?? throw new Fault(400, "Start the transfer again: the quote has expired.");
+
+        private static SendMoneyTransferResponse Validate(Call c)
+        {
+            var request = c.Require<SendMoneyTransferRequest>("request");
+            var existing = CurrentDraft(c, request.Id);
+            var draft = Draft(c, request);
+            draft.Id = existing.Id;
+            c.User.WuTransfers.Remove(existing);
+            c.User.WuTransfers.Add(draft);
+            return SendAnswer<SendMoneyTransferResponse>(c, draft);
+        }
+
+        private static CompleteSendMoneyTransferResponse Commit(Call c)
+        {
+            var request = c.Require<MoneyTransferRequest>("request");
+            var draft = CurrentDraft(c, request.Id);
+            if (!Trusted(c))
+            {
+                throw new Fault(403, "Confirm your identity before sending money.");
+            }
+            var account = c.User.FindAccount(draft.Account);
+            if (account.Balance < draft.Amount + draft.Fee)
+            {
+                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its fee.", "amount");
+            }
+            var country = Network(c).Countries.First(x => x.Id == draft.Country);
+            draft.Mtcn = BankStore.NewCode(10);
+            account.Post(-draft.Amount, $"WESTERN UNION TO {draft.GivenName} {draft.Surname} ({country.Name}) MTCN {draft.Mtcn}", "Western Union");
+            account.Post(-draft.Fee, $"WESTERN UNION FEE MTCN {draft.Mtcn}", "Fee");
+            draft.Status = "Complete";
+            draft.Completed = DateTime.Now;
+            var card = Network(c).Memberships.FirstOrDefault(m => m.Number == draft.Membership);
+            if (card != null)
+            {
+                card.Points += Math.Floor(draft.Amount / 10);
+            }
+            Console.WriteLine($"[bank] {c.User.Username} sent {draft.Amount:0.00} USD to {draft.GivenName} {draft.Surname} in {country.Name}: MTCN {draft.Mtcn}");
+            return (CompleteSendMoneyTransferResponse)SendAnswer<CompleteSendMoneyTransferResponse>(c, draft);
+        }
+
+        private static WuIncoming Incoming(Call c, string mtcn) =>
+            Network(c).Incoming.FirstOrDefault(i => !i.Received && i.To == c.User.Username && i.Mtcn == new string((mtcn ?? string.Empty).Where(char.IsDigit).ToArray()));
+
+        /// <summary>Looks up a transfer sent to the user by its control number and amount.</summary>
+        private static ReceiveMoneyTransferResponse ReceiveValidate(Call c)
+        {
+            var request = c.Require<ReceiveMoneyTransferRequest>("request");
+            var incoming = Incoming(c, request.MTCN);
+            if (incoming == null || incoming.Amount != request.Amount)
+            {
+                throw new Fault(400, "No transfer to you matches that tracking number (MTCN) and amount.", "mtcn");
+            }
+            var account = c.User.FindAccount(request.ToAccount);
+            if (account == null)
+            {
+                throw new Fault(400, "Choose the account to receive the money into.", "to_account");
+            }
+            c.User.WuTransfers.RemoveAll(t => t.Direction == "receive" && t.Status == "New");
+            var record = new WuTransferRecord
+            {
+                Id = c.Bank.NextId(), Direction = "receive", Mtcn = incoming.Mtcn, Account = account.Id, Amount = incoming.Amount, Rate = 1m,
+                Currency = "USD", Country = incoming.Country, GivenName = incoming.SenderGiven, Surname = incoming.SenderSurname, Status = "New", Created = DateTime.Now,
+            };
+            c.User.WuTransfers.Add(record);
+            return ReceiveAnswer<ReceiveMoneyTransferResponse>(c, record);
+        }
+
+        private static T ReceiveAnswer<T>(Call c, WuTransferRecord record) where T : ReceiveMoneyTransferResponse, new() =>
+            Contract.Fill(new T(), new
+            {
+                Nonce = NewNonce(c),
+                Accounts = Accounts(c),
+                Transfer = ToReceive(c, record),
+                IsReceiveLocked = false,
+                SystemProtection = AccountEndpoints.Open(),
+            });
+
+        private static CompleteReceiveMoneyTransferResponse ReceiveCommit(Call c)
+        {
+            var request = c.Require<MoneyTransferRequest>("request");
+            var record = c.User.WuTransfers.FirstOrDefault(t => t.Direction == "receive" && t.Status == "New" && (request.Id == null || t.Id.ToString() == request.Id || t.Mtcn == request.Id))
+                ?? throw new Fault(400, "Look up the transfer again: it has expired.");
+            var incoming = Incoming(c, record.Mtcn) ?? throw new Fault(409, "This transfer has already been received.");
+            var account = c.User.FindAccount(record.Account);
+            account.Post(record.Amount, $"WESTERN UNION FROM {record.GivenName} {record.Surname} MTCN {record.Mtcn}", "Western Union");
+            incoming.Received = true;
+            record.Status = "Complete";
+            record.Completed = DateTime.Now;
+            Console.WriteLine($"[bank] {c.User.Username} received {record.Amount:0.00} USD, MTCN {record.Mtcn}");
+            return ReceiveAnswer<CompleteReceiveMoneyTransferResponse>(c, record);
+        }
+
+        private static bool IsAdd(Call c) =>
+            c.Args.TryGetValue("request", out var value) && value is IDictionary<string, object> request && request.ContainsKey("number");
+
+        private static CardMembershipResponse GetMembership(Call c)
+        {
+            var request = c.Arg<CardMembershipRequest>("request");
+            var card = request?.Id == null ? Cards(c).FirstOrDefault() : Cards(c).FirstOrDefault(m => m.Number == request.Id);
+            if (request?.Id != null && card == null)
+            {
+                throw new Fault(404, "That membership card is not on your profile.", "id");
+            }
+            return Contract.Fill(new CardMembershipResponse(), new { Membership = card == null ? null : ToCard(card), Receivers = Receivers(c) });
+        }
+
+        /// <summary>Links a membership card: it must be the user's card (same name) in the network.</summary>
+        private static VerifyMembershipResponse AddMembership(Call c)
+        {
+            var request = c.Require<AddMembershipRequest>("request");
+            var number = new string((request.Number ?? string.Empty).Where(char.IsDigit).ToArray());
+            var card = Network(c).Memberships.FirstOrDefault(m => m.Number == number);
+            if (card == null || !string.Equals(card.Surname, c.User.LastName, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new Fault(400, "We couldn't find a membership card with that number in your name.", "number");
+            }
+            card.Owner = c.User.Username;
+            card.Linked = true;
+            return Contract.Fill(new VerifyMembershipResponse(), new { Membership = ToCard(card), Receivers = Receivers(c), SystemProtection = AccountEndpoints.Open() });
+        }
+
+        private static RemoveMembershipResponse RemoveMembership(Call c)
+        {
+            var request = c.Require<RemoveMembershipRequest>("request");
+            var card = Cards(c).FirstOrDefault(m => m.Number == request.Membership) ?? throw new Fault(404, "That membership card is not on your profile.", "membership");
+            card.Linked = false;
+            return Contract.Fill(new RemoveMembershipResponse(), new { CardMembership = ToCard(card), SystemProtection = AccountEndpoints.Open() });
+        }
+    }
+}
