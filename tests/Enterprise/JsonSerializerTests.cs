@@ -52,6 +52,18 @@ namespace Tests.Enterprise
         }
 
         [Fact]
+        public void SignInRequestWithItsParametersIsReadBack()
+        {
+            var request = new AuthenticationRequest { User = new UserCredentials { PrincipalName = "alice", Password = "pw" } };
+            request.User.Parameters["device"] = "phone";
+
+            var back = Deserializer.JsonContract<AuthenticationRequest>(Serializer.JsonContract(request));
+
+            Assert.Equal("alice", back.User.PrincipalName);
+            Assert.Equal("phone", back.User.Parameters["device"]);
+        }
+
+        [Fact]
         public void NullsAreLeftOutAndEnumsReadByNameOrNumber()
         {
             var written = JsonObject.ParseDictionary(Serializer.JsonContract(new Sample { Day = DayOfWeek.Friday }));

@@ -123,15 +123,16 @@ namespace Enterprise.Reflection
 			this.MemberInfo = info;
 			PropertyInfo prop = info as PropertyInfo;
 			FieldInfo field = info as FieldInfo;
-			// Read and write are always reported true, regardless of whether the property has a
-			// getter or setter or the field is read-only.
-			this.CanRead = this.CanWrite = true;
 			if ( prop != null )
 			{
 				this.ArgumentType = prop.PropertyType;
+				this.CanRead = prop.GetGetMethod( true ) != null;
+				this.CanWrite = prop.GetSetMethod( true ) != null;
 			}
 			else
 			{
+				this.CanRead = true;
+				this.CanWrite = !field.IsInitOnly;
 				// Any member that is neither a property nor a field makes field null here and
 				// throws NullReferenceException.
 				this.ArgumentType = field.FieldType;
