@@ -22,10 +22,28 @@ namespace Bank.Online.Accounts
         DebitCard,
 
         /// <summary>
+        /// Credit card accounts, held as DebitCard.
+        /// </summary>
+        [EnumMember]
+        CreditCard = DebitCard,
+
+        /// <summary>
+        /// Revolving credit (card) accounts, held as DebitCard.
+        /// </summary>
+        [EnumMember]
+        RevolvingCredit = DebitCard,
+
+        /// <summary>
         /// Deposits which have varying maturity dates.  This category includes all defined CD accounts.
         /// </summary>
         [EnumMember]
         CertificateOfDeposit,
+
+        /// <summary>
+        /// Term deposits, held as CertificateOfDeposit.
+        /// </summary>
+        [EnumMember]
+        Term = CertificateOfDeposit,
 
         /// <summary>
         /// Loans where the monthly payment is made up of principal and interest.  This category also includes Contracts (which are similar,
@@ -34,6 +52,24 @@ namespace Bank.Online.Accounts
         /// </summary>
         [EnumMember]
         ConsolidatedLoan,
+
+        /// <summary>
+        /// Installment loans, held as ConsolidatedLoan.
+        /// </summary>
+        [EnumMember]
+        InstallmentLoan = ConsolidatedLoan,
+
+        /// <summary>
+        /// Loans, held as ConsolidatedLoan.
+        /// </summary>
+        [EnumMember]
+        Loan = ConsolidatedLoan,
+
+        /// <summary>
+        /// Home loans (mortgages), held as ConsolidatedLoan.
+        /// </summary>
+        [EnumMember]
+        HomeLoan = ConsolidatedLoan,
 
         /// <summary>
         /// Promise of funds by customers
@@ -64,6 +100,18 @@ namespace Bank.Online.Accounts
         /// </summary>
         [EnumMember]
         LineOfCredit,
+
+        /// <summary>
+        /// Revolving lines, held as LineOfCredit.
+        /// </summary>
+        [EnumMember]
+        Revolving = LineOfCredit,
+
+        /// <summary>
+        /// Lines, held as LineOfCredit.
+        /// </summary>
+        [EnumMember]
+        Line = LineOfCredit,
         
         /// <summary>
         /// General Ledger Accounts
@@ -76,6 +124,30 @@ namespace Bank.Online.Accounts
         /// </summary>
         [EnumMember]
         Savings,
+
+        /// <summary>
+        /// Deposit accounts as one family, retirement deposits included (11).
+        /// </summary>
+        [EnumMember]
+        Deposits,
+
+        /// <summary>
+        /// Deposit accounts, held as Deposits.
+        /// </summary>
+        [EnumMember]
+        Deposit = Deposits,
+
+        /// <summary>
+        /// Home equity lines of credit (12).
+        /// </summary>
+        [EnumMember]
+        Heloc,
+
+        /// <summary>
+        /// Checking and savings accounts as one family (13).
+        /// </summary>
+        [EnumMember]
+        CheckingAndSavings,
 
         /// <summary>
         /// Account type not otherwise defined.

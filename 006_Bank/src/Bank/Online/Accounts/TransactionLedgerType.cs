@@ -26,5 +26,11 @@ namespace Bank.Online.Accounts
         /// </summary>
         [EnumMember]
         Credit = 2,
+
+        /// <summary>
+        /// The current ledger as a whole, debits and credits together.
+        /// </summary>
+        [EnumMember]
+        Current = 3,
     }
 }

@@ -13,5 +13,14 @@ namespace Bank.Online.Org
 		
 		[EnumMember]
 		Closed,
+
+		/// <summary>
+		/// Unavailable is Closed; AlwaysOpen is 2 (open around the clock).
+		/// </summary>
+		[EnumMember]
+		Unavailable = Closed,
+
+		[EnumMember]
+		AlwaysOpen,
     }
 }

@@ -97,5 +97,26 @@ namespace Bank.Online.Security
 
 		[EnumMember]
         CreditScore = 0x2000000,
+
+		[EnumMember]
+		WesternUnionFXSend = 0x4000000,
+
+		[EnumMember]
+		WesternUnionRTSend = 0x8000000,
+
+		[EnumMember]
+		WesternUnion = 0x10000000,
+
+		[EnumMember]
+		WesternUnionInternet = 0x20000000,
+
+		[EnumMember]
+		O_WesternUnion = 0x40000000,
+
+		/// <summary>
+		/// The top bit, so this value is negative as an int.
+		/// </summary>
+		[EnumMember]
+		O_ThirdPartyWesternUnion = unchecked((int)0x80000000),
     }
 }

@@ -15,10 +15,9 @@ namespace Enterprise.Security.Authentication
         /// </summary>
         [DataMember]
         [DataAttribute("severity", DataSetType.Optional)]
-        public MessageSeverity Severity
+        public MessageSeverity? Severity
         {
-            // Severity is a non-nullable enum, so an absent attribute reads as the enum's default
-            // value.
+            // Severity is nullable, so an absent attribute reads as null rather than a severity.
             get;
             set;
         }

@@ -8,8 +8,9 @@ namespace Enterprise.Security.Authentication
     public enum MessageSeverity
     {
         /// <summary>
-        /// Informational is 0 and Critical is 3. The values rise in declaration order.
+        /// None is -1, Informational is 0 and Critical is 3. The values rise in declaration order.
         /// </summary>
+        [EnumMember] None = -1,
         [EnumMember] Informational = 0,
         [EnumMember] Warning,
         [EnumMember] Error,
