@@ -46,7 +46,8 @@ namespace BankService
         public static FeatureAccess Access(AccountRecord a) =>
             Flags<FeatureAccess>("General", "TransactionHistory", "PendingTransactions", "TransferTo", "TransferFrom", "StatementImages",
                                  "EstatementManagement", "RemoteDeposit", IsSavings(a) ? null : "BillPay", IsSavings(a) ? null : "CardManagement",
-                                 "WesternUnionSend", "WesternUnionReceive", "CreditScore", "CheckImages");
+                                 "WesternUnionSend", "WesternUnionReceive", "WesternUnionFXSend", "WesternUnionRTSend", "WesternUnion",
+                                 "WesternUnionInternet", "O_WesternUnion", "O_ThirdPartyWesternUnion", "CreditScore", "CheckImages");
 
         public static BankAccount Account(BankStore bank, UserRecord user, AccountRecord a) =>
             Contract.New<BankAccount>(new
