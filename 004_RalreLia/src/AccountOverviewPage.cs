@@ -550,7 +550,7 @@ namespace RalreLia
                     }
                     else if (SessionCache.CreditScoreProfile.Enrollment.Decision == OptInDecision.OptOut)
                         csUserStatus = CreditScoreUserStatus.csOptOut;
-                    else if (SessionCache.CreditScoreProfile.Enrollment.Decision == OptInDecision.Unknown)
+                    else if (SessionCache.CreditScoreProfile.Enrollment.Decision == OptInDecision.Undecided)
                         csUserStatus = CreditScoreUserStatus.csUnEnrolled;
                     else
                         csUserStatus = CreditScoreUserStatus.csInvalid;
@@ -682,9 +682,9 @@ namespace RalreLia
                     {
                         Command = new Command(async () =>
                         {
-                            ActivateBioMetricsCSPage vc = new ActivateBioMetricsCSPage();
+                            RalreLia.BioMetrics.ActivateBioMetricsCSPage vc = new RalreLia.BioMetrics.ActivateBioMetricsCSPage();
 
-                            vc.Activated += async (object o, ActivateBioMetricsEventArgs e) =>
+                            vc.Activated += async (object o, RalreLia.BioMetrics.ActivateBioMetricsEventArgs e) =>
                             {
                                 if (e.State)
                                     await toastHelper.ShowToast(StringHelper.GetBioToastTitle(true), BiometricsResources.BiometricsToastText, 3.5);

@@ -9,7 +9,6 @@ using Syncfusion.Licensing;
 using RalreLia.BioMetrics;
 using RalreLia.Interfaces;
 using Rg.Plugins.Popup.Services;
-using RalreLia.Collections;
 using System.Reflection;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
@@ -191,7 +190,7 @@ namespace RalreLia
                 {
                     SetLoginFingerprintVisibility(false);
                 }
-                else if (bioStatus == BiometricsAvailability.NotAvailable)
+                else if (bioStatus == BiometricsAvailability.None)
                 {
                     // Biometrics that were available before but have since gone, for example
                     // because all fingerprints were removed, make every stored biometric profile

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using RalreLia.Bank.Online;
-using RalreLia.Bank.Online.Accounts;
+using Bank.Online.Accounts;
 
 namespace RalreLia
 {

@@ -32,7 +32,7 @@ namespace RalreLia
         {
             get {
                 if (this.Status == TransactionStatus.Rejected)
-                    return TransactionStatus.Complete.ToString();
+                    return TransactionStatus.Posted.ToString();
 
                 return this.Status.ToString(); }
         }
@@ -74,7 +74,7 @@ namespace RalreLia
         {
             get
             {
-                return IsNegativeBalance && this.Status == TransactionStatus.Complete;
+                return IsNegativeBalance && this.Status == TransactionStatus.Posted;
             }
         }
         public Xamarin.Forms.Color DateTextColor

@@ -8,9 +8,9 @@ namespace RalreLia
     /// This wrapper turns off iOS large titles and keeps content inside the safe area. On Android
     /// it sets white bar text.
     /// </summary>
-    public class AppNavigation : NavigationPage
+    public class AppNavigation : Xamarin.Forms.NavigationPage
     {
-        public AppNavigation(Page page) : base(page)
+        public AppNavigation(Xamarin.Forms.Page page) : base(page)
         {
             On<iOS>().SetPrefersLargeTitles(false);
             On<iOS>().SetUseSafeArea(true);
@@ -23,9 +23,9 @@ namespace RalreLia
     /// <summary>
     /// This sets the wrapped page's background to white, and makes no iOS bar changes.
     /// </summary>
-    public class ModalNavigation : NavigationPage
+    public class ModalNavigation : Xamarin.Forms.NavigationPage
     {
-        public ModalNavigation(Page page) : base(page)
+        public ModalNavigation(Xamarin.Forms.Page page) : base(page)
         {
             page.BackgroundColor = Color.White;
         }
@@ -35,11 +35,11 @@ namespace RalreLia
     /// This hides the navigation bar for the root page only. Pages pushed later still show the bar
     /// unless they hide it themselves.
     /// </summary>
-    public class HiddenNavigation : NavigationPage
+    public class HiddenNavigation : Xamarin.Forms.NavigationPage
     {
-        public HiddenNavigation(Page page) : base(page)
+        public HiddenNavigation(Xamarin.Forms.Page page) : base(page)
         {
-            NavigationPage.SetHasNavigationBar(page, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(page, false);
         }
     }
 
@@ -47,18 +47,18 @@ namespace RalreLia
     /// It applies the same iOS settings as AppNavigation, but leaves Android bar text at its
     /// default.
     /// </summary>
-    public class SYMEREXAppNavigation : NavigationPage
+    public class SYMEREXAppNavigation : Xamarin.Forms.NavigationPage
     {
-        public SYMEREXAppNavigation(Page page) : base(page)
+        public SYMEREXAppNavigation(Xamarin.Forms.Page page) : base(page)
         {
             On<iOS>().SetPrefersLargeTitles(false);
             On<iOS>().SetUseSafeArea(true);
         }
     }
 
-    public class SYMEREXTopAppNavigation : NavigationPage
+    public class SYMEREXTopAppNavigation : Xamarin.Forms.NavigationPage
     {
-        public SYMEREXTopAppNavigation(Page page) : base(page)
+        public SYMEREXTopAppNavigation(Xamarin.Forms.Page page) : base(page)
         {
             On<iOS>().SetPrefersLargeTitles(false);
             On<iOS>().SetUseSafeArea(true);

@@ -1,12 +1,10 @@
 using System;
 using Bank.Online.Scheduling;
 using Xamarin.Forms;
-using Syncfusion.Buttons.XForms;
 using FFImageLoading.Forms;
 using Bank.Online;
 using RalreLia.CustomRenderers;
 using Rg.Plugins.Popup.Services;
-using RalreLia.Popups;
 
 
 namespace RalreLia
@@ -150,13 +148,13 @@ namespace RalreLia
             // through to an empty label.
             switch (task.Frequency.Value)
             {
-                case DateFrequency.weekly:
+                case DateFrequency.Weekly:
                     if (task.Interval == 1)
                         return AppResources.FrequencyWeekly;
                     if (task.Interval == 2)
                         return AppResources.FrequencyBiWeekly;
                     break;
-                case DateFrequency.monthly:
+                case DateFrequency.Monthly:
                     if (task.Interval == 1)
                         return AppResources.FrequencyMonthly;
                     if (task.Interval == 2)

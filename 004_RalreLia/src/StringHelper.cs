@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
@@ -129,6 +130,25 @@ namespace RalreLia
             if (Regex.Match(passwordEntry, AppResources.PasswordComplexityRegexMask).Success)
                 passedRegex++;
             return passedRegex >= 3;
+        }
+
+        /// <summary>
+        /// Looks the key up in the app's string table (AppResources, in its current culture); a key
+        /// the table does not hold gives the key itself.
+        /// </summary>
+        public static string ToLocalizedString(this string key)
+        {
+            return AppResources.ResourceManager.GetString(key, AppResources.Culture) ?? key;
+        }
+
+        /// <summary>
+        /// Reads the key's entry in the app's string table as a whole number; a missing or
+        /// non-numeric entry gives 0.
+        /// </summary>
+        public static int ToResourceInt(this string key)
+        {
+            int.TryParse(AppResources.ResourceManager.GetString(key, CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value);
+            return value;
         }
     }
 }

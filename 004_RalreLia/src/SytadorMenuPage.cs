@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Bank.Online.Transfers;
-using Plugin.Settings.Abstractions;
 using RalreLia.Services;
 using RalreLia.Controls;
 using RalreLia.Helpers;
@@ -12,16 +10,13 @@ using RalreLia.BioMetrics;
 using RalreLia.Pages.Faq;
 using RalreLia.Pages.Terms;
 using RalreLia.WesternUnion.Views;
-using RalreLia.WesternUnion.Models;
 using RalreLia.CustomRenderers;
 using RalreLia.Authentication;
 
 using RalreLia.Locations;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using Bank.Online.Transactions.Models;
 using RalreLia.Views;
-using RalreLia.Transactions.Views;
 using RalreLia.ContactUs;
 using RalreLia.Config;
 using RalreLia.Loans.Views;

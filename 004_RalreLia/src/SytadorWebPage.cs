@@ -3,7 +3,6 @@ using Rg.Plugins.Popup.Pages;
 using Syncfusion.SfNavigationDrawer.XForms;
 using RalreLia.Config;
 using Xamarin.Forms;
-using Core.CollectionViewModels;
 using RalreLia.CustomRenderers;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

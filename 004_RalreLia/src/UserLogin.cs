@@ -3,17 +3,12 @@ using Xamarin.Forms;
 using RalreLia.Helpers;
 using RalreLia.CustomRenderers;
 using RalreLia.Controls;
-using RalreLia.Transactions.Views;
 using RalreLia.DebitCards.Views;
 using RalreLia.Statements.Views;
 using RalreLia.Config;
 using RalreLia.Loans.Views;
 using RalreLia.BioMetrics;
-using Bank.Online.Client;
-using Bank.Online.Transfers;
 using Bank.Online.Security;
-using RalreLia.ApplicationSettings.Views;
-using Bank.Online.Transactions.Models;
 using RalreLia.Services;
 
 namespace RalreLia

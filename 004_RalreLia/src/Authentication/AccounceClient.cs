@@ -34,7 +34,7 @@ namespace RalreLia.Authentication
             api.OnSuccess = success;
 
             // Any platform other than iOS is reported as Android.
-            api.Add<NoticePlatform>("platform", Device.RuntimePlatform == Device.iOS ? NoticePlatform.Ios : NoticePlatform.Android);
+            api.Add<NoticePlatform>("platform", Device.RuntimePlatform == Device.iOS ? NoticePlatform.iOS : NoticePlatform.Android);
             // Only the two-letter language code of the current culture is sent, so regional
             // variants of one language share announcements.
             api.Add<string>("culture", CultureInfo.CurrentCulture.TwoLetterISOLanguageName);

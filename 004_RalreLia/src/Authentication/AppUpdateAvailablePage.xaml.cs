@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using RalreLia.CustomRenderers;
 using RalreLia.Controls;
-using RalreLia.UIElements;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -484,7 +484,7 @@ namespace RalreLia.Authentication
                 string title;
                 // A missing severity is shown with the Information title, and Critical shares the
                 // Error title. Each message is queued as its own alert, in server order.
-                switch (authMessage.Severity ?? MessageSeverity.Information)
+                switch (authMessage.Severity ?? MessageSeverity.Informational)
                 {
                     case MessageSeverity.Critical:
                     case MessageSeverity.Error:
@@ -540,7 +540,7 @@ namespace RalreLia.Authentication
                                 // response while the modal may still be closing.
                                 modalStack[modalStack.Count - 1].Navigation.PopModalAsync(App.IsAnimationEnabled);
                             }
-                            (((ResetForgotPasswordPage)navStack[navStack.Count - 1]).ProcessServerMessage(response));
+                            ((ResetForgotPasswordPage)navStack[navStack.Count - 1]).ProcessServerMessage(response);
                             return true;
                         }
                         else if (credentialsChallenge.Type.Equals("otp_email") && message.Caller.GetType() == typeof(AddEmailOfferPage) && response.Messages != null && response.Messages.Count > 0)

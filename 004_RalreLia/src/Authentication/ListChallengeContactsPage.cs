@@ -164,12 +164,12 @@ namespace RalreLia.Authentication
             if (IsWesternUnion)
             {
                 WesternUnionClient api = new WesternUnionClient(this);
-                _ = await api.Send(_issued, contact.Id);
+                await api.Send(_issued, contact.Id);
             }
             else
             {
                 var api = new AuthenticationClient(this);
-                _ = await api.Send(_issued, contact.Id);
+                await api.Send(_issued, contact.Id);
             }
         }
     }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Common;
 using Enterprise.Security.Authentication;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
@@ -14,12 +13,10 @@ using RalreLia.ContactUs;
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
 using RalreLia.Locations;
-using RalreLia.MainMenu;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalreLia.Controls;
-using RalreLia.Controls.Popups;
 using RalreLia.Services;
 
 #endregion

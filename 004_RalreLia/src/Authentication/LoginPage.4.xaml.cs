@@ -10,7 +10,6 @@ using Rg.Plugins.Popup.Pages;
 using Microsoft.AppCenter.Crashes;
 using Plugin.Fingerprint;
 using Enterprise.Security.Authentication;
-using RalreLia.Markdown;
 
 namespace RalreLia.Authentication {
     public partial class LoginPage : ContentPage,RalreLia.Services.IApiFinalize<Enterprise.Security.Authentication.AuthenticationResponse> {
@@ -82,7 +81,7 @@ namespace RalreLia.Authentication {
         {
             App.CheckAppVersion = true;
             if(response != null) {
-                if (response.UpdateAction != Core.VersionInfo.ApplicationUpdateAction.NoUpdate) {
+                if (response.UpdateAction != Core.VersionInfo.ApplicationUpdateAction.None) {
                     var uapp = new AppUpdateAvailablePage();
                     uapp.Accepted += AppUpdatePage_Accepted;
                     uapp.Canceled += AppUpdatePage_Canceled;

@@ -1,8 +1,3 @@
-using Enterprise.Core.EntityModel;
-using Enterprise.Core.Mobile;
-using Enterprise.Core.Mobile.Device;
-using Enterprise.Core.Mobile.Services.Request;
-using Enterprise.Core.Mobile.Services.Result;
 using Enterprise.Security.Authentication;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
@@ -70,11 +65,11 @@ namespace RalreLia.Authentication
         ///</summary>
         public LoginPage()
         {
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             if (!DesignMode.IsDesignModeEnabled)
             {
-                On<iOS>().SetUseSafeArea(true);
+                On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             }
             InitializeComponent();
 
@@ -97,7 +92,7 @@ namespace RalreLia.Authentication
         /// </summary>
         protected async override void OnAppearing()
         {
-            if (Application.Current == null)
+            if (Xamarin.Forms.Application.Current == null)
                 return;
 
             if (DesignMode.IsDesignModeEnabled)
@@ -213,7 +208,7 @@ namespace RalreLia.Authentication
                 // 1 instead of showing it.
                 switch (notice.Severity)
                 {
-                    case Core.Consumer.Announce.Notice.NoticeSeverity.Informational:
+                    case Core.Consumer.Announce.Notice.NoticeSeverity.Information:
                         AlertStack.BackgroundColor = Constants.SYMEREXBlack111111;
                         AlertText.Theme = new AlertInformationalMarkdownTheme();
                         AlertText.BackgroundColor = Constants.SYMEREXBlack111111;
@@ -229,7 +224,7 @@ namespace RalreLia.Authentication
                         icon.Transformations.Add(new FFImageLoading.Transformations.TintTransformation() { HexColor = "#000000", EnableSolidColor = true });
                         break;
 
-                    case Core.Consumer.Announce.Notice.NoticeSeverity.Severe:
+                    case Core.Consumer.Announce.Notice.NoticeSeverity.Critical:
                         AlertStack.BackgroundColor = Constants.SYMEREXAlertSevere;
                         AlertText.Theme = new AlertCriticalMarkdownTheme();
                         AlertText.BackgroundColor= Constants.SYMEREXAlertSevere;
@@ -268,7 +263,7 @@ namespace RalreLia.Authentication
             // only passed to AnomalyHelper.
             OnAppearing();
 
-            return AnomalyHelper.CatchAnomaly(anomaly: response, preMessage: "GetAccouncements API Failure");
+            return AnomalyHelper.CatchAnomaly(anomaly: response, callType: "GetAccouncements API Failure");
         }
 
         /// <summary>
@@ -284,7 +279,7 @@ namespace RalreLia.Authentication
             }
             else
             {
-                var saved = StringHelper.Deserialize<DeviceBackground>(Settings.BackgroundImage);
+                var saved = StringHelper.Deserialize<RalreLia.Helpers.DeviceBackground>(Settings.BackgroundImage);
                 var filePath = Settings.BackgroundImageFile;
 
                 LayoutOptions HorizontalAlignment = LayoutOptions.Fill;
@@ -307,10 +302,10 @@ namespace RalreLia.Authentication
                 {
                     switch (saved.Aspect.Value)
                     {
-                        case Core.Common.Public.Media.ContentAspect.AspectFill:
+                        case Core.Common.Public.Media.ContentAspect.Cover:
                             aspect = Aspect.AspectFill;
                             break;
-                        case Core.Common.Public.Media.ContentAspect.AspectFit:
+                        case Core.Common.Public.Media.ContentAspect.Contain:
                             aspect = Aspect.AspectFit;
                             break;
                         case Core.Common.Public.Media.ContentAspect.Fill:
@@ -323,14 +318,14 @@ namespace RalreLia.Authentication
                 {
                     switch (saved.HorizontalAlignment.Value)
                     {
-                        case Core.Common.Public.Media.ContentAlignment.Left:
+                        case Core.Common.Public.Media.ContentAlignment.Start:
                             HorizontalAlignment = LayoutOptions.Start;
                             break;
                         case Core.Common.Public.Media.ContentAlignment.Center:
                             HorizontalAlignment = LayoutOptions.Center;
                             TranslationX = x * -1;
                             break;
-                        case Core.Common.Public.Media.ContentAlignment.Right:
+                        case Core.Common.Public.Media.ContentAlignment.End:
                             HorizontalAlignment = LayoutOptions.End;
                             TranslationX = x * -2;
                             break;
@@ -343,14 +338,14 @@ namespace RalreLia.Authentication
                     {
                         // VerticalAlignment reuses ContentAlignment, so Left is read as top and
                         // Right as bottom.
-                        case Core.Common.Public.Media.ContentAlignment.Left:
+                        case Core.Common.Public.Media.ContentAlignment.Start:
                             VerticalOptions = LayoutOptions.StartAndExpand;
                             break;
                         case Core.Common.Public.Media.ContentAlignment.Center:
                             VerticalOptions = LayoutOptions.CenterAndExpand;
                             TranslationY = y * -1;
                             break;
-                        case Core.Common.Public.Media.ContentAlignment.Right:
+                        case Core.Common.Public.Media.ContentAlignment.End:
                             VerticalOptions = LayoutOptions.EndAndExpand;
                             TranslationY = y * -2;
                             break;
@@ -436,6 +431,17 @@ namespace RalreLia.Authentication
             return streamLength;
         }
 
+
+        /// <summary>
+        /// Puts the saved user name back in its entry and sets the save switch to match; with no
+        /// saved name the entry stays empty and the switch off.
+        /// </summary>
+        private void InitUserInterface()
+        {
+            var savedUserName = Settings.UserName;
+            saveUserNameSwitch.IsOn = !string.IsNullOrEmpty(savedUserName);
+            usernameEntry.Text = savedUserName;
+        }
 
         /// <summary>
         /// Initializes the biometrics for the user.
@@ -668,9 +674,9 @@ namespace RalreLia.Authentication
                         await DisplayAlert(AuthResource.ErrorMessageTitle, BiometricsResources.PermissionError, ApiResource.OK).ConfigureAwait(true);
                         return;
                     }
-                    // Registered and Unknown are not expected as prompt results and only produce a
+                    // Registered and None are not expected as prompt results and only produce a
                     // generic error.
-                    if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability.Value == BiometricsAvailability.Unknown)
+                    if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability.Value == BiometricsAvailability.None)
                     {
                         await DisplayAlert(AuthResource.ErrorMessageTitle, BiometricsResources.UnexpectedBiometricsErrorText, ApiResource.OK).ConfigureAwait(true);
                         return;
@@ -748,14 +754,14 @@ namespace RalreLia.Authentication
             // service is down; OnAppearing then goes on with the normal flow.
             App.CheckAppVersion = true;
             OnAppearing();
-            return AnomalyHelper.CatchAnomaly(anomaly: response, preMessage: "GetVersionInformation API Failure");
+            return AnomalyHelper.CatchAnomaly(anomaly: response, callType: "GetVersionInformation API Failure");
         }
 
         private async Task<Task> AppVersionReturned(Services.ApiCore<Core.VersionInfo.IVersionInformation, Core.VersionInfo.VersionInformationAnomaly> message, Core.VersionInfo.IVersionInformation response)
         {
             // Set first so that any OnAppearing from here on skips the version-check branch.
             App.CheckAppVersion = true;
-            if (response!=null&&response.UpdateAction != Core.VersionInfo.ApplicationUpdateAction.NoAction)
+            if (response!=null&&response.UpdateAction != Core.VersionInfo.ApplicationUpdateAction.None)
             {
                 AppUpdateAvailablePage popup = new AppUpdateAvailablePage();
                 popup.Accepted += AppUpdatePage_Accepted;

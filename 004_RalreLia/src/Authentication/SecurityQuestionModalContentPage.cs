@@ -4,7 +4,6 @@ using Xamarin.Forms;
 
 using RalreLia.Helpers;
 
-using RalreLia.Markdown;
 using Markdig;
 using Markdig.Syntax;
 

@@ -81,7 +81,7 @@ namespace RalreLia.BillPay
             var fromLabel = ScheduleTransferHelpers.CreateAccountLabel("FromAccountLabel",
                      StyleHelper.TransactionDetailPrimaryItem, AutomationLabelResources.BillPayDetailPage_Account);
             grid.RowDefinitions.Add(rowHeight);
-            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(Resources.TransfersResources.From,
+            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(TransfersResources.From,
                 StyleHelper.TransactionDetailLabel, iDetailSpacing), 0, 1);
             grid.Children.Add(fromLabel, 1, 1);
 
@@ -97,7 +97,7 @@ namespace RalreLia.BillPay
             amounttextlabel.SetBinding(Label.TextProperty, new Binding("Amount",
                                             BindingMode.OneWay, null, null, "{0:C2}"));
             grid.RowDefinitions.Add(rowHeight);
-            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(Resources.TransfersResources.AmountNoSign,
+            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(TransfersResources.AmountNoSign,
                 StyleHelper.TransactionDetailLabel, iDetailSpacing), 0, 3);
             grid.Children.Add(amounttextlabel, 1, 3);
 
@@ -155,7 +155,7 @@ namespace RalreLia.BillPay
                     StyleHelper.TransactionDetailPrimaryItem, AutomationLabelResources.BillPayDetailPage_Memo);
                 memotext.LineBreakMode = LineBreakMode.WordWrap;
                 grid.RowDefinitions.Add(taller);
-                grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(Resources.TransfersResources.Memo,
+                grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(TransfersResources.Memo,
                     StyleHelper.TransactionDetailLabel, iDetailSpacing), 0, row);
                 grid.Children.Add(memotext, 1, row++);
             }
@@ -163,7 +163,7 @@ namespace RalreLia.BillPay
             var statustext = ScheduleTransferHelpers.CreateAccountLabel("PaymentStatusType",
                 StyleHelper.TransactionDetailPrimaryItem, AutomationLabelResources.BillPayDetailPage_Status);
             grid.RowDefinitions.Add(rowHeight);
-            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(Resources.TransfersResources.Status,
+            grid.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(TransfersResources.Status,
                 StyleHelper.TransactionDetailLabel, iDetailSpacing), 0, row);
             grid.Children.Add(statustext, 1, row);
 
@@ -240,7 +240,7 @@ namespace RalreLia.BillPay
             {
                 var messageResource = string.Format(PaymentResources.CancelPaymentDialogMessage,
                     listItemSelected.PayeeAccountNameText,
-                    listItemSelected.PaymentDate.ToString(Resources.TransfersResources.DateFormat_Mddyy),
+                    listItemSelected.PaymentDate.ToString(TransfersResources.DateFormat_Mddyy),
                     CurrencyFormatter.ToCurrency(listItemSelected.Amount));
 
                 var dialog = new BillPayCancelDialogPage(messageResource, listItemSelected);
@@ -257,7 +257,7 @@ namespace RalreLia.BillPay
         {
             var toastmsgResource = String.Format(PaymentResources.CancelPaymentToastMessage,
                 listItemSelected.PayeeAccountNameText,
-                listItemSelected.PaymentDate.ToString(Resources.TransfersResources.DateFormat_Mddyy),
+                listItemSelected.PaymentDate.ToString(TransfersResources.DateFormat_Mddyy),
                 CurrencyFormatter.ToCurrency(listItemSelected.Amount));
             OnPaymentCanceled(new CancelBillPayEventArgs(toastmsgResource));
 

@@ -1,9 +1,7 @@
 using System;
-using Bank.Enterprise;
 using Bank.Online.Payments;
 using RalreLia.Config;
 using RalreLia.CustomRenderers;
-using RalreLia.Globalization;
 using RalreLia.Helpers;
 using RalreLia.Services;
 using Xamarin.Essentials;

@@ -54,10 +54,10 @@ namespace RalreLia.BillPay
         public bool DisplayFontAwesomeText => !IsSuccessful;
 
         /// <summary>
-        /// A history row that is not successful yet has a Succeeded outcome gets the first icon;
+        /// A history row that is not successful yet has a Completed outcome gets the first icon;
         /// any other outcome gets the second.
         /// </summary>
-        public string FontAwesomeText => (PaymentStatusType == PaymentOutcomeType.Succeeded) ? "\uF00D" : "\uF071";
+        public string FontAwesomeText => (PaymentStatusType == PaymentOutcomeType.Completed) ? "\uF00D" : "\uF071";
 
         /// <summary>
         /// Example: a DeliverByDate of 5 March 2024 yields the DeliverBy resource text followed by

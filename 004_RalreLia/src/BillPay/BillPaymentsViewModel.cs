@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
-using Bank.Extensions;
 using Bank.Online.Payments;
 using Bank.Online.Scheduling;
 using Xamarin.Forms;
@@ -34,9 +33,9 @@ namespace RalreLia.BillPay
             {
                 foreach (var payment in payments)
                 {
-                    // An Unknown outcome is treated as not yet executed, so the payment goes to
+                    // A Scheduled outcome is treated as not yet executed, so the payment goes to
                     // the scheduled group; every other outcome goes to history.
-                    if (payment.Occurrence.Outcome.Type == PaymentOutcomeType.Unknown)
+                    if (payment.Occurrence.Outcome.Type == PaymentOutcomeType.Scheduled)
                     {
                         schdeuled.Add(new BillPaymentsModel
                         {
@@ -119,12 +118,12 @@ namespace RalreLia.BillPay
         }
 
         /// <summary>
-        /// Accepted counts as successful as well as Succeeded; any other state is treated as a
+        /// InProgress counts as successful as well as Complete; any other state is treated as a
         /// failure.
         /// </summary>
         private static bool WasPaymentSuccessful(TaskOccurrenceState pType)
         {
-            if (pType == TaskOccurrenceState.Accepted || pType == TaskOccurrenceState.Succeeded)
+            if (pType == TaskOccurrenceState.InProgress || pType == TaskOccurrenceState.Complete)
             {
                 return true;
             }

@@ -1,5 +1,4 @@
 using RalreLia.CustomRenderers;
-using RalreLia.Globalization;
 using Xamarin.Forms;
 
 namespace RalreLia.BillPay

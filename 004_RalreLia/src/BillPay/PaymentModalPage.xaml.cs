@@ -110,7 +110,7 @@ namespace RalreLia.BillPay
             outerStackLayout.Children.Add(payee);
             outerStackLayout.Children.Add(new BoxView { Color = Color.Gray, HeightRequest = 0.25, Opacity = 1 });
 
-            fromAccount = new AccountSelectionCell(TransfersResources.From, this, TransferDirection.Withdrawal, true,false, AutomationLabelResources.PaymentModalPage_FromAccount,AutomationLabelResources.AccountAutoFillField);
+            fromAccount = new AccountSelectionCell(TransfersResources.From, this, TransferDirection.From, true,false, AutomationLabelResources.PaymentModalPage_FromAccount,AutomationLabelResources.AccountAutoFillField);
             
             outerStackLayout.Children.Add(fromAccount);
 

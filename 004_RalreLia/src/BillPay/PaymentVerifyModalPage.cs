@@ -135,12 +135,12 @@ namespace RalreLia.BillPay
                 Orientation = StackOrientation.Vertical
             };
 
-            another = StyleHelper.GreenButtonRoundedBorder(PaymentResources.MakeAnotherPayment, "AnotherPayment");
+            another = StyleHelper.GreenButtonRoundedBorder(PaymentResources.MakeAnotherPayment, "AnotherPayment", StyleHelper.ButtonLabel);
             another.HorizontalOptions = LayoutOptions.FillAndExpand;
             another.IsVisible = false;
             another.Clicked += Another_Clicked;
 
-            submit = StyleHelper.GreenButtonRoundedBorder(AppResources.Submit, "SendPaymentButton");
+            submit = StyleHelper.GreenButtonRoundedBorder(AppResources.Submit, "SendPaymentButton", StyleHelper.ButtonLabel);
             submit.HorizontalOptions = LayoutOptions.FillAndExpand;
             submit.BlockingClicked += Submit_Clicked;
 
@@ -157,7 +157,7 @@ namespace RalreLia.BillPay
         {
             // The new payment page is pushed before this one is removed, so the stack never passes
             // through a state without either page.
-            await Navigation.PushAsyncSingle(new PaymentModalPage(PaymentModalPage.PageAction.New));
+            await Navigation.PushAsyncSingle(new PaymentModalPage(0));
             Navigation.RemovePage(this);
         }
 

@@ -113,7 +113,7 @@ namespace RalreLia.BioMetrics
         /// credentials challenge of type "biometrics" (ordinal, case-sensitive) is taken, and never
         /// one raised from ListChallengeContactsPage.
         /// </summary>
-        public bool TryChallenge(Page sender, Challenge challenge)
+        public bool TryChallenge(Xamarin.Forms.Page sender, Challenge challenge)
         {
             _issued = challenge as CredentialsChallenge;
             return _issued != null && !_issued.Sent && !(sender is ListChallengeContactsPage) && _issued.Type.Equals("biometrics");
@@ -352,7 +352,7 @@ namespace RalreLia.BioMetrics
             // Only Android wraps the layout in a ScrollView; other platforms use the stack as is.
             if (Device.RuntimePlatform == Device.Android)
             {
-                Content = new ScrollView { Content = outerStack };
+                Content = new Xamarin.Forms.ScrollView { Content = outerStack };
             }
             else
             {
@@ -525,7 +525,7 @@ namespace RalreLia.BioMetrics
                     };
 
                     BiometricClient client = new BiometricClient(this);
-                    await client.Enroll(new ApiCallback<UserCredentialResponse>(EnrollResponse), create, null, true);
+                    await client.Enroll(new ApiCallback<UserCredentialResponse>(EnrollResponse), create, null, null, true);
                 }
 
             }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 
 using Enterprise.Security.Authentication.Credentials;
 
-using RalreLia.AppUserPreferences;
 using RalreLia.Services;
 
 using Xamarin.Forms;

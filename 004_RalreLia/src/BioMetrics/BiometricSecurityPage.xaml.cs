@@ -77,7 +77,7 @@ namespace RalreLia.BioMetrics
         private async System.Threading.Tasks.Task GetBiometricData()
         {
             BiometricClient client = new BiometricClient(this);
-            await client.GetBiometricEnrollments(FindEnrollment, force: true);
+            await client.GetBiometricEnrollments(FindEnrollment);
         }
 
         internal async void FindEnrollment(Api<UserCredentialSearchResponse> message, UserCredentialSearchResponse response)

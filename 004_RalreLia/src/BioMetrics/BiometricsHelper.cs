@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using RalreLia.Helpers;
-using RalreLia.Security;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using RalreLia.Helpers;
 using System.Windows.Input;
 using Xamarin.Forms;
-using RalreLia.Security;
 using System.Threading.Tasks;
 
 namespace RalreLia.BioMetrics

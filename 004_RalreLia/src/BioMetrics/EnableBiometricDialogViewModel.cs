@@ -299,7 +299,7 @@ namespace RalreLia.BioMetrics
                     return;
                 }
                 // These states are not expected as an enroll outcome, so a generic error is shown.
-                if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability.Value == BiometricsAvailability.NotAvailable)
+                if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability.Value == BiometricsAvailability.None)
                 {
                     await _page.DisplayAlert(AuthResource.ErrorMessageTitle, BiometricsResources.UnexpectedBiometricsErrorText, ApiResource.OK);
                     return;

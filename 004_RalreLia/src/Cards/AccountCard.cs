@@ -4,10 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Bank.Online.Accounts;
 using Bank.Online.Accounts.Features;
-using RalreLia.Extensions;
 using RalreLia.Services;
-using RalreLia.Styles;
-using RalreLia.Views.Card;
 using Xamarin.Forms;
 
 namespace RalreLia.Cards

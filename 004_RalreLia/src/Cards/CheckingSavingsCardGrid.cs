@@ -1,6 +1,5 @@
 using Bank.Online.Accounts;
 using System;
-using RalreLia.AppUserPreferences.BillPay;
 using RalreLia.Cards;
 using Xamarin.Forms;
 

@@ -1,5 +1,5 @@
 using RalreLia.Helpers;
-using RalreLia.Helpers.AccountsHelper;
+using static RalreLia.Helpers.AccountsHelper;
 using Xamarin.Forms;
 using RalreLia.CustomRenderers;
 using RalreLia.Config;

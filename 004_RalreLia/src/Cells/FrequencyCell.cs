@@ -1,6 +1,6 @@
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
-using RalreLia.Helpers.AccountsHelper;
+using static RalreLia.Helpers.AccountsHelper;
 using Xamarin.Forms;
 
 namespace RalreLia.Cells

@@ -1,6 +1,5 @@
 using Syncfusion.SfNavigationDrawer.XForms;
 using RalreLia.Helpers;
-using RalreLia.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -8,12 +8,9 @@ using System.Threading.Tasks;
 using RalreLia.Controls;
 using RalreLia.CreditScore.Models;
 using RalreLia.CreditScore.Views;
-using RalreLia.Enums;
 using RalreLia.Helpers;
 using RalreLia.Interfaces;
-using RalreLia.Messages;
 using RalreLia.Services;
-using RalreLia.Styles;
 using Xamarin.Forms;
 
 namespace RalreLia.CreditScore

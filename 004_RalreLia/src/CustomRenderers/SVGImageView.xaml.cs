@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Windows.Input;
 using RalreLia.Helpers;
-using RalreLia.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Bank.Online;
 using Bank.Online.DebitCards;
-using Bank.Online.DebitCards.Fields;
 using Bank.Online.Enrollment;
 using RalreLia.Services;
 

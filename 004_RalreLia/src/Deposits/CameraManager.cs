@@ -3,7 +3,6 @@ using Xamarin.Essentials;
 using RalreLia.Helpers;
 using RalreLia.Helpers.Camera;
 using Xamarin.Forms;
-using RalreLia.DeviceServices;
 using RalreLia.Interfaces;
 using static Xamarin.Essentials.Permissions;
 

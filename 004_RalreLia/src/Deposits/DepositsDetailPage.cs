@@ -1,9 +1,6 @@
 using System;
 using Xamarin.Forms;
-using RalreLia.Schedule;
-using RalreLia.Loading;
 using RalreLia.CustomRenderers;
-using RalreLia.Formatters;
 using RalreLia.Helpers;
 
 namespace RalreLia.Deposits

@@ -2,12 +2,9 @@ using System;
 
 using Xamarin.Forms;
 
-using RalreLia.Theme;
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
 using RalreLia.Services;
-using RalreLia.Formatters;
-using RalreLia.Loading;
 using Bank.Online.Deposits;
 
 namespace RalreLia.Deposits

@@ -89,7 +89,7 @@ namespace RalreLia.Deposits
             this.fromAccount = new AccountSelectionCell(
                     DepositsResources.DepositTo,
                     this,
-                    Bank.Online.Security.TransferDirection.Deposit,
+                    Bank.Online.Security.TransferDirection.To,
                     false,
                     true,
                     AutomationLabelResources.DepositsModalPage_FromAccount,
@@ -320,7 +320,7 @@ namespace RalreLia.Deposits
                     return a.Reference == this.deposit.Account.Value;
                 }).Transactions)
                 {
-                    if (limits.Transaction == Bank.Online.Transactions.OnlineTransactionType.MobileDeposit)
+                    if (limits.Transaction == Bank.Online.Transactions.OnlineTransactionType.RemoteDeposit)
                     {
                         // One amount must fit under both limits. For example, with a daily limit
                         // of 500 and a monthly limit of 2000, an amount of 600 fails on the daily
@@ -743,7 +743,7 @@ namespace RalreLia.Deposits
 
             foreach (Bank.Online.Transactions.TransactionSettings limits in account.Transactions)
             {
-                if (limits.Transaction == Bank.Online.Transactions.OnlineTransactionType.MobileDeposit)
+                if (limits.Transaction == Bank.Online.Transactions.OnlineTransactionType.RemoteDeposit)
                 {
                     this.notice.Text = string.Format(DepositsResources.LimitNoticeValues, limits.DailyAmount , limits.MonthlyAmount );
                     return;

@@ -82,7 +82,7 @@ namespace RalreLia.Deposits
                 // the user through the terms dialog.
                 if (SessionCache.DepositProfile.Profile.TermsAccepted.HasValue)
                 {
-                    await Navigation.PushModalAsyncSingle(new NavigationPage(new DepositsModalPage(DepositsModalPage.ShowPage.FIRST)), App.IsAnimationEnabled);
+                    await Navigation.PushModalAsyncSingle(new NavigationPage(new DepositsModalPage(0)), App.IsAnimationEnabled);
                     hasAppeared = false;
                 }
                 else
@@ -97,7 +97,7 @@ namespace RalreLia.Deposits
                         depositTerms.TermsAccepted += async (object a, DepositsTermsAcceptedEventArg c) =>
                         {
                             await depositTerms.Navigation.PopModalAsync(App.IsAnimationEnabled);
-                            await Navigation.PushModalAsyncSingle(new NavigationPage(new DepositsModalPage(DepositsModalPage.ShowPage.FIRST)), App.IsAnimationEnabled);
+                            await Navigation.PushModalAsyncSingle(new NavigationPage(new DepositsModalPage(0)), App.IsAnimationEnabled);
                         };
 
                         await Navigation.PushModalAsyncSingle(new NavigationPage(depositTerms), App.IsAnimationEnabled);
@@ -356,7 +356,7 @@ namespace RalreLia.Deposits
             }
             else
             {
-                list.Header = titleButton.TransferListHeader();
+                list.Header = ScheduleTransferHelpers.TransferListHeader(titleButton);
             }
 
             list.GroupHeaderTemplate = new DataTemplate(typeof(DepositsOverviewGroupHeaderCell));

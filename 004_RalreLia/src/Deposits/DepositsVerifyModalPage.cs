@@ -7,7 +7,6 @@ using RalreLia.Cells;
 using System.Threading.Tasks;
 using RalreLia.Controls;
 using System.Globalization;
-using RalreLia.CustomLayouts;
 using System.Linq;
 using Bank.Online.Accounts;
 using RalreLia.Interfaces;
@@ -223,7 +222,7 @@ namespace RalreLia.Deposits
             {
                 UpdateConfirmation();
             }
-            else if ((response.Deposit.Status.UnderSystemReview.HasValue && response.Deposit.Status.UnderSystemReview.Value) || response.Deposit.Status.Code.Value == DepositStatusCode.Underreview)
+            else if ((response.Deposit.Status.UnderSystemReview.HasValue && response.Deposit.Status.UnderSystemReview.Value) || response.Deposit.Status.Code.Value == DepositStatusCode.Review)
             {
                 await Task.Delay(2500);
 
@@ -245,7 +244,7 @@ namespace RalreLia.Deposits
 
             // A rejected deposit only shows a dialog with the server's message. The page keeps its
             // unsubmitted layout, but submitted is already true, so Cancel and Back just close it.
-            if (this.depositResponse.Deposit.Status.Code.Value == DepositStatusCode.Errors)
+            if (this.depositResponse.Deposit.Status.Code.Value == DepositStatusCode.Rejected)
             {
                 SytadorDialogPage popup = new SytadorDialogPage(DepositsResources.DepositRejected, this.depositResponse.Deposit.Status.Message, AppResources.OK, "", true);
 

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 
 using RalreLia.Cells;
 using RalreLia.CustomRenderers;
-using RalreLia.Behaviors;
 using RalreLia.Helpers;
 
 namespace RalreLia.Deposits

@@ -20,7 +20,7 @@ namespace RalreLia.Deposits
             };
 
             // An empty title is passed so the stack holds only the message label.
-            var contentStack = Enterprise.Portable.Xamarin.Helpers.ScheduleTransferHelpers.BuildVariableStack("", new View[] { text });
+            var contentStack = ScheduleTransferHelpers.BuildVariableStack("", new View[] { text });
 
             StackLayout innerStack = new StackLayout
             {

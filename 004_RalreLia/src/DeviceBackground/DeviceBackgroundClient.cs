@@ -9,7 +9,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Collections.Generic;
 using System.IO;
-using RalreLia.CustomRenderers.Image;
 
 namespace RalreLia.DeviceBackground
 {

@@ -4,7 +4,6 @@ using ContentPage = Xamarin.Forms.ContentPage;
 using NavigationPage = Xamarin.Forms.NavigationPage;
 using ToolbarItem = Xamarin.Forms.ToolbarItem;
 using RalreLia.CustomRenderers;
-using RalreLia.DataFilters;
 
 namespace RalreLia.Helpers
 {

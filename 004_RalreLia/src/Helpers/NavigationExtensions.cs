@@ -42,7 +42,7 @@ namespace RalreLia.Helpers
         /// <summary>
         /// Extended nav push modal supporting single nav to nav page
         /// </summary>
-        public static async Task PushModalAsyncSingle(this INavigation nav, NavigationPage page, bool animated = true)
+        public static async Task PushModalAsyncSingle(this INavigation nav, Xamarin.Forms.NavigationPage page, bool animated = true)
         {
             if (nav.ModalStack.Count == 0)
             {
@@ -54,7 +54,7 @@ namespace RalreLia.Helpers
             {
                 var TargetPageType = page.CurrentPage;
 
-                if ((nav.ModalStack.Last() is NavigationPage  LastTargetPageType)
+                if ((nav.ModalStack.Last() is Xamarin.Forms.NavigationPage  LastTargetPageType)
                         && TargetPageType.GetType().Equals(LastTargetPageType.CurrentPage.GetType()))
                 {
                     //Do Nothing
@@ -70,15 +70,15 @@ namespace RalreLia.Helpers
         /// Skips the push when the top of the stack is already a page of the same type; pushes are
         /// never animated.
         /// </summary>
-        public static async Task PushAsyncSingle(this INavigation nav, Page page, bool animated = true)
+        public static async Task PushAsyncSingle(this INavigation nav, Xamarin.Forms.Page page, bool animated = true)
         {
             if (nav.NavigationStack.Count == 0
                     || nav.NavigationStack.Last().GetType().Equals(page.GetType()) == false)
             {
                 // iOS-only settings are applied before pushing; on other platforms they have no
                 // effect.
-                page.On<iOS>().SetLargeTitleDisplay(LargeTitleDisplayMode.Never);
-                page.On<iOS>().SetUseSafeArea(true);
+                page.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetLargeTitleDisplay(LargeTitleDisplayMode.Never);
+                page.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
                 await nav.PushAsync(page, false);
             }
         }

@@ -3,7 +3,6 @@ using Bank.Online.Accounts;
 using Bank.Online.Security;
 using Rg.Plugins.Popup.Pages;
 using Syncfusion.SfNavigationDrawer.XForms;
-using RalreLia.Auth;
 using RalreLia.Authentication;
 using RalreLia.Config;
 using RalreLia.Controls;
@@ -550,7 +549,7 @@ namespace RalreLia.Helpers
             }
             else if (e_Message.Equals(AppResources.DepositMenuAndTitle))
             {
-                await LaunchTopLevelPage(new DepositsPage());
+                await LaunchTopLevelPage(new RalreLia.Deposits.DepositsPage());
             }
             else if (e_Message.Equals(AppResources.TransfersMenuAndTitle))
             {

@@ -8,6 +8,6 @@ namespace RalreLia.Helpers
     public static class SearchModeHelper
     {
         public static bool SearchMode { get; set; } = false;
-        public static TransactionFilter filter = null;
+        public static TransactionFilter filter = TransactionFilter.All;
     }
 }

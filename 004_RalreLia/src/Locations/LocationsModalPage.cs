@@ -3,18 +3,16 @@ using Xamarin.Forms;
 using RalreLia.CustomRenderers;
 using RalreLia.Services;
 using RalreLia.Interfaces;
-using Constants = RalreLia.Helpers.Constants;
+using Constants = RalreLia.Constants;
 using Location = Bank.Online.Org.Location;
 using Bank.Online.Org;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms.Maps;
-using MapHelper.Maps;
 using Bank.Online.Geography;
 using Enterprise.Geography;
 using Rg.Plugins.Popup.Extensions;
 using Enterprise;
-using Enterprise.Portable;
 using RalreLia.Helpers;
 
 namespace RalreLia.Locations

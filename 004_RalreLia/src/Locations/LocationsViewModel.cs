@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Bank.Online.Accounts;
-using Bank.Online.Core;
 using Bank.Online.Org;
 using RalreLia.Helpers;
 

@@ -1,8 +1,5 @@
 using RalreLia.CustomRenderers;
 using RalreLia.Services;
-using RalreLia.Store;
-using RalreLia.Report;
-using RalreLia.WebServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -48,7 +48,7 @@ namespace RalreLia.SelectionRows
             selection.Style = StyleHelper.SelectionScreenPrimaryItem;
             ClearError();
         }
-        public AccountSelectionCell(string labelText, IAccountSelector selector, Bank.Online.Security.TransferDirection transferDirection = Bank.Online.Security.TransferDirection.Debit, bool billPay = false, bool deposits = false, string automationId = null, string accountAutoFillautomationId = null)
+        public AccountSelectionCell(string labelText, IAccountSelector selector, Bank.Online.Security.TransferDirection transferDirection = Bank.Online.Security.TransferDirection.From, bool billPay = false, bool deposits = false, string automationId = null, string accountAutoFillautomationId = null)
         {
             filter = transferDirection;
             this.selector = selector;
@@ -183,7 +183,7 @@ namespace RalreLia.SelectionRows
             {
                 // Debit rows get the "from" title and others "to"; reference 0 is passed when no
                 // account is chosen yet.
-                AccountSelectionPage page = new AccountSelectionPage((filter == Bank.Online.Security.TransferDirection.Debit) ? TransfersResources.FromAccount : TransfersResources.ToAccount, filter, selector, account != null ? account.Reference : 0, billPay, deposits);
+                AccountSelectionPage page = new AccountSelectionPage((filter == Bank.Online.Security.TransferDirection.From) ? TransfersResources.FromAccount : TransfersResources.ToAccount, filter, selector, account != null ? account.Reference : 0, billPay, deposits);
 
                 await Navigation.PushAsyncSingle(page, App.IsAnimationEnabled);
 
@@ -208,7 +208,7 @@ namespace RalreLia.SelectionRows
             // Hides the loading page shown before the request, then opens the same picker as the
             // cached path.
             Xamarin.Forms.DependencyService.Get<ILoadingPageService>().HideLoadingPage();
-            AccountSelectionPage page = new AccountSelectionPage((filter == Bank.Online.Security.TransferDirection.Debit) ? TransfersResources.FromAccount : TransfersResources.ToAccount, filter, selector, account != null ? account.Reference : 0, billPay, deposits);
+            AccountSelectionPage page = new AccountSelectionPage((filter == Bank.Online.Security.TransferDirection.From) ? TransfersResources.FromAccount : TransfersResources.ToAccount, filter, selector, account != null ? account.Reference : 0, billPay, deposits);
             await Navigation.PushAsyncSingle(page, App.IsAnimationEnabled);
         }
 

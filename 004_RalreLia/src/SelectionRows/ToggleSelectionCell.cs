@@ -3,7 +3,6 @@ using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
-using RalreLia.Helpers.Models;
 
 namespace RalreLia.SelectionRows
 {

@@ -3,18 +3,13 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
-using Bank.Services;
 using Enterprise;
 using Enterprise.ServiceModel;
 using Plugin.Media.Abstractions;
 using RalreLia.Authentication;
-using RalreLia.Authentication.ViewModels;
 using RalreLia.Config;
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
-using RalreLia.Messages.Models;
-using RalreLia.Onboarding.ViewModels;
-using RalreLia.Onboarding.Views;
 using Xamarin.Forms;
 using static RalreLia.Config.Configuration;
 

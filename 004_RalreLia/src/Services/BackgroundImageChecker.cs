@@ -37,7 +37,7 @@ namespace RalreLia.Services
             {
                 backgroundClient = new DeviceBackgroundClient(page);
                 // Any platform other than Android is reported as iOS.
-                await backgroundClient.GetBackgroundsAvailable(GetBackgroundsSuccess, Device.RuntimePlatform == Device.Android ? DevicePlatform.Android : DevicePlatform.Ios, GetBackgroundsFailure, true);
+                await backgroundClient.GetBackgroundsAvailable(GetBackgroundsSuccess, Device.RuntimePlatform == Device.Android ? DevicePlatform.Android : DevicePlatform.iOS, GetBackgroundsFailure, true);
             }
         }
 

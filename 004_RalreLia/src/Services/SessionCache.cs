@@ -169,7 +169,7 @@ namespace RalreLia.Services
             if (SessionCache.CreditScoreResponse != null)
             {
                 // An empty list rather than null, so readers can iterate without a null check.
-                SessionCache.CreditScoreResponse.ScoreHistory = new List<CreditScore>();
+                SessionCache.CreditScoreResponse.ScoreHistory = new List<Bank.Vendors.CSID.Score.CreditScore>();
                 SessionCache.CreditScoreResponse.ErrorGettingData = false;
                 SessionCache.CreditScoreResponse.Code = string.Empty;
             }

@@ -39,7 +39,7 @@ namespace RalreLia.Transfers
 
 			// Background follows the bound item's ListViewCellBackgroundColor, so this cell
 			// matches whatever color its item gives it.
-			valueContainer.SetBinding(BackgroundColorProperty,
+			valueContainer.SetBinding(VisualElement.BackgroundColorProperty,
 				new Binding("ListViewCellBackgroundColor", BindingMode.OneWay));
 			View = valueContainer;
 		}

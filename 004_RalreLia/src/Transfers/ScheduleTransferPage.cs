@@ -50,7 +50,7 @@ namespace RalreLia.Transfers
                 titleButton.WidthRequest = parentWidth - 40;
                 titleButton.BlockingClicked += async (sender, e) =>
                 {
-                    await Navigation.PushModalAsyncSingle(new NavigationPage(new TransferModelPage(TransferType.NewTransfer)), App.IsAnimationEnabled);
+                    await Navigation.PushModalAsyncSingle(new NavigationPage(new TransferModelPage(0)), App.IsAnimationEnabled);
                     // Set after the modal is pushed so the next OnAppearing, when the modal
                     // closes, rebuilds and reloads the list.
                     hasAppeared = false;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using RalreLia.Resources;
 using RalreLia.CustomRenderers;
 using Bank.Online.Scheduling;
 using Bank.Online.Transfer;
@@ -94,7 +93,7 @@ namespace RalreLia.Transfers
                             TransferDate = ((TaskOccurrence)transferItem).ScheduledFor.GetValueOrDefault(transferItem.StateModified.Value),
                             Amount = transferItem.Amount,
                             OccurranceId = listItemSelected.OccurranceId,
-                            IsSuccessful = (((TaskOccurrence)transferItem).State == TaskOccurrenceState.Completed),
+                            IsSuccessful = (((TaskOccurrence)transferItem).State == TaskOccurrenceState.Complete),
                             OccurrenceState = (TaskOccurrenceState)(((TaskOccurrence)transferItem).State)
                         };
 
@@ -141,12 +140,12 @@ namespace RalreLia.Transfers
                     }
                     else
                     {
-                        statusLabel.Text = (listItemSelected.Frequency == DateFrequency.OneTime) ? TransfersResources.Scheduled : TransfersResources.Active;
+                        statusLabel.Text = (listItemSelected.Frequency == DateFrequency.None) ? TransfersResources.Scheduled : TransfersResources.Active;
                     }
                 }
                 else
                 {
-                    statusLabel.Text = (listItemSelected.Frequency == DateFrequency.OneTime) ? TransfersResources.Scheduled : TransfersResources.Active;
+                    statusLabel.Text = (listItemSelected.Frequency == DateFrequency.None) ? TransfersResources.Scheduled : TransfersResources.Active;
                 }
             }
             else
@@ -207,7 +206,7 @@ namespace RalreLia.Transfers
 
             // A schedule that is not completed shows the next date. A completed one shows a
             // Remaining row with a fixed "0" instead.
-            if (transferResponse.Schedule.State != TaskScheduleState.Completed)
+            if (transferResponse.Schedule.State != TaskScheduleState.Complete)
             {
                 transDetailGrd.RowDefinitions.Add(def);
                 transDetailGrd.Children.Add(ScheduleTransferHelpers.CreatePrefixLabel(TransfersResources.Date, StyleHelper.TransactionDetailLabel, iDetailSpacing), 0, iRow);
@@ -261,7 +260,7 @@ namespace RalreLia.Transfers
 
             // The date line says "canceled on" only when the current occurrence is Canceled. In
             // every other state it says "submitted on". Both use DateSubmitted.
-            string createOn = (transferResponse.Occurrence.State == TaskOccurrenceState.Canceled) ? TransfersResources.CanceledOnFormat : AppResources.SubmittedOnFormat;
+            string createOn = (transferResponse.Occurrence.State == TaskOccurrenceState.Cancelled) ? TransfersResources.CanceledOnFormat : AppResources.SubmittedOnFormat;
             AppLabel detailDateLabel = new AppLabel
             {
                 Text = string.Format(createOn, listItemSelected.DateSubmitted.ToString(TransfersResources.DateFormat_Mdyy), listItemSelected.DateSubmitted.ToString("t")),
@@ -300,7 +299,7 @@ namespace RalreLia.Transfers
 
             // One-time transfers have no upcoming or activity lists, so the page ends after the
             // detail block.
-            if (listItemSelected.Frequency != DateFrequency.OneTime)
+            if (listItemSelected.Frequency != DateFrequency.None)
             {
                 //Show a full page of the response
                 StackLayout bounds = new StackLayout
@@ -474,10 +473,10 @@ namespace RalreLia.Transfers
                 cancelTansfer = new TransferCancelRequest()
                 {
                     Id = listItemSelected.OccurranceId,
-                    Scope = TransferMaintenanceScope.ALL
+                    Scope = TransferMaintenanceScope.Schedule
                 };
 
-                if (listItemSelected.Frequency != DateFrequency.OneTime)
+                if (listItemSelected.Frequency != DateFrequency.None)
                 {
                     // Recurring transfers first ask whether to cancel only the next occurrence or
                     // the entire series.
@@ -509,7 +508,7 @@ namespace RalreLia.Transfers
                                 // The nonce of the selected occurrence goes with the request in
                                 // both the next-transfer and series cases.
                                 cancelTansfer.Nonce = listItemSelected.OccurrenceNonce;
-                                cancelTansfer.Scope = TransferMaintenanceScope.THIS;  // Next Tranasfer
+                                cancelTansfer.Scope = TransferMaintenanceScope.Occurrence;  // Next Tranasfer
 
                                 SytadorDialogPage popupNextTransfer = new SytadorDialogPage(TransfersResources.CancelNextTransferTitle, sMessage, TransfersResources.CancelTransferButton, TransfersResources.DoNotCancel, false);
                                 popupNextTransfer.Accepted += async (object ox, SytadorDialogEventArgs ex) =>
@@ -525,7 +524,7 @@ namespace RalreLia.Transfers
                             case var s when s == TransfersResources.CancelEntireSeries:
                                 sMessage = string.Format(TransfersResources.CancelEntireSeriesFormat, CurrencyFormatter.ToCurrency(listItemSelected.Amount));
                                 cancelTansfer.Nonce = listItemSelected.OccurrenceNonce;
-                                cancelTansfer.Scope = TransferMaintenanceScope.ALL;
+                                cancelTansfer.Scope = TransferMaintenanceScope.Schedule;
                                 // The flag is set before the confirm popup is shown, so the series
                                 // message is used once the server responds.
                                 bEntireSeriesCanceled = true;
@@ -552,7 +551,7 @@ namespace RalreLia.Transfers
                     listItemSelected.TransferDate.ToString(TransfersResources.DateFormat_Mddyy),
                         CurrencyFormatter.ToCurrency(listItemSelected.Amount));
                     cancelTansfer.Nonce = listItemSelected.OccurrenceNonce;
-                    cancelTansfer.Scope = TransferMaintenanceScope.THIS;
+                    cancelTansfer.Scope = TransferMaintenanceScope.Occurrence;
 
                     SytadorDialogPage popupCancel = new SytadorDialogPage(TransfersResources.CancelTransferButton, sMessage, TransfersResources.CancelTransferButton, TransfersResources.DoNotCancel, false);
                     popupCancel.Accepted += async (object ox, SytadorDialogEventArgs ex) =>

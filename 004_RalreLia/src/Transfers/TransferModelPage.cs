@@ -98,9 +98,9 @@ namespace RalreLia.Transfers
                 TransfersResources.From,
                 this,
                 TransferDirection.From,
-                startWithZeroBalance: false,
-                showAmountAvailable: false,
-                accessibilityLabel: AutomationLabelResources.Transfers_Transfer_FromAccount,
+                billPay: false,
+                deposits: false,
+                automationId: AutomationLabelResources.Transfers_Transfer_FromAccount,
                 AutomationLabelResources.AccountAutoFillField
             );
             stackLayout.Children.Add(fromAccount);
@@ -114,9 +114,9 @@ namespace RalreLia.Transfers
                 TransfersResources.To,
                 this,
                 TransferDirection.To,
-                startWithZeroBalance: false,
-                showAmountAvailable: false,
-                accessibilityLabel: AutomationLabelResources.Transfers_Transfer_ToAccount
+                billPay: false,
+                deposits: false,
+                automationId: AutomationLabelResources.Transfers_Transfer_ToAccount
             );
             stackLayout.Children.Add(toAccount);
             stackLayout.Children.Add(new BoxView {
@@ -129,11 +129,11 @@ namespace RalreLia.Transfers
                 TransfersResources.Amount,
                 TransfersResources.EnterAmount,
                 this,
-                MaxDigits: 9,
-                allowZeroDot01: true,
-                showCheckmark: false,
-                hasAccessibilityFocus: true,
-                accessibilityLabel: AutomationLabelResources.Transfers_Transfer_Amount
+                maxCharacters: 9,
+                currencyFormatted: true,
+                radioOption: false,
+                bottomBorder: true,
+                automationId: AutomationLabelResources.Transfers_Transfer_Amount
             );
 
             stackLayout.Children.Add(amount);
@@ -148,10 +148,10 @@ namespace RalreLia.Transfers
                 TransfersResources.TransferOn,
                 string.Empty,
                 this,
-                pastDateWarning: false,
-                hasError: false,
-                showCheckmark: true,
-                accessibilityLabel: AutomationLabelResources.Transfers_Transfer_Date
+                radioOption: false,
+                showPaymentOptions: false,
+                showBottomBorder: true,
+                automationId: AutomationLabelResources.Transfers_Transfer_Date
             );
 
             stackLayout.Children.Add(date);
@@ -167,15 +167,15 @@ namespace RalreLia.Transfers
                  memo = new MemoInputCell(
                     TransfersResources.Memo,
                     this,
-                    accessibilityLabel: AutomationLabelResources.Transfers_Transfer_Memo,
-                    customHeight: 30 
+                    automationId: AutomationLabelResources.Transfers_Transfer_Memo,
+                    memoHeight: 30 
                 );
             }else{
                  memo = new MemoInputCell(
                     TransfersResources.Memo,
                     this,
-                    accessibilityLabel: AutomationLabelResources.Transfers_Transfer_Memo,
-                    customHeight: 20 
+                    automationId: AutomationLabelResources.Transfers_Transfer_Memo,
+                    memoHeight: 20 
                 );
             }
 
@@ -190,7 +190,7 @@ namespace RalreLia.Transfers
             recurring = new ToggleSelectionCell(
                 TransfersResources.Recurring,
                 this,
-                accessibilityLabel: AutomationLabelResources.Transfers_Transfer_Recurring
+                automationId: AutomationLabelResources.Transfers_Transfer_Recurring
             );
             stackLayout.Children.Add(recurring);
 

@@ -5,7 +5,7 @@ namespace RalreLia.Transfers
 {
     /// <summary>
     /// Group header row whose style, text and text colour all come from bindings to
-    /// TransferResponseOverview properties on the group.
+    /// GroupedTransferModel properties on the group.
     /// </summary>
     public class TransferOverviewGroupHeaderCell : ViewCell
     {
@@ -15,9 +15,9 @@ namespace RalreLia.Transfers
             {
                 VerticalOptions = LayoutOptions.Center
             };
-            label.SetBinding(VisualElement.StyleProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderStyle)));
-            label.SetBinding(AppLabel.TextProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderLabel)));
-            label.SetBinding(Label.TextColorProperty, new Binding(nameof(TransferResponseOverview.GroupHeaderTextColor)));
+            label.SetBinding(VisualElement.StyleProperty, new Binding(nameof(GroupedTransferModel.GroupHeaderStyle)));
+            label.SetBinding(AppLabel.TextProperty, new Binding(nameof(GroupedTransferModel.GroupHeaderLabel)));
+            label.SetBinding(Label.TextColorProperty, new Binding(nameof(GroupedTransferModel.GroupHeaderTextColor)));
 
             var layout = new StackLayout
             {

@@ -1,4 +1,5 @@
 using Bank.Online.Transfer;
+using Bank.Online.Scheduling;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;
@@ -13,7 +14,6 @@ using RalreLia.Services;
 using Xamarin.Forms;
 using RalreLia.Interfaces;
 using Microsoft.AppCenter.Crashes;
-using RalreLia.Logging;
 
 namespace RalreLia.Transfers
 {
@@ -414,7 +414,7 @@ namespace RalreLia.Transfers
             #region Row.4
             //Row.4 Transfer date
 
-            AppLabel onLabel = new AppLabel() { Text = transfer.Schedule.Frequency == DateFrequency.OneTime? TransfersResources.TransferOn: TransfersResources.FirstTransferOn, Style = StyleHelper.TransactionDetailLabel };
+            AppLabel onLabel = new AppLabel() { Text = transfer.Schedule.Frequency == DateFrequency.None? TransfersResources.TransferOn: TransfersResources.FirstTransferOn, Style = StyleHelper.TransactionDetailLabel };
             grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
             grid.Children.Add(onLabel, 0, row);
 
@@ -424,7 +424,7 @@ namespace RalreLia.Transfers
 
             // .Value throws if Frequency is null. The comparison above on the nullable would just
             // be false in that case.
-            if (transfer.Schedule.Frequency.Value != DateFrequency.OneTime)
+            if (transfer.Schedule.Frequency.Value != DateFrequency.None)
             {
                 // The row is advanced inside this block only for recurring transfers. The shared
                 // row++ after the block then moves past the repeat row, or past the date row for a

@@ -124,7 +124,7 @@ namespace RalreLia.Transfers
 
             // The repeat icon is shown only while Reoccurance is true, so one-time transfers show
             // no marker but keep the same row layout.
-            reoccurringLabel.SetBinding(IsVisibleProperty, new Binding("Reoccurance"));
+            reoccurringLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("Reoccurance"));
 
             var amountLabel = new AppLabel()
             {

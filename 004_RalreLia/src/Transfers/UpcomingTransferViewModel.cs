@@ -5,8 +5,6 @@ using Xamarin.Forms;
 namespace RalreLia.Transfers
 {
     using Bank.Online;
-    using Bank.Online.Messages;
-    using Bank.Online.Transaction;
     using Bank.Online.Transfer;
     using Bank.Online.Scheduling;
     using Enterprise;
@@ -92,7 +90,7 @@ namespace RalreLia.Transfers
                     // here.
                     interval = (int)Interval;
                     ret = "One-Time";
-                    switch (Frequency)
+                    switch ((DateFrequency?)Frequency)
                     {
                         case DateFrequency.Weekly:
                             // Any weekly interval other than 1, including 0 or 3, gets the
@@ -270,7 +268,7 @@ namespace RalreLia.Transfers
                 {
                     ret = "Pending";
                 }
-                else if (OccurrenceState == TaskOccurrenceState.InProcess)
+                else if (OccurrenceState == TaskOccurrenceState.InProgress)
                 {
                     ret = "In Progress";
                 }
@@ -278,7 +276,7 @@ namespace RalreLia.Transfers
                 {
                     ret = "Complete";
                 }
-                else if (OccurrenceState == TaskOccurrenceState.Canceled)
+                else if (OccurrenceState == TaskOccurrenceState.Cancelled)
                 {
                     ret = "Canceled";
                 }
@@ -310,7 +308,7 @@ namespace RalreLia.Transfers
                 // Only Canceled, Suspended, Failed and Faulted have a glyph. The leading space is
                 // part of the returned text.
                 string ret = string.Empty;
-                if (OccurrenceState == TaskOccurrenceState.Canceled)
+                if (OccurrenceState == TaskOccurrenceState.Cancelled)
                 {
                     ret = " \uf00d";
                 }
@@ -371,7 +369,7 @@ namespace RalreLia.Transfers
             IsHistory = false;
             IsEmpty = false;
             IsSuccessful = true;
-            Frequency = DateFrequency.OneTime;
+            Frequency = DateFrequency.None;
             Interval = 0;
             // Thru is non-null by default, so a placeholder given Reoccurance would take the
             // end-date branch in LoadViewModel.
@@ -641,7 +639,7 @@ namespace RalreLia.Transfers
                         OccurrenceState = (TaskOccurrenceState)item.Occurrence.State,
                         Frequency = item.Schedule.Frequency,
                         Memo = item.Schedule.Memo,
-                        Reoccurance = (item.Schedule.Frequency == DateFrequency.OneTime) ? false : true,
+                        Reoccurance = (item.Schedule.Frequency == DateFrequency.None) ? false : true,
                         Thru = item.Schedule.Thru,
                         Interval = item.Schedule.Interval ?? 0,
                         FromAccountLabel = GetAccountLabel(item.Schedule.FromAccount.Nickname, string.Format(AccountResources.AccountMaskOverview, item.Schedule.FromAccount.Mask),20),
@@ -666,7 +664,7 @@ namespace RalreLia.Transfers
                         NumberOfTranfersRemaining = 0;
                     }
 
-                    // Any schedule whose frequency is not OneTime counts as recurring. Only
+                    // Any schedule whose frequency is not None counts as recurring. Only
                     // recurring schedules replace the one-time text.
                     model.RemainingFrequency = TransfersResources.OneTimeTransfer;
                     if (model.Reoccurance)
@@ -708,7 +706,7 @@ namespace RalreLia.Transfers
                         OccurrenceState = (TaskOccurrenceState)item.Occurrence.State,
                         Frequency = item.Schedule.Frequency,
                         Memo = item.Occurrence.Memo,
-                        Reoccurance = (item.Schedule.Frequency == DateFrequency.OneTime) ? false : true,
+                        Reoccurance = (item.Schedule.Frequency == DateFrequency.None) ? false : true,
                         Thru = item.Schedule.Thru,
                         Interval = item.Schedule.Interval ?? 0,
                         FromAccountLabel = GetAccountLabel(item.Schedule.FromAccount.Nickname, string.Format(AccountResources.AccountMaskOverview, item.Schedule.FromAccount.Mask),20),
@@ -724,9 +722,9 @@ namespace RalreLia.Transfers
                     // whole schedule is canceled, the series text is used; otherwise the
                     // next-occurrence text is used. Both use DateSubmitted, which for history rows
                     // is the occurrence state-change time.
-                    if (model.OccurrenceState == TaskOccurrenceState.Canceled)
+                    if (model.OccurrenceState == TaskOccurrenceState.Cancelled)
                     {
-                        model.ErrorStatus = item.Schedule.State == TaskScheduleState.Canceled ? string.Format(TransfersResources.SeriesCanceledFormat, model.DateSubmitted) : string.Format(TransfersResources.NextSeriesCanceledFormat, model.DateSubmitted);
+                        model.ErrorStatus = item.Schedule.State == TaskScheduleState.Cancelled ? string.Format(TransfersResources.SeriesCanceledFormat, model.DateSubmitted) : string.Format(TransfersResources.NextSeriesCanceledFormat, model.DateSubmitted);
                     }
 
                     this.activity.Add(model);

@@ -48,7 +48,7 @@ namespace RalreLia.WesternUnion
         {
             // Precedence is: the surname-first format overrides the paternal and maternal form,
             // which overrides the plain "First Last" form. For example, "Ana Lopez" becomes "Lopez
-            // Ana" under SurnameFormat.First.
+            // Ana" under SurnameFormat.EasternStandard.
             get
             {
                 string name = string.Format("{0} {1}", FirstName, LastName);
@@ -57,7 +57,7 @@ namespace RalreLia.WesternUnion
                     name = string.Format("{0} {1} {2}", FirstName, PaternalName, MaternalName);
                 }
 
-                if (DefaultSurnameFormat == WU.SurnameFormat.First)
+                if (DefaultSurnameFormat == WU.SurnameFormat.EasternStandard)
                 {
                     name = string.Format("{0} {1}", LastName, FirstName);
                 }
@@ -217,7 +217,7 @@ namespace RalreLia.WesternUnion
                     break;
                 }
             }
-            DefaultSurnameFormat = WU.SurnameFormat.Unspecified;
+            DefaultSurnameFormat = WU.SurnameFormat.WesternStandard;
         }
         #endregion
         #endregion

@@ -225,8 +225,8 @@ namespace RalreLia.WesternUnion
         {
             get
             {
-                // A region with no surname format set reports SurnameFormat.Unspecified.
-                return DestinationRegion.DefaultSurnameFormat.GetValueOrDefault(global::Bank.Online.WesternUnion.SurnameFormat.Unspecified);
+                // A region with no surname format set reports SurnameFormat.WesternStandard.
+                return DestinationRegion.DefaultSurnameFormat.GetValueOrDefault(global::Bank.Online.WesternUnion.SurnameFormat.WesternStandard);
             }
         }
         #endregion

@@ -1,7 +1,7 @@
 using System;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
-using ResourcesWestern = RalreLia.WesternUnion.WesternUnionResources;
+using ResourcesWestern = RalreLia.WesternUnionResources;
 using ResourcesColors = RalreLia.ColorResources;
 using CustomRenderers = RalreLia.CustomRenderers;
 using Rg.Plugins.Popup.Services;

@@ -560,15 +560,14 @@ namespace RalreLia.WesternUnion
 
         void ProcessResponse(Api<AuthenticationResponse> message, AuthenticationResponse response)
         {
-            // A missing result is treated as AccountUnrecognized. A More result with at least one
-            // challenge is shown as ChallengeRequired, so the matching alert or challenge flow
-            // runs.
-            var result = response.Result.GetValueOrDefault(AuthenticationResult.AccountUnrecognized);
-            if (result == AuthenticationResult.Success) { ShowAuthenticatedSession(message.Caller); return; }
-            if (result == AuthenticationResult.More && response.Challenges?.Count > 0)
+            // A missing result is treated as UnknownException. A Challenge result with at least one
+            // challenge goes on to the matching alert or challenge flow.
+            var result = response.Result.GetValueOrDefault(AuthenticationResult.UnknownException);
+            if (result == AuthenticationResult.Authenticated) { ShowAuthenticatedSession(message.Caller); return; }
+            if (result == AuthenticationResult.Challenge && response.Challenges?.Count > 0)
             {
                 // they need to respond
-                result = AuthenticationResult.ChallengeRequired;
+                result = AuthenticationResult.Challenge;
             }
 
             AuthenticationAlert alert;
@@ -591,9 +590,9 @@ namespace RalreLia.WesternUnion
                 string title;
                 // A missing severity is treated as Information. Failure and Error share the error
                 // title.
-                switch (((Enterprise.Security.Authentication.MessageSeverity?)m.Severity).GetValueOrDefault(Enterprise.Security.Authentication.MessageSeverity.Information))
+                switch (((Enterprise.Security.Authentication.MessageSeverity?)m.Severity).GetValueOrDefault(Enterprise.Security.Authentication.MessageSeverity.Informational))
                 {
-                    case Enterprise.Security.Authentication.MessageSeverity.Failure:
+                    case Enterprise.Security.Authentication.MessageSeverity.Critical:
                     case Enterprise.Security.Authentication.MessageSeverity.Error:
                         title = AuthResource.ErrorMessageTitle;
                         break;

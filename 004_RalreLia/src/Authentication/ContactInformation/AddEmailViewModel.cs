@@ -331,13 +331,13 @@ namespace RalreLia.Authentication.ContactInformation
         /// has. IsModified is cleared at the very end because the text setters above set it to true
         /// when they copy in a non-empty address or tag.
         /// </summary>
-        public void SetEmailEditState(EmailCount _numEmail, IEmailAddress _CustomerEmailAddress)
+        public void SetEmailEditState(EmailCount _numEmail, IEmailAddress _CustomerEmailAddress = null)
         {
             if (_CustomerEmailAddress == null)
             {
                 IsEmailEditable = false;
                 IsCannotDeleteEmailMessageVisible = false;
-                if (_numEmail == EmailCount.Zero_Email)
+                if (_numEmail == EmailCount.No_Email)
                 {
                     checkBoxState = true;
                     // With no email on file, the new address is forced primary and the checkbox

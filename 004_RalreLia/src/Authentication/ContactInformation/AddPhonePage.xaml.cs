@@ -1,6 +1,5 @@
 using Bank.Online.Contacts;
 using Bank.Online.Geography;
-using Configuration;
 using Core.Contacts;
 using Core.Contacts.vNext;
 using Rg.Plugins.Popup.Pages;
@@ -59,7 +58,7 @@ namespace RalreLia.Authentication.ContactInformation
             if (_customerPhoneNumber != null)
             {
                 mobile.IsChecked = _customerPhoneNumber.LineType == PhoneLineType.Mobile;
-                landline.IsChecked = _customerPhoneNumber.LineType == PhoneLineType.Land;
+                landline.IsChecked = _customerPhoneNumber.LineType == PhoneLineType.Landline;
 
                 personal.IsChecked = _customerPhoneNumber.UsageType == ContactUsageType.Personal;
                 business.IsChecked = _customerPhoneNumber.UsageType == ContactUsageType.Business;

@@ -327,7 +327,7 @@ namespace RalreLia.Authentication.ContactInformation
             {
                 IsPhoneEditable = false;
                 IsCannotDeletePhoneMessageVisible = false;
-                if (_numPhone == PhoneCount.NoPhone) // If no phone is listed, set the checkbox and show the original text
+                if (_numPhone == PhoneCount.No_Phone) // If no phone is listed, set the checkbox and show the original text
                 {
                     checkBoxState = true;
                     CheckBoxImage = ImageSource.FromFile(Constants.GreyCheckBoxImage);

@@ -1,14 +1,10 @@
 using System;
 
 using Xamarin.Forms;
-using Enterprise.Portable.ViewModel;
 using Plugin.Fingerprint;
 using RalreLia.CustomRenderers;
 using Core;
-using Core.Security.vNext;
-using Core.Security.vNext.Abstractions;
 using Core.Contacts.vNext;
-using RalreLia.Authentication.Services;
 using RalreLia.Controls;
 
 namespace RalreLia.Authentication.ContactInformation

@@ -1,8 +1,6 @@
 using System;
 using RalreLia.Controls;
-using WebServicesPortable.Wrappers;
 using RalreLia.CustomRenderers;
-using RalreLia.SDK.Authentication;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

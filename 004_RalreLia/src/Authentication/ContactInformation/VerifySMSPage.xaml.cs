@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using System.Threading.Tasks;
 using RalreLia.Services;
-using Core.Enumerations;
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
 using Core.Contacts.vNext;

@@ -7,20 +7,16 @@ using Page = Xamarin.Forms.Page;
 using NavigationPage = Xamarin.Forms.NavigationPage;
 using RalreLia.Helpers;
 using Rg.Plugins.Popup.Services;
-using RalreLia.Menus;
 using System.Threading.Tasks;
 using Enterprise.Security.Authentication.Challenges;
 using Enterprise.Security.Authentication;
 using Enterprise.Security.Authentication.Credentials;
 using RalreLia.Services;
 using RalreLia.Controls;
-using RalreLia.Authentication.Service;
 using RalreLia.BioMetrics;
 using System.Collections.Generic;
-using MenuModel = RalreLia.Menus.Model.Menu;
 using Xamarin.Essentials;
 using RalreLia.WesternUnion;
-using CommonUtility.Forms;
 
 namespace RalreLia.Authentication.ForgotPassword {
 	public partial class ChangePasswordChallengeAndFeaturePage : ContentPage, IChallengeHandler, IApiFinalize<Enterprise.Security.Authentication.AuthenticationResponse> {

@@ -101,7 +101,7 @@ namespace RalreLia.Authentication.ForgotPassword
             else
             {
                 // A response that is not locked and has no messages does nothing.
-                if (response.Messages != null && response.Messages.Count > 0 && response.Messages[0].Severity == MessageSeverity.Info)
+                if (response.Messages != null && response.Messages.Count > 0 && response.Messages[0].Severity == MessageSeverity.Informational)
                 {
                     await Navigation.PushAsyncSingle(new ResetForgotPasswordPage(_vm.SavedUserName, false), App.IsAnimationEnabled);
                 }

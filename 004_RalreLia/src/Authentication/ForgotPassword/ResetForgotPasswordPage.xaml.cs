@@ -153,14 +153,14 @@ namespace RalreLia.Authentication.ForgotPassword
                 {
                     // The alert callback logs out when it is dismissed; if the result has no alert
                     // entry, execution falls through and nothing is shown.
-                    _ = ApiAlertQueue.Enqueue(alert.Title, String.IsNullOrEmpty(passwordExpiredMessage)?alert.Body: passwordExpiredMessage, callback: OnAccountLockedOut);
+                    ApiAlertQueue.Enqueue(alert.Title, String.IsNullOrEmpty(passwordExpiredMessage)?alert.Body: passwordExpiredMessage, completion: OnAccountLockedOut);
                     return;
                 }
             }
             else if (response.Result == AuthenticationResult.Invalid && (response.Messages != null) && (response.Messages.Count > 0))
             {
                 string message = response.Messages[0].Message;
-                _ = ApiAlertQueue.Enqueue(AuthResource.InvalidAnswerTitle, string.IsNullOrEmpty(message) ? AuthResource.InvalidAnswerBody : message);
+                ApiAlertQueue.Enqueue(AuthResource.InvalidAnswerTitle, string.IsNullOrEmpty(message) ? AuthResource.InvalidAnswerBody : message);
                 return;
             }
             else

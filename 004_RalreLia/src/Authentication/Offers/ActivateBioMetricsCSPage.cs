@@ -45,7 +45,7 @@ namespace RalreLia.Authentication.Offers
         /// from ListChallengeContactsPage. The cast result is stored even when false is returned,
         /// so _issued may hold a challenge this page declined.
         /// </summary>
-        public bool TryChallenge(Page sender, Challenge challenge)
+        public bool TryChallenge(Xamarin.Forms.Page sender, Challenge challenge)
         {
             _issued = challenge as CredentialsChallenge;
 
@@ -78,7 +78,7 @@ namespace RalreLia.Authentication.Offers
 
         public ActivateBioMetricsCSPage()
         {
-            NavigationPage.SetHasBackButton(this, false);
+            Xamarin.Forms.NavigationPage.SetHasBackButton(this, false);
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             // Two buttons share the width left after three 20-point gaps: on a 360-wide screen
             // each gets (360 - 60) / 2 = 150.
@@ -304,7 +304,7 @@ namespace RalreLia.Authentication.Offers
             // screen is not scrollable.
             if (Device.RuntimePlatform == Device.Android)
             {
-                Content = new ScrollView { Content = MainStack };
+                Content = new Xamarin.Forms.ScrollView { Content = MainStack };
             }
             else
             {
@@ -440,7 +440,7 @@ namespace RalreLia.Authentication.Offers
 
                 // Registered and Unknown both end here with the generic error; neither reaches the
                 // enrollment step.
-                if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability == BiometricsAvailability.Unknown)
+                if (result.Availability.Value == BiometricsAvailability.Registered || result.Availability == BiometricsAvailability.None)
                 {
                     await DisplayAlert(AuthResource.ErrorMessageTitle, BiometricsResources.UnexpectedBiometricsErrorText, ApiResource.OK);
                     return;

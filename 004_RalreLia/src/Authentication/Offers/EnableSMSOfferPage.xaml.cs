@@ -1,11 +1,9 @@
 using System;
-using Syncfusion.XForms.Core;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalreLia.Config;
 using RalreLia.CustomRenderers;
-using RalreLia.ViewModels;
 
 namespace RalreLia.Authentication.Offers
 {
@@ -19,7 +17,6 @@ namespace RalreLia.Authentication.Offers
         }
     }
 
-    [XamlFilePath("Authentication/Offers/EnableSMSOfferPage.xaml")]
     public partial class EnableSMSOfferPage : ContentPage
     {
 

@@ -1,20 +1,13 @@
 using System.Runtime.CompilerServices;
 using RalreLia.Helpers;
-using RalreLia.Core.Utils;
 using System.ComponentModel;
 using Xamarin.Essentials;
 using RalreLia.Services;
-using Core.Model;
 using Xamarin.Forms;
-using RalreLia.Core.ClientProxies.Clients;
-using static RalreLia.Helpers.Statics;
-using RalreLia.Models;
 using Microsoft.AppCenter.Crashes;
 using System;
 using RalreLia.CustomRenderers;
 using Enterprise;
-using Core.Model.SecurityAndAuth;
-using RalreLia.Interactors;
 
 namespace RalreLia.Authentication.Offers
 {

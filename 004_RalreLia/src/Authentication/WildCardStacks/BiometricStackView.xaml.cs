@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace RalreLia.Authentication.WildCardStacks
 {
-    [XamlFilePath("Authentication/WildCardStacks/BiometricStackView.xaml")]
     public partial class BiometricStackView : ContentView
     {
         /// <summary>

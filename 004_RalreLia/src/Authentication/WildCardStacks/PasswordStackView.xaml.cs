@@ -4,10 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using RalreLia.Helpers;
 using RalreLia.CustomRenderers;
-using RalreLia.Managers;
-using static RalreLia.Authentication.ViewModels.LockoutAuthenticationViewModel;
-using RalreLia.Common.Resources;
-using RalreLia.ViewModels;
 
 namespace RalreLia.Authentication.WildCardStacks
 {

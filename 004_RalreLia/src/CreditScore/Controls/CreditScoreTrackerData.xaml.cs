@@ -3,13 +3,11 @@ using System.Windows.Input;
 using RalreLia.CustomRenderers;
 using RalreLia.CreditScore.Models;
 using RalreLia.Helpers;
-using RalreLia.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RalreLia.CreditScore.Controls
 {
-    [XamlFilePath("CreditScore/Controls/CreditScoreTrackerData.xaml")]
     public partial class CreditScoreTrackerData : ContentView
     {
         #region Bindable Properties

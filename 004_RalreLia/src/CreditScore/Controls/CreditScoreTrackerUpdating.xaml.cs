@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
-using RalreLia.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 namespace RalreLia.CreditScore.Models
 {
@@ -28,6 +30,25 @@ namespace RalreLia.CreditScore.Models
     public class CreditScoreModel
     {
         public string ErrorText { get; set; }
+
+        /// <summary>
+        /// Gives the needle image of the last band whose score is not above the given one. A score
+        /// that is no number, or lies outside the first and last band, gives false and the error
+        /// text, which is also kept in ErrorText.
+        /// </summary>
+        public bool GetImageSource(string score, out string source)
+        {
+            if (double.TryParse(score, NumberStyles.Number, CultureInfo.InvariantCulture, out double value)
+                && value >= CSImages[0].Score && value <= CSImages[CSImages.Count - 1].Score)
+            {
+                source = CSImages.Last(image => image.Score <= value).ImageFile;
+                return true;
+            }
+
+            ErrorText = CreditScoreResources.CreditScoreErrorMessageText;
+            source = ErrorText;
+            return false;
+        }
 
         /// <summary>
         /// Needle images in ascending score order from 300 to 850, mostly 50 apart with an extra

@@ -1,5 +1,4 @@
 using System;
-using RalreLia.CreditScore.Class;
 using RalreLia.Services;
 using Xamarin.Forms;
 

@@ -1,6 +1,4 @@
 using System;
-using Bank.Core.Localization;
-using Bank.Vendors.CSID.Constants;
 using Bank.Vendors.CSID.Enrollment;
 using RalreLia.CreditScore.Views;
 using RalreLia.Services;

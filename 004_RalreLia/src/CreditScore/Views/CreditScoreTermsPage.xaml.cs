@@ -14,7 +14,7 @@ namespace RalreLia.CreditScore.Views
 		public CreditScoreTermsPage(string serverURL) {
 			ServerURL = serverURL;
 			Title = CreditScoreResources.ScoreTrackerTitleText;
-			BuildPage(DepositsResources.AgreeVerbiage, Constants.CreditScoreTerms);
+			BuildPage(DepositsResources.AgreeVerbiage, Constants.CreditScoreTerms, new Thickness(0.0d), 115d);
 		}
 
 		public override async void Toolbar_BlockingClickedAsync(object sender, EventArgs e)
@@ -36,7 +36,7 @@ namespace RalreLia.CreditScore.Views
 			};
 
 			var dialog = new SytadorDialogPage(DebitCardResources.CloseText, Content, DebitCardResources.ExitText
-			, rightButtonText: DebitCardResources.BackToAcceptTermsButtonText);
+			, btnCancelText: DebitCardResources.BackToAcceptTermsButtonText);
 			dialog.Accepted += (a, args) => { 
 				// An empty string is sent on leaving without accepting, while a successful
 				// acceptance sends the response nonce.
@@ -55,7 +55,7 @@ namespace RalreLia.CreditScore.Views
 			var client = new CreditScoreClient(this);
 			await client.AcceptCreditScoreTerms(AcceptedTerms, new CreditScoreEnrollmentRequest {
 				Nonce = Nonce,
-				Decision = OptInDecision.Accept
+				Decision = OptInDecision.OptIn
 			});
 		}
 

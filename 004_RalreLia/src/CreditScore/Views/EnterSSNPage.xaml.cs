@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using RalreLia.Controls;
-using RalreLia.Utility;
 using RalreLia.CreditScore.ViewModels;
 
 namespace RalreLia.CreditScore.Views

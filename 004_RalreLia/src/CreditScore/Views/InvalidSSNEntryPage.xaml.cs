@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RalreLia.Constants;
 
 namespace RalreLia.CreditScore.Views
 {
@@ -59,7 +58,7 @@ namespace RalreLia.CreditScore.Views
                 // twice.
                 MessagingCenter.Unsubscribe<object>(this, "InSSNValid"); 
                 CloseAfterAccept = false; 
-                OnAccepted(new Controls.SytadorDialogEventArgs(_vm.Social.SSN.Number)); 
+                OnAccepted(new global::RalreLia.Controls.SytadorDialogEventArgs(_vm.Social.SSN.Number)); 
             });
         }
 
@@ -68,7 +67,7 @@ namespace RalreLia.CreditScore.Views
             // Leaving the page without a confirmed entry counts as cancel, so callers always get
             // an outcome.
             if (!_vm.IsSSNEntered)
-                OnCanceled(new Controls.SytadorDialogEventArgs(string.Empty));
+                OnCanceled(new global::RalreLia.Controls.SytadorDialogEventArgs(string.Empty));
             base.OnDisappearing();
         }
     }

@@ -9,10 +9,10 @@ namespace RalreLia.CreditScore.Views
 {
     public partial class MainScoreTrackerPage : ContentPage
     {
-        public MainScoreTrackerPage()
-        { 
-            InitializeComponent();
-        }
+        // The gauge image and the history series, kept as members like the named elements of the
+        // tablet page.
+        private Image CreditScore;
+        private LineSeries History;
 
         /// <summary>
         /// Builds the whole page in code. This method runs only from the constructor.

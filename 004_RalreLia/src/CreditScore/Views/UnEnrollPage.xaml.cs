@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace RalreLia.CreditScore.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class UnEnrollPage : Controls.SytadorDialogPage
+    public partial class UnEnrollPage : global::RalreLia.Controls.SytadorDialogPage
     {
         UnEnrollViewModel _vm => BindingContext as UnEnrollViewModel;
 
@@ -24,11 +24,11 @@ namespace RalreLia.CreditScore.Views
             // skips the confirm command reports a cancellation.
             if (_vm.DidUserUnEnroll)
             {
-                OnAccepted(new Controls.SytadorDialogEventArgs(CreditScoreResources.UnEnrollTitleText));
+                OnAccepted(new global::RalreLia.Controls.SytadorDialogEventArgs(CreditScoreResources.UnEnrollTitleText));
             }
             else
             {
-                OnCanceled(new Controls.SytadorDialogEventArgs(string.Empty));
+                OnCanceled(new global::RalreLia.Controls.SytadorDialogEventArgs(string.Empty));
             }
             base.OnDisappearing();
         }

@@ -1,8 +1,5 @@
-using Bank.Models.Mobile.DebitCard;
-using RalreLia.Accessibility;
 using RalreLia.CustomRenderers;
 using RalreLia.DebitCards.ViewModels;
-using RalreLia.Resources;
 using Xamarin.Forms;
 
 namespace RalreLia.DebitCards.ViewCells

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using RalreLia.Controls;
 using RalreLia.CustomRenderers;
-using RalreLia.Models;
 using Xamarin.Forms;
 
 namespace RalreLia.DebitCards.ViewModels

@@ -7,7 +7,6 @@ using RalreLia.DebitCards.Views;
 using RalreLia.Helpers;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using static Bank.Online.Abstract.DebitCardService;
 using static RalreLia.DebitCards.ViewModels.BaseDebitCardViewModel;
 using static RalreLia.Helpers.Settings;
 

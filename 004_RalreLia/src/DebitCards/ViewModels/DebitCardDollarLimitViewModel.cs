@@ -3,10 +3,7 @@
 using System;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
-using Bank.Models.Core;
-using Bank.Models.Mobile.DebitCard;
 using RalreLia.DebitCards.ViewCells;
-using RalreLia.Payments.DataModels;
 using RalreLia.Services;
 using Xamarin.Forms;
 

@@ -3,15 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bank.Models.Basic.CardManagement;
 using Bank.Online.DebitCards;
 using RalreLia.DebitCards.ViewCells;
 using RalreLia.DebitCards.Views;
-using RalreLia.Payments.DataModels;
-using RalreLia.Resources;
 using RalreLia.Services;
 using Xamarin.Forms;
-using RalreLia.Accessibility;
 using RalreLia.Config;
 using RalreLia.TestAutomation;
 

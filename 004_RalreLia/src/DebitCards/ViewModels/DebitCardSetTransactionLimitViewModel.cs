@@ -2,11 +2,8 @@
 
 using System;
 using System.Text.RegularExpressions;
-using Bank.Models.Basic.CardManagement;
 using RalreLia.DebitCards.ViewCells;
 using RalreLia.DebitCards.Views;
-using RalreLia.Payments.DataModels;
-using RalreLia.Resources;
 using RalreLia.Services;
 using Xamarin.Forms;
 

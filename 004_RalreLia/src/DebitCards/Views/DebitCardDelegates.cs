@@ -1,4 +1,3 @@
-using Bank.Online.ContextModels.DebitCards;
 
 namespace RalreLia.DebitCards.Views
 {

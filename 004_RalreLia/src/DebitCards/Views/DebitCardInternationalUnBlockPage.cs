@@ -1,5 +1,4 @@
 using System;
-using RalreLia.Control_Classes.Buttons;
 using RalreLia.Controls;
 using RalreLia.CustomRenderers;
 using RalreLia.DebitCards.ViewModels;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RalreLia.Config;
-using RalreLia.Control_Classes.Buttons;
 using RalreLia.Controls;
 using RalreLia.CustomRenderers;
 using RalreLia.CustomRenderers.Labels;
@@ -87,7 +86,7 @@ namespace RalreLia.DebitCards.Views
             {
                 // Only users already in scope get their cards loaded; everyone else is sent
                 // through enrollment first.
-                if (response.UserProfile.CardManagement.Decision == OptInDecision.Inscope)
+                if (response.UserProfile.CardManagement.Decision == OptInDecision.OptIn)
                 {
                     _vm.LoadData();
                 }

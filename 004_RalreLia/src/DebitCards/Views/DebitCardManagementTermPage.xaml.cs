@@ -232,7 +232,7 @@ namespace RalreLia.DebitCards.Views
             await client.AcceptCardManagementTerms(AcceptedTerms,
                 new DebitCardManagementEnrollmentRequest(){
                     Nonce = Nonce, 
-                    Decision = OptInDecision.Opt_In, 
+                    Decision = OptInDecision.OptIn, 
                     DefaultRestrictions = new DebitCardRestrictions { 
                         All = false,
                         ATM = false,

@@ -1,16 +1,11 @@
 using System;
-using Bank.Online.Loans;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using RalreLia.Accounts.EmailAlerts;
 using RalreLia.CustomRenderers;
 using RalreLia.Loans.ViewModels;
 using RalreLia.Services;
-using RalreLia.Converters;
 using RalreLia.Helpers;
 using Xamarin.Forms;
-using Enterprise.Portable.PCL.Loans;
-using Bank.Online.Core;
 using RalreLia.Controls;
 
 namespace RalreLia.Loans.Views

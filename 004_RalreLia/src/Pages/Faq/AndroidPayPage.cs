@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using RalreLia;
 using Enterprise;
 using Bank.Online;
-using Bank.Common;
 using RalreLia.Cells;
 using RalreLia.Pages.Faq;
 using RalreLia.Helpers;

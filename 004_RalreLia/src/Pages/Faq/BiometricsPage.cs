@@ -3,7 +3,6 @@ using RalreLia.Cells;
 using RalreLia.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using static RalreLia.Helpers.BMConstants;
 
 namespace RalreLia.Pages.Faq
 {

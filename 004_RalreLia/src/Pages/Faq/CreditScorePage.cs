@@ -2,13 +2,10 @@ using System.Collections.Generic;
 
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
-using RalreLia.Pages.Services.Resources;
-using RalreLia.Services.Resources;
 
 using System.Net.Http;
 using Xamarin.Forms;
 using RalreLia.Cells;
-using RalreLia.DataProtection;
 using Xamarin.Essentials;
 
 namespace RalreLia.Pages.Faq

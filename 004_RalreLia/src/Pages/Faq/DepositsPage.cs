@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using RalreLia.CustomRenderers;
 using RalreLia.Helpers;
-using RalreLia.Pages.Services.Resources;
-using RalreLia.Services.Resources;
 
 using System.Net.Http;
 using Xamarin.Forms;

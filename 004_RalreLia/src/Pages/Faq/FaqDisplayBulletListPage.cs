@@ -1,5 +1,4 @@
 using RalreLia.CustomRenderers;
-using RalreLia.Pages.Services.Resources;
 
 using System.Net.Http;
 using Xamarin.Forms;

@@ -7,7 +7,6 @@ using RalreLia.Helpers;
 using RalreLia.CustomRenderers;
 using RalreLia.CustomRenderers.Labels;
 using System.Threading.Tasks;
-using RalreLia.Models;
 using System.Timers;
 
 //  Faq Answer Display with Link Page

@@ -5,7 +5,6 @@ using FFImageLoading.Svg.Forms;
 
 using RalreLia.Cells;
 using RalreLia.Helpers;
-using RalreLia.CustomRenderers.ContentViews;
 
 //  Faq Page
 

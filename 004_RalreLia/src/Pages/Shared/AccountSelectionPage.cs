@@ -8,7 +8,6 @@ using RalreLia.Services;
 
 using Bank.Online.Accounts;
 using Bank.Online.Security;
-using Bank.Services.Investments;
 using RalreLia.Helpers;
 using RalreLia.Cells;
 using RalreLia.Pages;
@@ -152,7 +151,7 @@ namespace RalreLia.Pages.Shared
             }
 
             var client = new AccountClient (this);
-            client.GetSummary (GetSummaryData, reauthIfRequired: true);
+            client.GetSummary (GetSummaryData);
 
             return null;
         }

@@ -927,7 +927,7 @@ namespace RalreLia.SendMoney.ViewModels
 
                 // As with phone, the confirmation is checked only after the first address passes,
                 // and its result replaces validation.
-                if (validation == EMailValidationHelper.EMailValidation.Valid)
+                if (validation == EMailValidationHelper.EMailValidation.Ok)
 
                 {
                     validation = _eMailValidationHelper.IsEmailEnteredValid(ConfirmEMailText);
@@ -950,7 +950,7 @@ namespace RalreLia.SendMoney.ViewModels
 
                 }
 
-                if (validation == EMailValidationHelper.EMailValidation.Valid)
+                if (validation == EMailValidationHelper.EMailValidation.Ok)
 
                 {
 

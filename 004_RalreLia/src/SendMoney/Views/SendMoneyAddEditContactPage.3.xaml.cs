@@ -1,11 +1,8 @@
 using System.Timers;
 using Core;
 using RalreLia.Helpers;
-using RalreLia.Models;
 using RalreLia.Services;
-using RalreLia.ViewControllers;
 using RalreLia.SendMoney.ViewModels;
-using RalreLia.Views.Base;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

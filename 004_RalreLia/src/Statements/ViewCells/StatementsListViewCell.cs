@@ -1,8 +1,6 @@
 using RalreLia.Config;
 using RalreLia.CustomRenderers;
 using Xamarin.Forms;
-using static RalreLia.Statements.ViewModels.StatementsViewModel;
-using static RalreLia.Statements.ViewModels.StatementsViewModel.Statement;
 
 namespace RalreLia.Statements.ViewCells
 {

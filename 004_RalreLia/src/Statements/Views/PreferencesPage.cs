@@ -20,7 +20,7 @@ namespace RalreLia.Statements.Views
             AutomationId = AutomationLabelResources.Preferences_Page_Title;
             if (bExitToolBar)
             {
-                exitItem = new ExitNavigationToolbarItem(this, title: AppResources.Close, isVisibleByPlatform: false);
+                exitItem = new ExitNavigationToolbarItem(this, text: AppResources.Close);
                 ToolbarItems.Add(exitItem);
             }
         }
@@ -67,12 +67,12 @@ namespace RalreLia.Statements.Views
             // Row 0 stays empty. Items start at row 1 and each call takes the next row, 1 then 2.
             int iRow = 1;
             AddToGrid(iRow++, AppResources.DebitCardManagement, PreferencesResources.DebitCardsMessage,
-                              new MenuAction(LaunchDebitCardManagement), Constants.ManageCardsImage,
+                              new MenuAction(LaunchDebitCardManagement), Constants.SVGDebitCard,
                               automationIdForTitle: AutomationLabelResources.Preferences_ManageDebitCardsOption_Title,
                               automationIdForMessage: AutomationLabelResources.Preferences_ManageDebitCardsOption_Message);
 
-            AddToGrid(iRow++, PreferencesResources.StatementsTitle, PreferencesResources.StatementsMessage,
-                                          new MenuAction(LaunchStatements), Constants.StatementsImage,
+            AddToGrid(iRow++, AppResources.StatementsMenuAndTitle, PreferencesResources.StatementsMessage,
+                                          new MenuAction(LaunchStatements), Constants.SVGStatements,
                                           automationIdForTitle: AutomationLabelResources.Preferences_StatementsOption_Title,
                                           automationIdForMessage: AutomationLabelResources.Preferences_StatementsOption_Message);
 
@@ -171,7 +171,7 @@ namespace RalreLia.Statements.Views
 
         private void LaunchDebitCardManagement()
         {
-            LaunchMenuPage(new DebitCardMainManagePage(true));
+            LaunchMenuPage(new DebitCardMainManagePage());
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace RalreLia.Statements.Views
 
         private void CloseMenu()
         {
-            exitItem.DoneCommand(this, isShowNotification:false);
+            exitItem.DoneCommand(this);
         }
     }
 }

@@ -5,7 +5,6 @@ using RalreLia.Controls;
 using RalreLia.CustomRenderers;
 using Rg.Plugins.Popup.Services;
 using RalreLia.Helpers;
-using RalreLia.Styles;
 
 namespace RalreLia.Statements.Views
 {

@@ -3,17 +3,13 @@ using Xamarin.Forms;
 using RalreLia.Statements.ViewModel;
 using RalreLia.Statements.ViewCells;
 using System.Net.Http;
-using Bank.Online.Accounts.Enums;
 using RalreLia.Services;
-using RalreLia.Pages.Main;
 using RalreLia.CustomRenderers;
-using RalreLia.Account.ViewModel;
 using Rg.Plugins.Popup.Extensions;
 using RalreLia.Helpers;
 using System.IO;
 using Rg.Plugins.Popup.Services;
 using Bank.Online.Accounts.Statements;
-using RalreLia.Styles;
 
 namespace RalreLia.Statements.Views
 {

@@ -12,7 +12,6 @@ using Bank.Online.Accounts;
 using Bank.Online.Accounts.Features;
 using System.Globalization;
 using RalreLia.Helpers;
-using Prime.Core.Services;
 using RalreLia.Transfers;
 using RalreLia.Statements.Views;
 using Bank.Online.Payments;
@@ -126,7 +125,7 @@ namespace RalreLia.Transactions.Headers
             };
 
             accountDetailsLayout.Children.Add(hlayout);
-            var payments = transactions.Where(x => x.Status.Value == TransactionStatus.Processed).Count();
+            var payments = transactions.Where(x => x.Status.Value == TransactionStatus.Posted).Count();
             var count = payments.ToString();
             var amount = CurrencyFormatter.ToCurrency(account.Balance.Pending ?? 0.0M, true, true);
 
@@ -153,7 +152,7 @@ namespace RalreLia.Transactions.Headers
 
             var toggleImage = new FontAwesome5Label
             {
-                Text = FontAwesomeSolid.ChevronDown,
+                Text = "\uf078", //chevron-down
                 HorizontalOptions = LayoutOptions.End,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = StyleHelper.ButtonGreen,
@@ -198,11 +197,11 @@ namespace RalreLia.Transactions.Headers
                     hide = !hide;
                     if (hide)
                     {
-                        toggleImage.Text = FontAwesomeSolid.ChevronDown;
+                        toggleImage.Text = "\uf078"; //chevron-down
                     }
                     else
                     {
-                        toggleImage.Text = FontAwesomeSolid.ChevronUp;
+                        toggleImage.Text = "\uf077"; //chevron-up
                         if (Device.RuntimePlatform == "iOS")
                         {
                             // On iOS, opening the details sends a "Search Unfocused" message with

@@ -6,7 +6,6 @@ using RalreLia.Controls;
 using RalreLia.CustomRenderers;
 using RalreLia.Effects;
 using RalreLia.Helpers;
-using RalreLia.Offers;
 using Xamarin.Forms;
 
 namespace RalreLia.Transactions.Headers
@@ -59,7 +58,7 @@ namespace RalreLia.Transactions.Headers
             // Credit cards show the posted balance, and a missing Balance shows as 0. Other
             // families read Current and expect Balance to be non-null; a null Current shows the
             // fixed "$0.00" text.
-            if (account.Product.Family == ProductFamily.CreditCard)
+            if (account.Product.Family == ProductFamily.DebitCard)
                 labelAmount.Text = CurrencyFormatter.ToCurrency(account.Balance?.Posted ?? 0.0M);
             else
                 labelAmount.Text = account.Balance.Current.HasValue ? CurrencyFormatter.ToCurrency(account.Balance.Current) : "$0.00";
@@ -103,8 +102,8 @@ namespace RalreLia.Transactions.Headers
         private static void GetHeaderIcon(BankAccount account, StackLayout header, StackLayout topRowLayout, AccountActivityPage page, out FontAwesome5Label icon)
         {
             icon = null;
-            if (account.Product.Family.Value == ProductFamily.Checking || account.Product.Family.Value == ProductFamily.Savings
-                || account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.HomeEquity)
+            if (account.Product.Family.Value == ProductFamily.DemandDeposit || account.Product.Family.Value == ProductFamily.Savings
+                || account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.CreditReserve)
             {
                 if (account.Category.Resource != AccountResources.CategoryClosed)
                 {
@@ -117,7 +116,7 @@ namespace RalreLia.Transactions.Headers
                     };
                     // Credit lines get an expand arrow that toggles the page's credit-line
                     // details. The others get an info icon that opens a popup.
-                    if (account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.HomeEquity)
+                    if (account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.CreditReserve)
                     {
                         icon.Text = "\xf13a"; //arrow-circle-down
                         icon.TextColor = Color.FromHex(ColorResources.GreenOnDark);
@@ -158,9 +157,9 @@ namespace RalreLia.Transactions.Headers
             switch (account.Product.Family.Value)
             {
                 case ProductFamily.LineOfCredit:
-                case ProductFamily.HomeEquity:
+                case ProductFamily.CreditReserve:
                     return LOCHeader.GetLayout(account, page);
-                case ProductFamily.Loan:
+                case ProductFamily.ConsolidatedLoan:
                     return LoanHeader.GetLayout(account);
                 default:
                     return DDAHeader.GetLayout(account, transactions, page);
@@ -211,7 +210,10 @@ namespace RalreLia.Transactions.Headers
             AddInformationRow(label, value, layout, _style, null, true);
         }
 
-        internal static void AddInformationRow(string label, string value, StackLayout layout, Style _style, Style _style2, bool expand)
+        /// <summary>
+        /// textAlignTop keeps label and value at the top of the row instead of filling its height.
+        /// </summary>
+        internal static void AddInformationRow(string label, string value, StackLayout layout, Style _style, Style _style2 = null, bool expand = true, bool textAlignTop = false)
         {
             StackLayout infoLayout = new StackLayout
             {
@@ -221,6 +223,7 @@ namespace RalreLia.Transactions.Headers
             var labelText = new AppLabel
             {
                 HorizontalOptions = expand ? LayoutOptions.StartAndExpand : LayoutOptions.Start,
+                VerticalOptions = textAlignTop ? LayoutOptions.Start : LayoutOptions.Fill,
                 Style = _style,
                 Text = label,
                 LineBreakMode = LineBreakMode.NoWrap,
@@ -228,6 +231,7 @@ namespace RalreLia.Transactions.Headers
             var labelValue = new AppLabel
             {
                 HorizontalOptions = expand ? LayoutOptions.EndAndExpand : LayoutOptions.End,
+                VerticalOptions = textAlignTop ? LayoutOptions.Start : LayoutOptions.Fill,
                 Style = _style2 ?? _style,
                 LineBreakMode = LineBreakMode.NoWrap,
                 Text = value,
@@ -290,12 +294,12 @@ namespace RalreLia.Transactions.Headers
             {
                 var filterTitles = new System.Collections.Generic.List<string>();
                 filterTitles.Add(TransactionsResources.FilterAll);
-                if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.HomeEquity)
+                if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.CreditReserve)
                 {
                     filterTitles.Add(TransactionsResources.FilterAdvances);
                     filterTitles.Add(TransactionsResources.FilterPayments);
                 } 
-                else if (pfType == ProductFamily.CreditCard || pfType == ProductFamily.Loan)
+                else if (pfType == ProductFamily.DebitCard || pfType == ProductFamily.ConsolidatedLoan)
                 {
                     filterTitles.Add(TransactionsResources.FilterCharges);
                     filterTitles.Add(TransactionsResources.FilterPayments);
@@ -326,7 +330,7 @@ namespace RalreLia.Transactions.Headers
                             filter = TransactionFilter.Deposits;
                         else if (msg == TransactionsResources.FilterWithdrawals)
                             filter = TransactionFilter.Withdrawals;
-                        else if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.HomeEquity)
+                        else if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.CreditReserve)
                         {
                             // For line-of-credit and home-equity accounts, "Payments" maps to
                             // Withdrawals and the other choice, Advances, maps to Deposits. This
@@ -336,7 +340,7 @@ namespace RalreLia.Transactions.Headers
                             else
                                 filter = TransactionFilter.Deposits;
                         }
-                        else if (pfType == ProductFamily.CreditCard || pfType == ProductFamily.Loan)
+                        else if (pfType == ProductFamily.DebitCard || pfType == ProductFamily.ConsolidatedLoan)
                         {
                             // For credit cards and loans, "Payments" maps to Deposits and the
                             // other choice, Charges, maps to Withdrawals.

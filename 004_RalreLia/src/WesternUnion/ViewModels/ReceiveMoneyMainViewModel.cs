@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using RalreLia.WesternUnion.Helpers;
 using RalreLia.WesternUnion.Views;
 using Bank.Online.WesternUnion;
 using Xamarin.Forms;
@@ -9,7 +8,6 @@ using RalreLia.Services;
 using RalreLia.Helpers;
 using Bank.Online.Accounts;
 using Bank.Online.Transactions;
-using RalreLia.Enterprise.Helpers;
 
 
 namespace RalreLia.WesternUnion.ViewModels
@@ -842,7 +840,7 @@ namespace RalreLia.WesternUnion.ViewModels
                 {
                     foreach (TransactionSettings setting in account.Transactions)
                     {
-                        if (setting.Transaction.Value == OnlineTransactionType.ReceiveWestern)
+                        if (setting.Transaction.Value == OnlineTransactionType.WesternUnionReceive)
                         {
                             if (setting.TransactionAmount != null)
                             {

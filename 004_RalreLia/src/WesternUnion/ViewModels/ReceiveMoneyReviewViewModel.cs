@@ -4,7 +4,6 @@ using Bank.Online.WesternUnion;
 using RalreLia.Services;
 using RalreLia.Config;
 using RalreLia.Helpers;
-using RalreLia.Popups;
 using RalreLia.WesternUnion.Views;
 
 namespace RalreLia.WesternUnion.ViewModels

@@ -7,9 +7,7 @@ using RalreLia.Services;
 using RalreLia.WesternUnion.Views;
 using Xamarin.Forms;
 using Syncfusion.XForms.Buttons;
-using RalreLia.Metadata.WesternUnion;
 using RalreLia.CustomRenderers;
-using RalreLia.AnalyticsService;
 
 namespace RalreLia.WesternUnion.ViewModels
 {
@@ -696,7 +694,7 @@ namespace RalreLia.WesternUnion.ViewModels
                         // UsePatMatName is set before DefaultSurnameFormat. Its setter also calls
                         // UpdatePatMatNameSwitch, which clears all error texts and switches the
                         // surname fields.
-                        UsePatMatName = c.DefaultSurnameFormat == Bank.Online.WesternUnion.SurnameFormat.SurnamePaternalMaternal;
+                        UsePatMatName = c.DefaultSurnameFormat == Bank.Online.WesternUnion.SurnameFormat.PaternalMaternal;
                         DefaultSurnameFormat = c.DefaultSurnameFormat;
                         Destination = BuildDestination();
                         break;
@@ -932,7 +930,7 @@ namespace RalreLia.WesternUnion.ViewModels
                 this.IsCityVisible = ex.CountrySelected.DestinationRegion.RequiresPlace;
                 // Picking a country applies that country's default surname format. This replaces
                 // any earlier choice made with the switch.
-                UsePatMatName = ex.CountrySelected.DefaultSurnameFormat == Bank.Online.WesternUnion.SurnameFormat.SurnamePaternalMaternal;
+                UsePatMatName = ex.CountrySelected.DefaultSurnameFormat == Bank.Online.WesternUnion.SurnameFormat.PaternalMaternal;
                 DefaultSurnameFormat = ex.CountrySelected.DefaultSurnameFormat;
                 if(Receiver == null)
                     Destination = BuildDestination();

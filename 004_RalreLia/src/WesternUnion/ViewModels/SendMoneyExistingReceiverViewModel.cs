@@ -7,7 +7,7 @@ using RalreLia.Services;
 using RalreLia.WesternUnion.Views;
 using Xamarin.Forms;
 using LocalService = RalreLia.Services;
-using WUHelper = RalreLia.WesternUnion.Helpers.WUHelper;
+using WUHelper = RalreLia.WesternUnion.WUHelper;
 
 namespace RalreLia.WesternUnion.ViewModels
 {
@@ -586,7 +586,7 @@ namespace RalreLia.WesternUnion.ViewModels
                 {
                     Id = LocalService.SessionCache.WUSendMoneyTransfer.Transfer.Id,
                     Amount = Convert.ToDecimal(bUseDestinationCurrency ? AmountMXN : Amount),
-                    AmountCurrency = bUseDestinationCurrency ? CurrencySource.Destination : CurrencySource.Sender,
+                    AmountCurrency = bUseDestinationCurrency ? CurrencySource.Destination : CurrencySource.Origination,
                     Currency = bUseDestinationCurrency ? CurrencyCodeMXN : CurrencyCode,
                     FromAccount = SenderProfile.SelectedAccount.Reference,
                     FromAddress = SenderProfile.SelectedAddress.Id,
@@ -595,7 +595,7 @@ namespace RalreLia.WesternUnion.ViewModels
 
                 // When several destination currencies can be chosen, a sender-currency amount
                 // still carries the chosen destination currency code.
-                if (IsCurrencySelectorVisible && (smtr.AmountCurrency == CurrencySource.Sender))
+                if (IsCurrencySelectorVisible && (smtr.AmountCurrency == CurrencySource.Origination))
                 {
                     smtr.Currency = CurrencyCodeMXN;
                 }
@@ -620,7 +620,7 @@ namespace RalreLia.WesternUnion.ViewModels
                 {
                     foreach (Bank.Online.Transactions.TransactionSettings transactionSetting in selectedAccount?.Transactions)
                     {
-                        if (transactionSetting.Transaction.Value == Bank.Online.Transactions.OnlineTransactionType.WesternUnionDomesticP2P)
+                        if (transactionSetting.Transaction.Value == Bank.Online.Transactions.OnlineTransactionType.WesternUnionSend)
                         {
                             if (transactionSetting.TransactionAmount.HasValue)
                             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Bank.Online.SdkMobile;
 using Bank.Online.WesternUnion;
 using RalreLia.Config;
 using RalreLia.CustomRenderers;
@@ -744,9 +743,9 @@ namespace RalreLia.WesternUnion.ViewModels
                 AmountLine2 = string.Format("{0} {1} = 1.00 {2}",  pendingTransaction.ExchangeRate.ToString("F4"), pendingTransaction.ReceivingCurrency, pendingTransaction.SendingCurrency);
             }
 
-            // A missing QuestionAvailability counts as NoQuestionRequired, so the "has valid ID"
+            // A missing QuestionAvailability counts as NotPermitted, so the "has valid ID"
             // validation is forced and the picker is disabled.
-            if (SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability.GetValueOrDefault(QuestionAvailability.NoQuestionRequired) == QuestionAvailability.NoQuestionRequired)
+            if (SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability.GetValueOrDefault(QuestionAvailability.NotPermitted) == QuestionAvailability.NotPermitted)
             {
                 // this destination doesn't require validation
                 IsReceiverValidationImageVisible = false;
@@ -757,7 +756,7 @@ namespace RalreLia.WesternUnion.ViewModels
             }
             // Customer-entry questions swap the validation picker for free-text question and
             // answer fields. That also changes which branch NextButton_BlockingClicked validates.
-            IsTestQuestionStackVisible = SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability.GetValueOrDefault(QuestionAvailability.NoQuestionRequired) == QuestionAvailability.CustomerEntryQuestion;
+            IsTestQuestionStackVisible = SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability.GetValueOrDefault(QuestionAvailability.NotPermitted) == QuestionAvailability.Required;
             if (IsTestQuestionStackVisible)
             {
                 // This replaces any earlier ReceiverValidation, including the one set in the

@@ -556,9 +556,9 @@ namespace RalreLia.WesternUnion.ViewModels
                 TaxesText = WesternUnionResources.EstimatedTransferTaxes;
                 TotalToReceiverText = WesternUnionResources.EstimatedTotalToReceiver;
             }
-            // A null QuestionAvailability counts as ValidIdOnly, which hides the receiver
+            // A null QuestionAvailability counts as NotPermitted, which hides the receiver
             // validation section; the section shows only for other availability values.
-            IsReceiverValidationStackVisible = !((SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability ?? QuestionAvailability.ValidIdOnly) == QuestionAvailability.ValidIdOnly);
+            IsReceiverValidationStackVisible = !((SessionCache.WUSendMoneyTransfer.Transfer.QuestionAvailability ?? QuestionAvailability.NotPermitted) == QuestionAvailability.NotPermitted);
 
             // Pickup Notifications
             if (!string.IsNullOrWhiteSpace(PendingTrans.PickupNotification.NotificatgionText))

@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using RalreLia.Services;
 using Xamarin.Forms;
 using Helpers = RalreLia.Helpers;
-using Core = RalreLia.Core;
 using Bank.Online.WesternUnion;
 using Xamarin.Essentials;
-using Bank.Online.Financials;
-using RalreLia.VeRBs;
-using Bank.Xml;
 using Rg.Plugins.Popup.Pages;
 using RalreLia.WesternUnion.Views;
-using RalreLia.WesternUnion.Models;
 
 namespace RalreLia.WesternUnion.ViewModels
 {
@@ -932,16 +927,16 @@ namespace RalreLia.WesternUnion.ViewModels
         }
 
         /// <summary>
-        /// Confirm fills the screen from the data model before sending. Any other page type builds
+        /// TransferDetails fills the screen from the given data model. Any other page type builds
         /// the receipt from the cached send response instead. FillInDetails can later overwrite the
-        /// Confirm values with the server's response.
+        /// TransferDetails values with the server's response.
         /// </summary>
         public TransactionDetailsAndConfirmViewModel(INavigation nav, WUDataModel dataModel, DetailsPageType _pageType)
             : base(nav)
         {
             switch (_pageType)
             {
-                case DetailsPageType.Confirm:
+                case DetailsPageType.TransferDetails:
                     _dataModel = dataModel;
                     Profile = SenderProfile;
 

@@ -4,7 +4,6 @@ using Bank.Online.WesternUnion;
 using RalreLia.Helpers;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using RalreLia.Services.SessionCache;
 
 namespace RalreLia.WesternUnion.ViewModels
 {
@@ -51,7 +50,7 @@ namespace RalreLia.WesternUnion.ViewModels
 		public WUCountrySelectionViewModel(INavigation nav) : base(nav)
         {
 			countries = new ObservableCollection<Country>();
-			foreach (Country co in WUHelperData.ListOfCountries)
+			foreach (Country co in RalreLia.Services.SessionCache.WUHelperData.ListOfCountries)
             {
 				// A null IsExcluded counts as not excluded, so the country is kept.
 				if (!(co.DestinationRegion.IsExcluded ?? false))

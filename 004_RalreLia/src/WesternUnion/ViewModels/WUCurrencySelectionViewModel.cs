@@ -3,7 +3,6 @@ using Bank.Online.WesternUnion;
 using RalreLia.Helpers;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using RalreLia.Services.SessionCache;
 
 namespace RalreLia.WesternUnion.ViewModels
 {
@@ -50,7 +49,7 @@ namespace RalreLia.WesternUnion.ViewModels
 		public WUCurrencySelectionViewModel(INavigation nav) : base(nav)
         {
 			currencies = new ObservableCollection<Currency>();
-			foreach (Currency item in WUHelperData.ListOfCurrencies)
+			foreach (Currency item in RalreLia.Services.SessionCache.WUHelperData.ListOfCurrencies)
 			{
 				currencies.Add(item);
 			}

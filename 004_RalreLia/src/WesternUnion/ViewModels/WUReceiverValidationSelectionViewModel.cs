@@ -1,17 +1,11 @@
 using System;
 using Xamarin.Forms;
-using Bank.Online.Enterprise.DotNet;
-using Bank.Online.EnterpriseDotNet.Serialization.Pure;
 using RalreLia.Services;
 using RalreLia.Views;
-using RalreLia.Views.WesternUnion;
 using Syncfusion.SfNavigationDrawer.XForms;
-using RalreLia.ConfigJSON;
 using RalreLia.Helpers;
 using RalreLia.CustomRenderers;
 using WesternUnionAPI = Bank.Online.WesternUnion;
-using Enterprise.Portable.BusinessExceptions;
-using RalreLia.Exceptions;
 
 namespace RalreLia.WesternUnion.ViewModels
 {

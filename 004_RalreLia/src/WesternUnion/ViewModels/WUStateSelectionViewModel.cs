@@ -8,7 +8,7 @@ using Syncfusion.SfNavigationDrawer.XForms;
 using System.Collections.ObjectModel;
 using RalreLia.Helpers;
 
-using static RalreLia.Helpers.WUHelper;
+using static RalreLia.WesternUnion.WUHelper;
 using WesternUnionAPI = Bank.Online.WesternUnion;
 using RalreLia.Services;
 

@@ -304,7 +304,7 @@ namespace RalreLia.WesternUnion.ViewModels
 
                     // The description is the usage type, then a space, then the line type. Both
                     // come from resources, for example "Personal Mobile".
-                    switch (phoneNumber.UsageType)
+                    switch ((Bank.Online.Contacts.ContactUsageType?)phoneNumber.UsageType)
                     {
                         case Bank.Online.Contacts.ContactUsageType.Business:
                             strPhoneNumberNickname = WesternUnionResources.ContactUsageTypeBusiness;
@@ -320,7 +320,7 @@ namespace RalreLia.WesternUnion.ViewModels
                     //add line type
                     strPhoneNumberNickname += " ";
 
-                    switch (phoneNumber.LineType)
+                    switch ((Bank.Online.Contacts.PhoneLineType?)phoneNumber.LineType)
                     {
                         case Bank.Online.Contacts.PhoneLineType.Fax:
                             strPhoneNumberNickname += WesternUnionResources.PhoneLineTypeFax;
@@ -489,7 +489,7 @@ namespace RalreLia.WesternUnion.ViewModels
                         FirstName = receiver.GivenName,
                         LastName = receiver.Surname[0],
                         Membership = receiver.Membership,
-                        DefaultSurnameFormat = receiver.Country.DefaultSurnameFormat ?? SurnameFormat.OneName,
+                        DefaultSurnameFormat = receiver.Country.DefaultSurnameFormat ?? SurnameFormat.WesternStandard,
                         ReceiverDestination = receiver.Destination
                     };
 
@@ -533,9 +533,9 @@ namespace RalreLia.WesternUnion.ViewModels
                             SendMoneyTransfer = sendTransfer,
                             Date = sendTransfer.Completed,
                             Amount = sendTransfer.ServiceOffering.PrincipalAmount,
-                            AmountSent = sendTransfer.AmountCurrency != CurrencySource.Principal ? sendTransfer.Amount ?? 0.0M : sendTransfer.ServiceOffering.PrincipalAmount,
+                            AmountSent = sendTransfer.AmountCurrency != CurrencySource.Origination ? sendTransfer.Amount ?? 0.0M : sendTransfer.ServiceOffering.PrincipalAmount,
                             SendingTotal = sendTransfer.ServiceOffering.GrossAmount ?? sendTransfer.ServiceOffering.PrincipalAmount,
-                            CurrencySymbolSent = sendTransfer.AmountCurrency == CurrencySource.Principal ? "USD" : sendTransfer.Currency.Code,
+                            CurrencySymbolSent = sendTransfer.AmountCurrency == CurrencySource.Origination ? "USD" : sendTransfer.Currency.Code,
                             AccountMask = sendTransfer.Account.Mask,
                             AccountName = sendTransfer.Account.Nickname,
                             Status = GetStatusText(sendTransfer.Status),
@@ -676,15 +676,15 @@ namespace RalreLia.WesternUnion.ViewModels
         {
             switch (status)
             {
-                case MoneyTransferStatus.SendCancelled:
+                case MoneyTransferStatus.Cancelled:
                     return WesternUnionResources.TransferStatusCancelled;
-                case MoneyTransferStatus.SendConfirmed:
+                case MoneyTransferStatus.Complete:
                     return WesternUnionResources.TransferStatusComplete;
-                case MoneyTransferStatus.ReceiveConfirmed:
+                case MoneyTransferStatus.Queued:
                     return WesternUnionResources.TransferStatusQueued;
-                case MoneyTransferStatus.SendRefunded:
+                case MoneyTransferStatus.Refunded:
                     return WesternUnionResources.TransferStatusRefunded;
-                case MoneyTransferStatus.ReceiveRepeated:
+                case MoneyTransferStatus.WillCall:
                     return WesternUnionResources.TransferStatusWillCall;
                 default:
                     return status.ToString();

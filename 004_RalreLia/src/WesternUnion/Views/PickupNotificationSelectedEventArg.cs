@@ -11,11 +11,11 @@ namespace RalreLia.WesternUnion.Views
     /// </summary>
     public class PickupNotificationSelectedEventArg : System.EventArgs
     {
-        public PickupNotificationSelectedEventArg(Core.Mobile.WesternUnion.PickupNotifications selectedPickupNotifications)
+        public PickupNotificationSelectedEventArg(PickupNotifications selectedPickupNotifications)
         {
             SelectedPickupNotification = selectedPickupNotifications;
         }
 
-        public Core.Mobile.WesternUnion.PickupNotifications SelectedPickupNotification { get; set; }
+        public PickupNotifications SelectedPickupNotification { get; set; }
     }
 }

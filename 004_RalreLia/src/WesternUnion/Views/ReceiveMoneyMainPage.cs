@@ -6,8 +6,6 @@ using Bank.Online.WesternUnion;
 using System.Linq;
 using System;
 using System.Collections.Generic;
-using Core.Global.Core.Models.Data;
-using Core.Models.BillPay;
 using Bank.Online.Geography;
 using RalreLia.WesternUnion.ViewModels;
 using RalreLia.CustomRenderers.Labels;
@@ -154,7 +152,7 @@ namespace RalreLia.WesternUnion.Views
                                    WUHelper.InLineErrorStack("TrackingNumberErrorText", "IsTrackingNumberErrorTextVisible"),
                                     WesternUnionResources.RequiredEntry, "LabelEnabledStyle", "EntryEnabledStyle", "EntryPlaceholderColor", AutomationLabelResources.WesternUnion_ReceiveMoney_TrackingNumber);
             stackExtendEntryLayout.Entry.TextChanged += _vm.TrackingNumberEntry_TextChanged;
-            stackExtendEntryLayout.Stack.SetBinding(Layout.IsEnabledProperty, new Binding("IsTrackingNumberEnabled"));
+            stackExtendEntryLayout.Stack.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsTrackingNumberEnabled"));
 
             mainStack.Children.Add(stackExtendEntryLayout.Stack);
             mainStack.Children.Add(ScheduleTransferHelpers.GetGreyLine(iScreenWidth));
@@ -191,7 +189,7 @@ namespace RalreLia.WesternUnion.Views
             StackLayout accountStack = WUHelper.LookupAccountStack(WesternUnionResources.ToAccount, "ToAccount", "AccountBalanceDisplay", "AccountStyle",
                                                                     WUHelper.InLineErrorStack("AccountErrorText", "IsAccountErrorTextVisible"),
                                                                      "IsAccountSelectionVisible", "LabelEnabledStyle");
-            accountStack.SetBinding(Layout.IsEnabledProperty, new Binding("IsToAccountEnabled"));
+            accountStack.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsToAccountEnabled"));
             TapGestureRecognizer accountTap = new TapGestureRecognizer();
             accountTap.NumberOfTapsRequired = 1;
             accountTap.Tapped += _vm.NavigateAccountTap_Tapped;
@@ -201,7 +199,7 @@ namespace RalreLia.WesternUnion.Views
 
             StackLayout addressStack = WUHelper.LookupAddressStack(WesternUnionResources.ExpectedPayoutLocation, "Street", "CityStateZip", "AddressStyle",
                                                                     WUHelper.InLineErrorStack("AddressErrorText", "IsAddressErrorTextVisible"), "LabelEnabledStyle");
-            addressStack.SetBinding(Layout.IsEnabledProperty, new Binding("IsAddressEnabled"));
+            addressStack.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsAddressEnabled"));
             TapGestureRecognizer addressTap = new TapGestureRecognizer()
             {
                 NumberOfTapsRequired = 1

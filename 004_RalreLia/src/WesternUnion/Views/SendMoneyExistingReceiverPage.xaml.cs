@@ -1,6 +1,3 @@
-using Bank.Shared.Observers.Common;
-using Bank.Shared.Types.Dto;
-using Bank.Shared.Types.ObserverMessage;
 using Bank.Online.WesternUnion;
 using System;
 using RalreLia.CustomRenderers;

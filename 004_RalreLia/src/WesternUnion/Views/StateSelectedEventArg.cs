@@ -1,7 +1,4 @@
 using System;
-using Core.Classes;
-using RalreLia.Core.Helpers;
-using RalreLia.Core.Helpers.Resource;
 using RalreLia.CustomRenderers;
 using RalreLia.WesternUnion.ViewCells;
 using RalreLia.WesternUnion.ViewModels;

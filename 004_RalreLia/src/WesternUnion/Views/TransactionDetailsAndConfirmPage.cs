@@ -75,7 +75,7 @@ namespace RalreLia.WesternUnion.Views
             // the page is built in the callback. The confirmation flow already has its data and
             // builds at once. OnAppearing runs on every return to the page, so a history page
             // fetches again and rebuilds its content each time it reappears.
-            if (pageType == DetailsPageType.History)
+            if (pageType == DetailsPageType.TransferDetails)
                 await client.GetTransfer(new ApiCallback<MoneyTransferResponse>(GetTransferDetails), ((MoneyTransfer)dataModel.SendMoneyTransfer).Id, true);
             else
                 BuildPage();
@@ -237,7 +237,7 @@ namespace RalreLia.WesternUnion.Views
                                 Padding = new Thickness(0),
                                 Children =
                                 {
-                                    new FontAwesome5Label { Text = FontAwesome5Resources.FaCircle,
+                                    new FontAwesome5Label { Text = "\uF111", //circle
                                                             FontFamily  = "FontAwesome5Regular",
                                                             FontSize = 10,
                                                             TextColor= StyleHelper.ButtonGreen,},
@@ -261,7 +261,7 @@ namespace RalreLia.WesternUnion.Views
                                 Padding = new Thickness(0),
                                 Children =
                                 {
-                                    new FontAwesome5Label { Text = FontAwesome5Resources.FaCircle,
+                                    new FontAwesome5Label { Text = "\uF111", //circle
                                                             FontFamily  = "FontAwesome5Regular",
                                                             FontSize = 10,
                                                             TextColor= StyleHelper.ButtonGreen,},

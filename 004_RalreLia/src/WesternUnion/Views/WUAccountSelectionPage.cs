@@ -15,12 +15,12 @@ namespace RalreLia.WesternUnion.Views
 {
     public class AccountSelectedEventArg : EventArgs
     {
-        public AccountSelectedEventArg(Account selectedAccount)
+        public AccountSelectedEventArg(Accounts selectedAccount)
         {
             SelectedAccount = selectedAccount;
         }
 
-        public Account SelectedAccount { get; set; }
+        public Accounts SelectedAccount { get; set; }
     }
 
     /// <summary>

@@ -249,7 +249,7 @@ namespace RalreLia.WesternUnion.Views
                             HeightRequest = 2
                         }}
             };
-            AppButton tryAgain = StyleHelper.GreenButtonRoundedBorder(WesternUnionResources.WUTransactionTryAgain, "WUTryAgainButton");
+            AppButton tryAgain = StyleHelper.GreenButtonRoundedBorder(WesternUnionResources.WUTransactionTryAgain, "WUTryAgainButton", StyleHelper.ButtonLabel);
             // The button raises BlockingClicked, not Clicked, and this handler is attached to it.
             tryAgain.BlockingClicked += TryAgain_Clicked;
 

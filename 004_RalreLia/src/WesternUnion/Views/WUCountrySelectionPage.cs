@@ -202,11 +202,11 @@ namespace RalreLia.WesternUnion.Views
             {
                 // Tapped items are cast to Country, so the grouped source must hold only Country
                 // items.
-                OnCountrySelected(new CountrySelectedEventArg((Core.Mobile.WesternUnion.Country)e.Item));
+                OnCountrySelected(new CountrySelectedEventArg((Country)e.Item));
             };
 
             // set the selected item
-            Core.Mobile.WesternUnion.Country sc = _vm.FindCountry(country);
+            Country sc = _vm.FindCountry(country);
             // If no country matches the one passed in, nothing is preselected.
             if (sc != null)
             {

@@ -11,12 +11,12 @@ namespace RalreLia.WesternUnion.Views
     /// </summary>
     public class CurrencySelectedEventArg : EventArgs
     {
-        public CurrencySelectedEventArg(Core.Mobile.WesternUnion.Currency currency)
+        public CurrencySelectedEventArg(Currency currency)
         {
             CurrencySelected = currency;
         }
 
-        public Core.Mobile.WesternUnion.Currency CurrencySelected { get; set; }
+        public Currency CurrencySelected { get; set; }
     }
 
 
@@ -27,7 +27,7 @@ namespace RalreLia.WesternUnion.Views
     public class WUCurrencySelectionPage : ContentPage
     {
         Image androidScrollToTop;
-        Core.Mobile.WesternUnion.Currency currency;
+        Currency currency;
 
         WUCurrencySelectionViewModel _vm
         {
@@ -47,7 +47,7 @@ namespace RalreLia.WesternUnion.Views
             _vm.BackToolbar_Clicked(null, null);
         }
 
-        public WUCurrencySelectionPage(Core.Mobile.WesternUnion.Currency _currency)
+        public WUCurrencySelectionPage(Currency _currency)
         {
             Title = WesternUnionResources.SelectCurrencyTitle;
             currency = _currency;
@@ -152,7 +152,7 @@ namespace RalreLia.WesternUnion.Views
             listview.ItemTapped += (object sender, ItemTappedEventArgs e) =>
             {
                 // Items must be Currency instances or this cast throws.
-                OnCurrencySelected(new CurrencySelectedEventArg((Core.Mobile.WesternUnion.Currency)e.Item));
+                OnCurrencySelected(new CurrencySelectedEventArg((Currency)e.Item));
             };
 
             // set the selected item

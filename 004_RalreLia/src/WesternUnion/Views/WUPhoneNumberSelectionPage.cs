@@ -47,7 +47,7 @@ namespace RalreLia.WesternUnion.Views
             _vm.BackToolbar_Clicked(null, null);
         }
 
-        public WUPhoneNumberSelectionPage(Core.Mobile.WesternUnion.PhoneNumbersCollection phoneNumbers)
+        public WUPhoneNumberSelectionPage(PhoneNumbersCollection phoneNumbers)
         {
             Title = WesternUnionResources.SenderPhone;
             // The phone numbers go into the view model, which supplies PhoneNumberList for

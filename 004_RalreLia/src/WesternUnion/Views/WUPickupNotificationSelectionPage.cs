@@ -1,8 +1,5 @@
 using Xamarin.Forms;
-using RalreLia.Core.Helpers;
-using RalreLia.Core.Helpers.Resource;
 using RalreLia.WesternUnion.ViewModels;
-using Core.Classes;
 using RalreLia.CustomRenderers;
 using RalreLia.WesternUnion.ViewCells;
 using System;

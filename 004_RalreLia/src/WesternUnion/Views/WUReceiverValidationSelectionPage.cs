@@ -1,6 +1,3 @@
-using Core.Classes;
-using RalreLia.Core.Helpers;
-using RalreLia.Core.Helpers.Resource;
 using RalreLia.CustomRenderers;
 using RalreLia.WesternUnion.ViewModels;
 using Xamarin.Forms;

@@ -1,8 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Core.Classes;
-using RalreLia.Core.Helpers;
-using RalreLia.Core.Helpers.Resource;
 using RalreLia.CustomRenderers;
 using RalreLia.WesternUnion.ViewCells;
 using RalreLia.WesternUnion.ViewModels;

@@ -1,13 +1,11 @@
 using RalreLia.Behavior;
 using RalreLia.CustomRenderers;
-using RalreLia.Extensibility;
 using RalreLia.Helpers;
 using RalreLia.Interfaces;
 using RalreLia.Services;
 using RalreLia.WesternUnion.ViewCells;
 using RalreLia.WesternUnion.ViewModels;
 using Bank.Online.WesternUnion;
-using RalreLia.ViewModels;
 using Xamarin.Forms;
 
 namespace RalreLia.WesternUnion.Views

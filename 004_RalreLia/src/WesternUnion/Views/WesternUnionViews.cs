@@ -5,16 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Crashes;
 using Syncfusion.SfPdfViewer.XForms;
-using Bank.Online.ContextModels.WesternUnion;
-using Bank.Online.Messaging.WesternUnion;
-using Enterprise.Client.Xamarin;
-using Core.Xamarin.ApplicationEvents;
-using Enterprise.Client.Xamarin.Services;
-using Bank.Online.DataVault.Sessions;
-using Bank.Online.Messaging.Fidelity;
 using Syncfusion.Licensing;
 using FFImageLoading.Forms;
-using DataVaultClient;
 
 namespace RalreLia.WesternUnion.Views
 {

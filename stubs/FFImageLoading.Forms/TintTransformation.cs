@@ -1,0 +1,18 @@
+// Stand-in for the image library's tint transformation (see README).
+using FFImageLoading.Work;
+
+namespace FFImageLoading.Transformations
+{
+    /// <summary>
+    /// Tints the image with HexColor ("#RRGGBB" or "#AARRGGBB"); EnableSolidColor paints every
+    /// visible pixel in that colour instead of blending it.
+    /// </summary>
+    public class TintTransformation : ITransformation
+    {
+        public string HexColor { get; set; }
+
+        public bool EnableSolidColor { get; set; }
+
+        public string Key => string.Format("TintTransformation,hexColor={0},enableSolidColor={1}", HexColor, EnableSolidColor);
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in host: the app that this phone runs, as the phone's main activity does before
+// LoadApplication(new App()).
+using System;
+using Xamarin.Forms;
+
+namespace Phone
+{
+    public sealed partial class Host
+    {
+        /// <summary>
+        /// A phone running the app, with the device services registered.
+        /// </summary>
+        public Host()
+            : this(CreateApp, DeviceServices.Register)
+        {
+        }
+
+        /// <summary>
+        /// The activity tells the app its screen size (in device-independent units) before it
+        /// loads it.
+        /// </summary>
+        static Application CreateApp()
+        {
+            Type app = typeof(RalreLia.PlatformSpecificInterface).Assembly.GetType("RalreLia.App");
+            if (app == null)
+            {
+                throw new InvalidOperationException("RalreLia.App is not in the app's build yet.");
+            }
+
+            app.GetProperty("ScreenSize").SetValue(null, Device.Info.ScaledScreenSize);
+            return (Application)Activator.CreateInstance(app);
+        }
+    }
+}
