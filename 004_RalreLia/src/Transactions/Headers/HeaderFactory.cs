@@ -103,7 +103,7 @@ namespace RalreLia.Transactions.Headers
         {
             icon = null;
             if (account.Product.Family.Value == ProductFamily.DemandDeposit || account.Product.Family.Value == ProductFamily.Savings
-                || account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.CreditReserve)
+                || account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.Heloc)
             {
                 if (account.Category.Resource != AccountResources.CategoryClosed)
                 {
@@ -116,7 +116,7 @@ namespace RalreLia.Transactions.Headers
                     };
                     // Credit lines get an expand arrow that toggles the page's credit-line
                     // details. The others get an info icon that opens a popup.
-                    if (account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.CreditReserve)
+                    if (account.Product.Family.Value == ProductFamily.LineOfCredit || account.Product.Family.Value == ProductFamily.Heloc)
                     {
                         icon.Text = "\xf13a"; //arrow-circle-down
                         icon.TextColor = Color.FromHex(ColorResources.GreenOnDark);
@@ -157,7 +157,7 @@ namespace RalreLia.Transactions.Headers
             switch (account.Product.Family.Value)
             {
                 case ProductFamily.LineOfCredit:
-                case ProductFamily.CreditReserve:
+                case ProductFamily.Heloc:
                     return LOCHeader.GetLayout(account, page);
                 case ProductFamily.ConsolidatedLoan:
                     return LoanHeader.GetLayout(account);
@@ -294,7 +294,7 @@ namespace RalreLia.Transactions.Headers
             {
                 var filterTitles = new System.Collections.Generic.List<string>();
                 filterTitles.Add(TransactionsResources.FilterAll);
-                if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.CreditReserve)
+                if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.Heloc)
                 {
                     filterTitles.Add(TransactionsResources.FilterAdvances);
                     filterTitles.Add(TransactionsResources.FilterPayments);
@@ -330,7 +330,7 @@ namespace RalreLia.Transactions.Headers
                             filter = TransactionFilter.Deposits;
                         else if (msg == TransactionsResources.FilterWithdrawals)
                             filter = TransactionFilter.Withdrawals;
-                        else if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.CreditReserve)
+                        else if (pfType == ProductFamily.LineOfCredit || pfType == ProductFamily.Heloc)
                         {
                             // For line-of-credit and home-equity accounts, "Payments" maps to
                             // Withdrawals and the other choice, Advances, maps to Deposits. This
