@@ -78,6 +78,7 @@ namespace RalreLia
         public App()
         {
             RootAssembly = Assembly.GetExecutingAssembly();
+            Enterprise.Trace.Instance = new MobileTraceListener();
             InitializeComponent();
 
             NoPrivacyScreenApp = false;
