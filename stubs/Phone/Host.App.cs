@@ -1,6 +1,5 @@
 // Stand-in host: the app that this phone runs, as the phone's main activity does before
 // LoadApplication(new App()).
-using System;
 using Xamarin.Forms;
 
 namespace Phone
@@ -21,14 +20,8 @@ namespace Phone
         /// </summary>
         static Application CreateApp()
         {
-            Type app = typeof(RalreLia.PlatformSpecificInterface).Assembly.GetType("RalreLia.App");
-            if (app == null)
-            {
-                throw new InvalidOperationException("RalreLia.App is not in the app's build yet.");
-            }
-
-            app.GetProperty("ScreenSize").SetValue(null, Device.Info.ScaledScreenSize);
-            return (Application)Activator.CreateInstance(app);
+            RalreLia.App.ScreenSize = Device.Info.ScaledScreenSize;
+            return new RalreLia.App();
         }
     }
 }

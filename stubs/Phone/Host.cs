@@ -113,6 +113,15 @@ namespace Phone
                 {
                     App = createApp();
                     Application.Current = App;
+                    var navigation = new PhoneNavigation();
+                    App.NavigationProxy.Inner = navigation;
+                    App.PropertyChanged += (sender, arguments) =>
+                    {
+                        if (arguments.PropertyName == nameof(Application.MainPage))
+                        {
+                            navigation.Clear();
+                        }
+                    };
                     App.SendStart();
                 });
             }

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace Tests.App
+{
+    /// <summary>
+    /// The bank service stand-in, started once on a free loopback port; the app reads its address from
+    /// RALRELIA_SERVICE_URI as the start script sets it.
+    /// </summary>
+    public sealed class PhoneFixture : IDisposable
+    {
+        public PhoneFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+
+            string url = "http://127.0.0.1:" + port;
+            Environment.SetEnvironmentVariable("RALRELIA_SERVICE_URI", url + "/");
+            Environment.SetEnvironmentVariable("RALRELIA_DATA", Path.Combine(Path.GetTempPath(), "ralrelia-tests-" + Guid.NewGuid().ToString("N")));
+            Service = BankService.Program.StartAsync(url).GetAwaiter().GetResult();
+        }
+
+        public WebApplication Service { get; }
+
+        /// <summary>
+        /// A new phone running the app from its start.
+        /// </summary>
+        public Phone.Host StartPhone(out string screen)
+        {
+            var phone = new Phone.Host();
+            screen = phone.Start();
+            return phone;
+        }
+
+        public void Dispose()
+        {
+            Service.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+
+    [CollectionDefinition("Phone")]
+    public class PhoneCollection : ICollectionFixture<PhoneFixture>
+    {
+    }
+}
