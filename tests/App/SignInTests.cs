@@ -39,7 +39,7 @@ namespace Tests.App
         }
 
         [Fact]
-        public void PasswordThenSecurityQuestionSignsIn()
+        public void PasswordThenSecurityQuestionAndOfferOpenTheAccounts()
         {
             using (var phone = fixture.StartPhone(out _))
             {
@@ -53,8 +53,10 @@ namespace Tests.App
                 phone.Do("type SecurityChallengeEntryPage_AnswerTextBox " + answer);
                 screen = phone.Do("tap SecurityChallengeEntryPage_LoginButton");
 
-                Assert.DoesNotContain("== SecurityChallengeEntryPage", screen);
-                Assert.DoesNotContain("alert:", screen);
+                // First sign-in on a device with a fingerprint reader: the biometrics offer, then the accounts.
+                Assert.Contains("== ActivateBioMetricsCSPage", screen);
+                screen = phone.Do("tap SkipButtonText");
+                Assert.Contains("== AccountOverviewPage", screen);
             }
         }
     }
