@@ -59,7 +59,7 @@ namespace BankService
                 SortOrder = user.Accounts.IndexOf(a),
                 a.Opened,
                 Permissions = Access(a),
-                Visibility = new FeatureVisibilitySettings(),
+                Visibility = (FeatureVisibilitySettings)FeatureVisibility.None,
                 Product = Product(a),
                 Category = Contract.New<ProductCategory>(new { Resource = a.Category, Name = a.Category, Ordinal = IsSavings(a) ? 2 : 1 }),
                 Balance = Balance(a),
@@ -120,7 +120,7 @@ namespace BankService
                 Opened = account?.Opened ?? DateTime.Today,
                 PrimaryAccount = account == null ? null : Reference(bank, user, account),
                 Permissions = Flags<FeatureAccess>("General", "CardManagement"),
-                Visibility = new FeatureVisibilitySettings(),
+                Visibility = (FeatureVisibilitySettings)FeatureVisibility.None,
                 Institution = Institution(bank),
                 Restrictions = user.CardManagementEnrolled ? Restrictions(card) : null,
             });

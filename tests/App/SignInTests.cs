@@ -57,6 +57,8 @@ namespace Tests.App
                 Assert.Contains("== ActivateBioMetricsCSPage", screen);
                 screen = phone.Do("tap SkipButtonText");
                 Assert.Contains("== AccountOverviewPage", screen);
+                Assert.Contains("EVERYDAY CHECKING", screen);
+                Assert.Contains("2,450.75", screen);
             }
         }
     }
