@@ -38,6 +38,31 @@ namespace Tests.App
             return phone;
         }
 
+        /// <summary>
+        /// A new phone with alice signed in as the app joins it (password, her security question,
+        /// the biometrics offer skipped), showing the accounts overview.
+        /// </summary>
+        public Phone.Host SignIn(out string screen)
+        {
+            var phone = StartPhone(out _);
+            phone.Do("type Login_Username alice");
+            phone.Do("type Login_Password Spring#2024");
+            screen = phone.Do("tap LoginButton");
+            if (screen.Contains("== SecurityChallengeEntryPage"))
+            {
+                phone.Do("type SecurityChallengeEntryPage_AnswerTextBox " + (screen.Contains("first pet") ? "biscuit" : "tucson"));
+                screen = phone.Do("tap SecurityChallengeEntryPage_LoginButton");
+            }
+
+            if (screen.Contains("== ActivateBioMetricsCSPage"))
+            {
+                screen = phone.Do("tap SkipButtonText");
+            }
+
+            Assert.Contains("== AccountOverviewPage", screen);
+            return phone;
+        }
+
         public void Dispose()
         {
             Service.StopAsync().GetAwaiter().GetResult();
