@@ -507,6 +507,14 @@ namespace RalreLia.Authentication
             PrivacyStack.Children.Add(sep_label2);
             PrivacyStack.Children.Add(about_label);
 
+            // The links open their pages through the handlers in LoginPage.4.
+            foreach (var (link, tapped) in new (View, System.EventHandler)[] { (ForgotPasswordStack, ForgotPassword_Tapped), (pp_label, PrivacyPolicy_Tapped), (faq_label, Faq_Tapped), (about_label, AboutUs_Tapped) })
+            {
+                var tap = new TapGestureRecognizer();
+                tap.Tapped += tapped;
+                link.GestureRecognizers.Add(tap);
+            }
+
             // Legal notices
             copyrightLabel = new AppLabel
             {
