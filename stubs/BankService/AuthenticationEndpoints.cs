@@ -271,6 +271,7 @@ namespace BankService
             pending.SentTo = destination;
             pending.Type = type;
             pending.Tries = 0;
+            user.LastAccessCode = pending.Code;
             Console.WriteLine($"[bank] one-time access code for {user.Username} (sent to {destination}): {pending.Code}");
 
             var text = $"We sent an access code to {destination}. It expires in {CodeLifetime.TotalMinutes:0} minutes.";

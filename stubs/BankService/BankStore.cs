@@ -146,6 +146,8 @@ namespace BankService
 
         // State the service adds while it runs.
         public int FailedPasswords { get; set; }
+        /// <summary>The one-time access code last sent to the user (as the console prints it).</summary>
+        public string LastAccessCode { get; set; }
         public bool Locked { get; set; }
         public List<ScheduleRecord> Schedules { get; set; } = new List<ScheduleRecord>();
         public List<DepositRecord> Deposits { get; set; } = new List<DepositRecord>();

@@ -256,6 +256,9 @@ namespace Phone
                 case ListView listView:
                     ReadListView(listView, depth);
                     return;
+                case TableView tableView:
+                    ReadTableView(tableView, depth);
+                    return;
                 case ItemsView itemsView:
                     ReadItemsView(itemsView, depth);
                     return;
@@ -454,7 +457,24 @@ namespace Phone
             }
         }
 
-        void ReadCell(ListView listView, Cell cell, int row, int depth, Action tap)
+        /// <summary>
+        /// The sections of a TableView and their cells; a tap selects the cell as the table's renderer does.
+        /// </summary>
+        void ReadTableView(TableView tableView, int depth)
+        {
+            Add(new ScreenItem { Kind = "list", Element = tableView, Depth = depth, Line = "table" + Id(tableView) + ":" });
+            int row = 0;
+            foreach (TableSection section in tableView.Root)
+            {
+                Add(new ScreenItem { Kind = "group", Depth = depth + 1, Line = "group: " + section.Title });
+                foreach (Cell cell in section)
+                {
+                    ReadCell(tableView, cell, ++row, depth + 1, () => ((ITableViewController)tableView).Model.RowSelected(cell));
+                }
+            }
+        }
+
+        void ReadCell(VisualElement listView, Cell cell, int row, int depth, Action tap)
         {
             var item = new ScreenItem { Kind = "row", Element = cell, Depth = depth, Tap = listView.IsEnabled && cell.IsEnabled ? tap : null };
             item.Names.Add("row " + row);
