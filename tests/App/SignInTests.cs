@@ -182,5 +182,27 @@ namespace Tests.App
                 Assert.Contains("== LoginPage", screen);
             }
         }
+
+        [Fact]
+        public void ASessionThatExpiredOnTheServiceReturnsToLogin()
+        {
+            var bank = fixture.Service.Bank();
+            int minutes = bank.SessionMinutes;
+            using (var phone = fixture.SignIn(out _))
+            {
+                try
+                {
+                    bank.SessionMinutes = 0;
+                    string screen = phone.Do("tap EVERYDAY CHECKING");
+                    Assert.Contains("Your session has expired. Please sign in again.", screen);
+                }
+                finally
+                {
+                    bank.SessionMinutes = minutes;
+                }
+
+                Assert.Contains("== LoginPage", phone.Do("ok"));
+            }
+        }
     }
 }
