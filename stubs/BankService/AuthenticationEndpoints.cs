@@ -449,6 +449,7 @@ namespace BankService
                 Id = c.Bank.NextId(), Type = "password_recovery", Purpose = "recovery", User = user,
                 Code = BankStore.NewCode(8), Issued = DateTime.UtcNow, SentTo = MaskEmail(email.Address),
             };
+            user.TemporaryPassword = session.Pending.Code;
             Console.WriteLine($"[bank] temporary password for {user.Username} (sent to {session.Pending.SentTo}): {session.Pending.Code}");
             var response = Answer("PasswordChange", $"A temporary password was sent to {session.Pending.SentTo}.", "Info");
             response.Challenges.Add(new CredentialsChallenge { Id = session.Pending.Id, Type = "password_recovery", Sent = true, Subject = session.Pending.SentTo });

@@ -150,6 +150,8 @@ namespace BankService
         public List<ScheduleRecord> Schedules { get; set; } = new List<ScheduleRecord>();
         public List<DepositRecord> Deposits { get; set; } = new List<DepositRecord>();
         public List<CredentialRecord> Credentials { get; set; } = new List<CredentialRecord>();
+        /// <summary>The last temporary password sent for a forgotten password.</summary>
+        public string TemporaryPassword { get; set; }
         /// <summary>Sign-in offers the user turned down ("biometrics", "email").</summary>
         public HashSet<string> DeclinedOffers { get; set; } = new HashSet<string>();
         public DateTime? EStatementsEnrolled { get; set; }

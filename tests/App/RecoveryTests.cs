@@ -1,0 +1,61 @@
+using BankService;
+using Xunit;
+
+namespace Tests.App
+{
+    [Collection("Phone")]
+    public class RecoveryTests
+    {
+        readonly PhoneFixture fixture;
+
+        public RecoveryTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        /// <summary>Opens the app on a new phone and signs in with a password, skipping the biometrics offer.</summary>
+        string LogIn(Phone.Host phone, string user, string password)
+        {
+            phone.Do("type Login_Username " + user);
+            phone.Do("type Login_Password " + password);
+            string screen = phone.Do("tap LoginButton");
+            if (screen.Contains("== ActivateBioMetricsCSPage"))
+            {
+                screen = phone.Do("tap SkipButtonText");
+            }
+            return screen;
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsResetWithTheTemporaryPasswordAndTheNewOneSignsIn()
+        {
+            using (var phone = fixture.StartPhone(out _))
+            {
+                Assert.Contains("== RequestTemporaryPasswordPage", phone.Do("tap ForgotPasswordTitleText"));
+                phone.Do("type Login_Username carmen");
+                string screen = phone.Do("tap ForgotPassword_Submit_Button");
+                Assert.Contains("== ResetForgotPasswordPage", screen);
+
+                // The bank sent the temporary password to carmen's email.
+                string temporary = fixture.Service.Bank().FindUser("carmen").TemporaryPassword;
+                Assert.Matches("^[0-9]{8}$", temporary);
+                phone.Do("type Temporary_Password " + temporary);
+                screen = phone.Do("tap ForgotPassword_Submit_Button");
+                Assert.Contains("== ChangePasswordChallengeAndFeaturePage", screen);
+
+                phone.Do("type Login_Username Agave2031x");
+                phone.Do("type Confirm_Password Agave2031x");
+                Assert.Contains("== AccountOverviewPage", phone.Do("tap ForgotPassword_Submit_Button"));
+            }
+
+            using (var phone = fixture.StartPhone(out _))
+            {
+                Assert.Contains("The username or password you entered is incorrect.", LogIn(phone, "carmen", "Saguaro#77"));
+                phone.Do("ok");
+                string screen = LogIn(phone, "carmen", "Agave2031x");
+                Assert.Contains("== AccountOverviewPage", screen);
+                Assert.Contains("CARMEN CHECKING", screen);
+            }
+        }
+    }
+}
