@@ -1,4 +1,4 @@
-// Stand-in for the bank's online service (stubs/BankService): biometric credentials. The app registers
+// Stand-in for the bank's online service (stubs/BankService): user credentials (biometrics; the security page's password change). The app registers
 // a certificate (PEM) and later signs a JSON web token (RS256) with the key behind it; the service checks
 // that signature against the registered certificate.
 using System;
@@ -33,6 +33,10 @@ namespace BankService
         private static UserCredentialResponse Setup(Call c)
         {
             var request = c.Require<UserCredentialCreation>("request");
+            if (request.Type == "password")
+            {
+                return ChangePassword(c, request);
+            }
             if (request.Type != "biometrics" || string.IsNullOrWhiteSpace(request.Key) || string.IsNullOrWhiteSpace(request.Verify))
             {
                 throw new Fault(400, "The biometric registration is incomplete.", "request");
@@ -46,6 +50,25 @@ namespace BankService
             c.User.Credentials.Add(record);
             Console.WriteLine($"[bank] {c.User.Username} registered biometrics on {request.Subject}");
             return Contract.Fill(new UserCredentialResponse(), new { Credentials = Credential(record) });
+        }
+
+        /// <summary>
+        /// The security page's change password sets up a "password" credential: Verify is the
+        /// current password, Key the new one.
+        /// </summary>
+        private static UserCredentialResponse ChangePassword(Call c, UserCredentialCreation request)
+        {
+            if (request.Verify != c.User.Password)
+            {
+                throw new Fault(400, "Your current password is not correct.", "verify");
+            }
+            if (!AuthenticationEndpoints.IsStrong(request.Key))
+            {
+                throw new Fault(400, AuthenticationEndpoints.PasswordRule, "key");
+            }
+            c.User.Password = request.Key;
+            Console.WriteLine($"[bank] {c.User.Username} changed the password");
+            return Contract.Fill(new UserCredentialResponse(), new { Credentials = Contract.New<UserCredential>(new { Type = "password", Subject = c.User.Username, Established = (DateTime?)DateTime.Now }) });
         }
 
         private static UserCredentialResponse Remove(Call c)

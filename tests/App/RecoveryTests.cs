@@ -57,5 +57,36 @@ namespace Tests.App
                 Assert.Contains("CARMEN CHECKING", screen);
             }
         }
+        [Fact]
+        public void ChangedPasswordFromTheSecurityPageSignsInNext()
+        {
+            using (var phone = fixture.StartPhone(out _))
+            {
+                Assert.Contains("== AccountOverviewPage", LogIn(phone, "dario", "Mesquite#55"));
+                phone.Do("tap MainMenu_More");
+                phone.Do("tap SecurityMenu");
+                Assert.Contains("== ChangePasswordChallengeAndFeaturePage", phone.Do("tap SecurityPage_ChangePassword"));
+
+                // A wrong current password is refused and the password stays.
+                phone.Do("type Current_Password Mesquite#99");
+                phone.Do("type Login_Username Ironwood42x");
+                phone.Do("type Confirm_Password Ironwood42x");
+                Assert.Contains("== InvalidChangePasswordPage", phone.Do("tap ForgotPassword_Submit_Button"));
+                phone.Do("tap OK");
+                Assert.Equal("Mesquite#55", fixture.Service.Bank().FindUser("dario").Password);
+
+                phone.Do("type Current_Password Mesquite#55");
+                string screen = phone.Do("tap ForgotPassword_Submit_Button");
+                Assert.Contains("toast (success): ForgotPasswordChangedToastTitleText", screen);
+                Assert.Contains("== SecurityMainPage", screen);
+            }
+
+            using (var phone = fixture.StartPhone(out _))
+            {
+                string screen = LogIn(phone, "dario", "Ironwood42x");
+                Assert.Contains("== AccountOverviewPage", screen);
+                Assert.Contains("DARIO CHECKING", screen);
+            }
+        }
     }
 }
