@@ -77,6 +77,7 @@ namespace BankService
 
             if (answer != null && answer.Type == "biometrics")
             {
+                c.Device = request.Device;
                 return CredentialEndpoints.BiometricSignIn(c, principal, answer);
             }
             if (answer != null && answer.Type == "password_recovery")
@@ -403,8 +404,9 @@ namespace BankService
                 {
                     return Answer("InvalidProfile", "Biometric sign-in could not be turned on: " + reason);
                 }
-                user.Credentials.RemoveAll(r => r.Device == answer.Subject);
-                user.Credentials.Add(new CredentialRecord { Id = c.Bank.NextId(), Device = answer.Subject, Key = answer.Key, Created = DateTime.Now });
+                var tag = CredentialEndpoints.DeviceTag(c);
+                user.Credentials.RemoveAll(r => r.Tag == tag);
+                user.Credentials.Add(new CredentialRecord { Id = c.Bank.NextId(), Device = answer.Subject, Tag = tag, Key = answer.Key, Created = DateTime.Now });
                 Console.WriteLine($"[bank] {user.Username} registered biometrics on {answer.Subject}");
             }
             else if (pending.Type == "otp_email" && answer.Accepted == true && !string.IsNullOrWhiteSpace(answer.Subject))

@@ -374,6 +374,8 @@ namespace BankService
     {
         public int Id { get; set; }
         public string Device { get; set; }
+        /// <summary>The tag (DeviceProfile.Tag) of the device that registered the credential.</summary>
+        public string Tag { get; set; }
         public string Key { get; set; }
         public DateTime Created { get; set; }
     }

@@ -28,7 +28,7 @@ namespace BankService
         }
 
         private static UserCredential Credential(CredentialRecord record) =>
-            Contract.New<UserCredential>(new { Id = record.Id.ToString(), Type = "biometrics", Subject = record.Device, Established = (DateTime?)record.Created });
+            Contract.New<UserCredential>(new { Id = record.Id.ToString(), Type = "biometrics", Subject = record.Device, Tag = record.Tag, Established = (DateTime?)record.Created });
 
         private static UserCredentialResponse Setup(Call c)
         {
@@ -45,8 +45,9 @@ namespace BankService
             {
                 throw new Fault(400, "The biometric key could not be verified: " + reason, "verify");
             }
-            c.User.Credentials.RemoveAll(r => r.Device == request.Subject);
-            var record = new CredentialRecord { Id = c.Bank.NextId(), Device = request.Subject, Key = request.Key, Created = DateTime.Now };
+            var tag = DeviceTag(c);
+            c.User.Credentials.RemoveAll(r => r.Tag == tag);
+            var record = new CredentialRecord { Id = c.Bank.NextId(), Device = request.Subject, Tag = tag, Key = request.Key, Created = DateTime.Now };
             c.User.Credentials.Add(record);
             Console.WriteLine($"[bank] {c.User.Username} registered biometrics on {request.Subject}");
             return Contract.Fill(new UserCredentialResponse(), new { Credentials = Credential(record) });
@@ -71,9 +72,11 @@ namespace BankService
             return Contract.Fill(new UserCredentialResponse(), new { Credentials = Contract.New<UserCredential>(new { Type = "password", Subject = c.User.Username, Established = (DateTime?)DateTime.Now }) });
         }
 
+        /// <summary>Turns biometric sign-in off for the device the user is signed in on.</summary>
         private static UserCredentialResponse Remove(Call c)
         {
-            c.User.Credentials.Clear();
+            var tag = DeviceTag(c);
+            c.User.Credentials.RemoveAll(r => r.Tag == tag);
             return new UserCredentialResponse();
         }
 
@@ -92,6 +95,10 @@ namespace BankService
             return Contract.Fill(new UserCredentialSearchResponse(), new { Credentials = list });
         }
 
+        /// <summary>The tag of the device the request comes from, or that the session signed in from.</summary>
+        public static string DeviceTag(Call c) =>
+            (c.Device ?? (c.Session != null && c.Session.Bag.TryGetValue("device", out var device) ? device as Enterprise.Security.DeviceProfile : null))?.Tag;
+
         /// <summary>Sign-in with a token signed by a registered biometric key.</summary>
         public static AuthenticationResponse BiometricSignIn(Call c, string principal, CredentialsAnswer answer)
         {
@@ -107,6 +114,7 @@ namespace BankService
                 return Invalid(invalid);
             }
             var session = c.EnsureSession();
+            session.Bag["device"] = c.Device;
             session.User = user;
             session.Pending = null;
             session.Authenticated = true;

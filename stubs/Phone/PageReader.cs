@@ -214,7 +214,7 @@ namespace Phone
                     return;
                 case Button button:
                     string buttonText = string.IsNullOrEmpty(button.Text) && button.ImageSource != null ? "image " + SourceText(button.ImageSource) : button.Text;
-                    Add(new ScreenItem { Kind = "button", Text = button.Text, Element = button, Depth = depth, Tap = Enabled(button, () => { button.SendPressed(); button.SendReleased(); button.SendClicked(); }), Line = "button" + Id(button) + ": " + buttonText + disabled });
+                    Add(new ScreenItem { Kind = "button", Text = string.IsNullOrEmpty(button.Text) && button.ImageSource != null ? SourceText(button.ImageSource) : button.Text, Element = button, Depth = depth, Tap = Enabled(button, () => { button.SendPressed(); button.SendReleased(); button.SendClicked(); }), Line = "button" + Id(button) + ": " + buttonText + disabled });
                     return;
                 case ImageButton imageButton:
                     Add(new ScreenItem { Kind = "button", Text = SourceText(imageButton.Source), Element = imageButton, Depth = depth, Tap = Enabled(imageButton, () => { imageButton.SendPressed(); imageButton.SendReleased(); imageButton.SendClicked(); }), Line = "button" + Id(imageButton) + ": image " + SourceText(imageButton.Source) + disabled });

@@ -328,6 +328,8 @@ namespace RalreLia.Authentication
                 Padding = new Thickness(0, 20, 0, 30)
             };
             fingerprintStack.Children.Add(FingerPrint);
+            // The link starts a biometric sign-in through UseFingerPrintTapExecuted in LoginPage.
+            FingerPrint.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(UseFingerPrintTapExecuted) });
 
             SaveUserNameText = new AppLabel
             {
