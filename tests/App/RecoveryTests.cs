@@ -67,8 +67,13 @@ namespace Tests.App
                 phone.Do("tap SecurityMenu");
                 Assert.Contains("== ChangePasswordChallengeAndFeaturePage", phone.Do("tap SecurityPage_ChangePassword"));
 
-                // A wrong current password is refused and the password stays.
+                // The app's own rule: three of upper case, lower case and digits.
                 phone.Do("type Current_Password Mesquite#99");
+                phone.Do("type Login_Username ironwood42");
+                phone.Do("type Confirm_Password ironwood42");
+                Assert.Contains("ChangePasswordDontMeetComplexityMessageText", phone.Do("tap ForgotPassword_Submit_Button"));
+
+                // A wrong current password is refused and the password stays.
                 phone.Do("type Login_Username Ironwood42x");
                 phone.Do("type Confirm_Password Ironwood42x");
                 Assert.Contains("== InvalidChangePasswordPage", phone.Do("tap ForgotPassword_Submit_Button"));
