@@ -77,6 +77,7 @@ namespace BankService
 
             if (answer != null && answer.Type == "biometrics")
             {
+                c.Device = request.Device;
                 return CredentialEndpoints.BiometricSignIn(c, principal, answer);
             }
             if (answer != null && answer.Type == "password_recovery")
@@ -404,8 +405,9 @@ namespace BankService
                 {
                     return Answer("InvalidProfile", "Biometric sign-in could not be turned on: " + reason);
                 }
-                user.Credentials.RemoveAll(r => r.Device == answer.Subject);
-                user.Credentials.Add(new CredentialRecord { Id = c.Bank.NextId(), Device = answer.Subject, Key = answer.Key, Created = DateTime.Now });
+                var tag = CredentialEndpoints.DeviceTag(c);
+                user.Credentials.RemoveAll(r => r.Tag == tag);
+                user.Credentials.Add(new CredentialRecord { Id = c.Bank.NextId(), Device = answer.Subject, Tag = tag, Key = answer.Key, Created = DateTime.Now });
                 Console.WriteLine($"[bank] {user.Username} registered biometrics on {answer.Subject}");
             }
             else if (pending.Type == "otp_email" && answer.Accepted == true && !string.IsNullOrWhiteSpace(answer.Subject))
@@ -450,6 +452,7 @@ namespace BankService
                 Id = c.Bank.NextId(), Type = "password_recovery", Purpose = "recovery", User = user,
                 Code = BankStore.NewCode(8), Issued = DateTime.UtcNow, SentTo = MaskEmail(email.Address),
             };
+            user.TemporaryPassword = session.Pending.Code;
             Console.WriteLine($"[bank] temporary password for {user.Username} (sent to {session.Pending.SentTo}): {session.Pending.Code}");
             var response = Answer("PasswordChange", $"A temporary password was sent to {session.Pending.SentTo}.", "Info");
             response.Challenges.Add(new CredentialsChallenge { Id = session.Pending.Id, Type = "password_recovery", Sent = true, Subject = session.Pending.SentTo });

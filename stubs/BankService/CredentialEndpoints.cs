@@ -1,4 +1,4 @@
-// Stand-in for the bank's online service (stubs/BankService): biometric credentials. The app registers
+// Stand-in for the bank's online service (stubs/BankService): user credentials (biometrics; the security page's password change). The app registers
 // a certificate (PEM) and later signs a JSON web token (RS256) with the key behind it; the service checks
 // that signature against the registered certificate.
 using System;
@@ -28,11 +28,15 @@ namespace BankService
         }
 
         private static UserCredential Credential(CredentialRecord record) =>
-            Contract.New<UserCredential>(new { Id = record.Id.ToString(), Type = "biometrics", Subject = record.Device, Established = (DateTime?)record.Created });
+            Contract.New<UserCredential>(new { Id = record.Id.ToString(), Type = "biometrics", Subject = record.Device, Tag = record.Tag, Established = (DateTime?)record.Created });
 
         private static UserCredentialResponse Setup(Call c)
         {
             var request = c.Require<UserCredentialCreation>("request");
+            if (request.Type == "password")
+            {
+                return ChangePassword(c, request);
+            }
             if (request.Type != "biometrics" || string.IsNullOrWhiteSpace(request.Key) || string.IsNullOrWhiteSpace(request.Verify))
             {
                 throw new Fault(400, "The biometric registration is incomplete.", "request");
@@ -41,16 +45,38 @@ namespace BankService
             {
                 throw new Fault(400, "The biometric key could not be verified: " + reason, "verify");
             }
-            c.User.Credentials.RemoveAll(r => r.Device == request.Subject);
-            var record = new CredentialRecord { Id = c.Bank.NextId(), Device = request.Subject, Key = request.Key, Created = DateTime.Now };
+            var tag = DeviceTag(c);
+            c.User.Credentials.RemoveAll(r => r.Tag == tag);
+            var record = new CredentialRecord { Id = c.Bank.NextId(), Device = request.Subject, Tag = tag, Key = request.Key, Created = DateTime.Now };
             c.User.Credentials.Add(record);
             Console.WriteLine($"[bank] {c.User.Username} registered biometrics on {request.Subject}");
             return Contract.Fill(new UserCredentialResponse(), new { Credentials = Credential(record) });
         }
 
+        /// <summary>
+        /// The security page's change password sets up a "password" credential: Verify is the
+        /// current password, Key the new one.
+        /// </summary>
+        private static UserCredentialResponse ChangePassword(Call c, UserCredentialCreation request)
+        {
+            if (request.Verify != c.User.Password)
+            {
+                throw new Fault(400, "Your current password is not correct.", "verify");
+            }
+            if (!AuthenticationEndpoints.IsStrong(request.Key))
+            {
+                throw new Fault(400, AuthenticationEndpoints.PasswordRule, "key");
+            }
+            c.User.Password = request.Key;
+            Console.WriteLine($"[bank] {c.User.Username} changed the password");
+            return Contract.Fill(new UserCredentialResponse(), new { Credentials = Contract.New<UserCredential>(new { Type = "password", Subject = c.User.Username, Established = (DateTime?)DateTime.Now }) });
+        }
+
+        /// <summary>Turns biometric sign-in off for the device the user is signed in on.</summary>
         private static UserCredentialResponse Remove(Call c)
         {
-            c.User.Credentials.Clear();
+            var tag = DeviceTag(c);
+            c.User.Credentials.RemoveAll(r => r.Tag == tag);
             return new UserCredentialResponse();
         }
 
@@ -69,6 +95,10 @@ namespace BankService
             return Contract.Fill(new UserCredentialSearchResponse(), new { Credentials = list });
         }
 
+        /// <summary>The tag of the device the request comes from, or that the session signed in from.</summary>
+        public static string DeviceTag(Call c) =>
+            (c.Device ?? (c.Session != null && c.Session.Bag.TryGetValue("device", out var device) ? device as Enterprise.Security.DeviceProfile : null))?.Tag;
+
         /// <summary>Sign-in with a token signed by a registered biometric key.</summary>
         public static AuthenticationResponse BiometricSignIn(Call c, string principal, CredentialsAnswer answer)
         {
@@ -84,6 +114,7 @@ namespace BankService
                 return Invalid(invalid);
             }
             var session = c.EnsureSession();
+            session.Bag["device"] = c.Device;
             session.User = user;
             session.Pending = null;
             session.Authenticated = true;
