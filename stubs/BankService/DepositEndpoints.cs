@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using Bank.Online.Deposits;
+using Bank.Online.Transactions;
 using Enterprise.ServiceModel;
 using Microsoft.AspNetCore.Builder;
 
@@ -11,6 +12,7 @@ namespace BankService
     public static class DepositEndpoints
     {
         public const decimal DailyLimit = 5000m;
+        public const decimal MonthlyLimit = 20000m;
         public static readonly TimeSpan ReviewTime = TimeSpan.FromMinutes(2);
 
         public static void Map(WebApplication app)
@@ -105,6 +107,11 @@ namespace BankService
             {
                 throw new Fault(400, $"Deposits are limited to {DailyLimit:C} a day; {DailyLimit - today:C} is left today.", "amount");
             }
+            var month = ThisMonth(c.User);
+            if (month + request.Amount > MonthlyLimit)
+            {
+                throw new Fault(400, $"Deposits are limited to {MonthlyLimit:C} a month; {MonthlyLimit - month:C} is left this month.", "amount");
+            }
             var t = account.Post(request.Amount.Value, "MOBILE DEPOSIT" + (string.IsNullOrWhiteSpace(request.Memo) ? string.Empty : " - " + request.Memo), "Deposit");
             t.Status = "Pending";
             var record = new DepositRecord
@@ -117,6 +124,22 @@ namespace BankService
             c.User.Deposits.Add(record);
             Console.WriteLine($"[bank] {c.User.Username}: deposit {record.Id} of {record.Amount:0.00} to {account.Nickname} received");
             return Contract.Fill(new DepositResponse(), new { Deposit = ToDeposit(c, record) });
+        }
+
+        private static decimal ThisMonth(UserRecord user) =>
+            user.Deposits.Where(d => d.Date.Year == DateTime.Today.Year && d.Date.Month == DateTime.Today.Month && d.Status != "Rejected").Sum(d => d.Amount);
+
+        /// <summary>The mobile deposit limits of every account, as the app shows and checks them before it submits.</summary>
+        public static TransactionSettingsCollection Limits()
+        {
+            var limits = new TransactionSettingsCollection();
+            limits.Add(Contract.New<TransactionSettings>(new
+            {
+                Transaction = OnlineTransactionType.RemoteDeposit,
+                DailyAmount = (decimal?)DailyLimit,
+                MonthlyAmount = (decimal?)MonthlyLimit,
+            }));
+            return limits;
         }
 
         private static void CheckImage(DepositImage image, string field, string side)
