@@ -238,7 +238,7 @@ namespace Phone
                     ReadPicker(picker, depth, disabled);
                     return;
                 case DatePicker datePicker:
-                    Add(new ScreenItem { Kind = "picker", Element = datePicker, Depth = depth, Pick = Picking(datePicker, text => { datePicker.Date = DateTime.Parse(text).Date; return true; }), Line = "date" + Id(datePicker) + ": " + datePicker.Date.ToString(string.IsNullOrEmpty(datePicker.Format) ? "d" : datePicker.Format) + disabled });
+                    Add(new ScreenItem { Kind = "picker", Element = datePicker, Depth = depth, Pick = Picking(datePicker, text => { datePicker.Date = DateTime.Parse(text).Date; return DialogClosed(datePicker); }), Line = "date" + Id(datePicker) + ": " + datePicker.Date.ToString(string.IsNullOrEmpty(datePicker.Format) ? "d" : datePicker.Format) + disabled });
                     return;
                 case TimePicker timePicker:
                     Add(new ScreenItem { Kind = "picker", Element = timePicker, Depth = depth, Pick = Picking(timePicker, text => { timePicker.Time = TimeSpan.Parse(text); return true; }), Line = "time" + Id(timePicker) + ": " + timePicker.Time + disabled });
@@ -741,6 +741,18 @@ namespace Phone
         static T Enabled<T>(VisualElement element, T action) where T : Delegate
         {
             return element == null || element.IsEnabled ? action : null;
+        }
+
+        /// <summary>
+        /// The date dialog held the focus while it was open and gives it back on closing, so the
+        /// picker reports Focused and Unfocused as on the phone, even when the date stays the same.
+        /// </summary>
+        static bool DialogClosed(VisualElement element)
+        {
+            var controller = (IVisualElementController)element;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            return true;
         }
 
         static Func<string, bool> Picking(VisualElement element, Func<string, bool> pick)

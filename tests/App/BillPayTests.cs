@@ -83,7 +83,7 @@ namespace Tests.App
         }
 
         [Fact]
-        public void APaymentWithoutPayeeOrAmountIsRefused()
+        public void APaymentWithoutPayeeOrAmountOrOnAWeekendIsRefused()
         {
             using (var phone = fixture.SignIn(out _))
             {
@@ -99,6 +99,16 @@ namespace Tests.App
                 Assert.Contains("== PaymentModalPage", screen);
                 Assert.DoesNotContain("ErrorNoPayee", screen);
                 Assert.Contains("ErrorAmount", screen);
+
+                DateTime saturday = DateTime.Today.AddDays(1);
+                while (saturday.DayOfWeek != DayOfWeek.Saturday)
+                {
+                    saturday = saturday.AddDays(1);
+                }
+
+                phone.Do("tap SendOn");
+                phone.Do("pick SendOn " + saturday.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                Assert.Contains("ErrorInvalidDate", phone.Do("tap NextTransferButton"));
             }
         }
     }
