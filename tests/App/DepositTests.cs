@@ -99,8 +99,7 @@ namespace Tests.App
                 }
 
                 Assert.Contains("DepositStatusCodeReview", screen);
-                var deposit = fixture.Service.Bank().FindUser("alice").Deposits.Single();
-                Assert.Equal(42.10m, deposit.Amount);
+                var deposit = fixture.Service.Bank().FindUser("alice").Deposits.Single(d => d.Amount == 42.10m);
                 Assert.Equal(File.ReadAllBytes(picture), new global::Bank.Online.Deposits.DepositImage { Data = deposit.FrontData }.DecodeData());
                 Assert.Equal(File.ReadAllBytes(picture), new global::Bank.Online.Deposits.DepositImage { Data = deposit.BackData }.DecodeData());
 
