@@ -268,7 +268,7 @@ namespace BankService
         public bool BlockInStore { get; set; }
         public bool BlockOnline { get; set; }
         public decimal? Limit { get; set; }
-        public string Mask => "x" + Number.Substring(Number.Length - 4);
+        public string Mask => "XXXX-XXXX-XXXX-" + Number.Substring(Number.Length - 4);
     }
 
     public class StatementRecord

@@ -12,6 +12,13 @@ namespace BankService
     {
         public const decimal MaximumLimit = 5000m;
 
+        /// <summary>The limit the app sends to remove a card's spending limit.</summary>
+        public const decimal NoLimit = -1m;
+
+        /// <summary>The card's limit after a request: unchanged when none is sent, removed by NoLimit.</summary>
+        private static decimal? Limit(decimal? requested, decimal? current) =>
+            requested == null ? current : requested == NoLimit ? null : requested;
+
         public static void Map(WebApplication app)
         {
             app.Api<DebitCardResponse>("POST", "debit_card/manage", Manage);
@@ -26,7 +33,7 @@ namespace BankService
                 throw new Fault(400, "Turn on card management before changing card settings.");
             }
             var card = c.User.Cards.FirstOrDefault(x => x.Id == request.Card) ?? throw new Fault(404, "The card was not found.", "card");
-            if (request.Limit != null && (request.Limit < 0 || request.Limit > MaximumLimit))
+            if (request.Limit != null && request.Limit != NoLimit && (request.Limit < 0 || request.Limit > MaximumLimit))
             {
                 throw new Fault(400, $"The spending limit must be between {0m:C} and {MaximumLimit:C}.", "limit");
             }
@@ -35,7 +42,7 @@ namespace BankService
             card.BlockInternational = request.International ?? card.BlockInternational;
             card.BlockInStore = request.InStore ?? card.BlockInStore;
             card.BlockOnline = request.Online ?? card.BlockOnline;
-            card.Limit = request.Limit ?? card.Limit;
+            card.Limit = Limit(request.Limit, card.Limit);
             Console.WriteLine($"[bank] {c.User.Username}: card {card.Mask} is {(card.Off ? "off" : "on")}");
             return Contract.Fill(new DebitCardResponse(), new { DebitCard = Mapping.Card(c.Bank, c.User, card) });
         }
@@ -59,7 +66,7 @@ namespace BankService
                     card.BlockInternational = d.International ?? card.BlockInternational;
                     card.BlockInStore = d.InStore ?? card.BlockInStore;
                     card.BlockOnline = d.Online ?? card.BlockOnline;
-                    card.Limit = d.Limit ?? card.Limit;
+                    card.Limit = Limit(d.Limit, card.Limit);
                 }
             }
             return new EnrollmentResponse();

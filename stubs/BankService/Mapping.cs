@@ -122,7 +122,7 @@ namespace BankService
                 Permissions = Flags<FeatureAccess>("General", "CardManagement"),
                 Visibility = (FeatureVisibilitySettings)FeatureVisibility.None,
                 Institution = Institution(bank),
-                Restrictions = user.CardManagementEnrolled ? Restrictions(card) : null,
+                Restrictions = Restrictions(card),
             });
         }
 
