@@ -20,13 +20,13 @@ namespace BankService
 {
     public static class ContactEndpoints
     {
-        /// <summary>The calling codes the service knows, with the digits a national number has.</summary>
+        /// <summary>The calling codes the service knows (by ISO 3166 alpha-3 code, as the app names them), with the digits a national number has.</summary>
         private static readonly (string Code, string Digits, string Name, int Length, string Format)[] Countries =
         {
-            ("US", "1", "United States", 10, "(###) ###-####"),
-            ("CA", "1", "Canada", 10, "(###) ###-####"),
-            ("MX", "52", "Mexico", 10, "## #### ####"),
-            ("GB", "44", "United Kingdom", 10, "#### ######"),
+            ("USA", "1", "United States", 10, "(###) ###-####"),
+            ("CAN", "1", "Canada", 10, "(###) ###-####"),
+            ("MEX", "52", "Mexico", 10, "## #### ####"),
+            ("GBR", "44", "United Kingdom", 10, "#### ######"),
         };
 
         public static void Map(WebApplication app)
