@@ -718,6 +718,12 @@ namespace Phone
                 {
                     page.IsPlatformEnabled = true;
                     changed = true;
+                    if (page is NavigationPage navigationPage)
+                    {
+                        // As on a phone, a popped page leaves its stack when the platform has drawn the
+                        // change (a later main-thread turn), so a pop asked for meanwhile waits and follows.
+                        ((INavigationPageController)navigationPage).PopRequested += (sender, e) => e.Task = NextTurn();
+                    }
                 }
             }
 
@@ -736,6 +742,16 @@ namespace Phone
             }
 
             return changed;
+        }
+
+        /// <summary>
+        /// A task that completes on the main thread's next turn.
+        /// </summary>
+        static System.Threading.Tasks.Task<bool> NextTurn()
+        {
+            var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            Device.BeginInvokeOnMainThread(() => done.SetResult(true));
+            return done.Task;
         }
 
         static void AddShown(Page page, List<Page> shown)
