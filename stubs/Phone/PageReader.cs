@@ -251,7 +251,8 @@ namespace Phone
 
                     return;
                 case WebView webView:
-                    Add(new ScreenItem { Kind = "web", Element = webView, Depth = depth, Line = "web" + Id(webView) + ": " + WebText(webView.Source) });
+                    // A web view of the app's own that loads its own address property (its renderer does on a phone) shows that address.
+                    Add(new ScreenItem { Kind = "web", Element = webView, Depth = depth, Line = "web" + Id(webView) + ": " + (webView.Source == null && webView.GetType().GetProperty("Uri")?.GetValue(webView) is string uri ? uri : WebText(webView.Source)) });
                     return;
                 case ListView listView:
                     ReadListView(listView, depth);
