@@ -123,7 +123,7 @@ namespace BankService
                 Permissions = Flags<FeatureAccess>("General", "CardManagement"),
                 Visibility = (FeatureVisibilitySettings)FeatureVisibility.None,
                 Institution = Institution(bank),
-                Restrictions = user.CardManagementEnrolled ? Restrictions(card) : null,
+                Restrictions = Restrictions(card),
             });
         }
 
