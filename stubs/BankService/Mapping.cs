@@ -64,6 +64,7 @@ namespace BankService
                 Category = Contract.New<ProductCategory>(new { Resource = a.Category, Name = a.Category, Ordinal = IsSavings(a) ? 2 : 1 }),
                 Balance = Balance(a),
                 Institution = Institution(bank),
+                Features = new AccountFeatureCollection(),
                 Statements = Contract.New<StatementSettings>(new
                 {
                     Cycle = "Monthly",
