@@ -61,7 +61,7 @@ namespace Tests.App
         }
 
         [Fact]
-        public void RecurringTransferIsScheduledWithItsNextDateAndCanBeCancelled()
+        public void RecurringTransferIsScheduledWithItsNextDateSkippedOnceAndCancelled()
         {
             var alice = fixture.Service.Bank().FindUser("alice");
             decimal checking = alice.FindAccount(1001).Balance;
@@ -87,6 +87,17 @@ namespace Tests.App
                 screen = phone.Do("tap " + row.Trim().Split(':')[0]);
                 Assert.Contains("== TransferDetailPage", screen);
                 Assert.Contains("label: " + shown, screen);
+
+                // Skipping the next one moves the series on by a week.
+                phone.Do("tap CancelButton");
+                phone.Do("tap CancelNextScheduledTransfer");
+                screen = phone.Do("tap CancelTransferButton");
+                shown = first.AddDays(7).ToString("MMM d, yyyy", CultureInfo.GetCultureInfo("en-US"));
+                row = screen.Split('\n').FirstOrDefault(l => l.Contains(": " + shown + " |") && l.Contains("| $10.00 |"));
+                Assert.True(row != null, screen);
+                Assert.Contains("NextSeriesCanceledFormat", screen);
+
+                phone.Do("tap " + row.Trim().Split(':')[0]);
                 phone.Do("tap CancelButton");
                 phone.Do("tap CancelEntireSeries");
                 screen = phone.Do("tap CancelSeries");
