@@ -18,6 +18,11 @@ namespace Tests.App
 
         static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
 
+        /// <summary>
+        /// The app formats amounts with the neutral "en" culture: "$" on a phone, "¤" in ICU's data here.
+        /// </summary>
+        static string Dollars(string screen) => screen.Replace("¤", "$");
+
         [Fact]
         public void OverviewListsEveryAccountWithItsBalanceAndARowOpensItsActivity()
         {
@@ -26,15 +31,15 @@ namespace Tests.App
                 var alice = fixture.Service.Bank().FindUser("alice");
                 foreach (var account in alice.Accounts)
                 {
-                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview | ¤" + Money(account.Balance), screen);
+                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview | $" + Money(account.Balance), Dollars(screen));
                 }
 
                 screen = phone.Do("tap EVERYDAY CHECKING");
                 Assert.Contains("== AccountActivityPage", screen);
                 Assert.Contains("label: Everyday Checking", screen);
                 // Newest first.
-                int check = screen.IndexOf("| CHECK | Check | ¤250.00", StringComparison.Ordinal);
-                int payroll = screen.IndexOf("| PAYROLL DIRECT DEPOSIT | Deposit | ¤1,850.00", StringComparison.Ordinal);
+                int check = Dollars(screen).IndexOf("| CHECK | Check | $250.00", StringComparison.Ordinal);
+                int payroll = Dollars(screen).IndexOf("| PAYROLL DIRECT DEPOSIT | Deposit | $1,850.00", StringComparison.Ordinal);
                 Assert.True(check > 0 && payroll > check, screen);
             }
         }
@@ -47,7 +52,7 @@ namespace Tests.App
                 phone.Do("tap EVERYDAY CHECKING");
                 phone.Do("type Search WATER");
                 string screen = phone.Do("enter");
-                Assert.Contains("row 1: Nov | 7 | CITY WATER UTILITY | Bill Payment | ¤120.00", screen);
+                Assert.Contains("row 1: Nov | 7 | CITY WATER UTILITY | Bill Payment | $120.00", Dollars(screen));
                 Assert.DoesNotContain("row 2:", screen);
                 Assert.DoesNotContain("GROCERY MARKET", screen);
 

@@ -18,6 +18,11 @@ namespace Tests.App
 
         static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
 
+        /// <summary>
+        /// The app formats amounts with the neutral "en" culture: "$" on a phone, "¤" in ICU's data here.
+        /// </summary>
+        static string Dollars(string screen) => screen.Replace("¤", "$");
+
         /// <summary>The transfer form with checking as the source and savings as the destination.</summary>
         static void OpenForm(Phone.Host phone, string amount)
         {
@@ -49,10 +54,10 @@ namespace Tests.App
                 Assert.Contains("Everyday Checking LongAccountMaskTextFormat | $25.00", screen);
 
                 screen = phone.Do("back");
-                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview | ¤" + Money(checking - 25), screen);
-                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview | ¤" + Money(savings + 25), screen);
+                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview | $" + Money(checking - 25), Dollars(screen));
+                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview | $" + Money(savings + 25), Dollars(screen));
                 screen = phone.Do("tap RAINY DAY SAVINGS");
-                Assert.Contains("row 1: " + DateTime.Today.ToString("MMM | d", CultureInfo.GetCultureInfo("en-US")) + " | TRANSFER FROM Everyday Checking x0987 - rent | Transfer | ¤25.00", screen);
+                Assert.Contains("row 1: " + DateTime.Today.ToString("MMM | d", CultureInfo.GetCultureInfo("en-US")) + " | TRANSFER FROM Everyday Checking x0987 - rent | Transfer | $25.00", Dollars(screen));
             }
 
             Assert.Equal(checking - 25, alice.FindAccount(1001).Balance);
