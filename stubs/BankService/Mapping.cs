@@ -64,7 +64,6 @@ namespace BankService
                 Category = Contract.New<ProductCategory>(new { Resource = a.Category, Name = a.Category, Ordinal = IsSavings(a) ? 2 : 1 }),
                 Balance = Balance(a),
                 Institution = Institution(bank),
-                Features = new AccountFeatureCollection(),
                 Statements = Contract.New<StatementSettings>(new
                 {
                     Cycle = "Monthly",
@@ -73,6 +72,7 @@ namespace BankService
                     a.Paperless,
                     PaperlessEligible = user.EStatementsEnrolled != null,
                 }),
+                Features = new AccountFeatureCollection(),
             });
 
         public static BankAccountReference Reference(BankStore bank, UserRecord user, AccountRecord a) =>
