@@ -73,6 +73,7 @@ namespace BankService
                     a.Paperless,
                     PaperlessEligible = user.EStatementsEnrolled != null,
                 }),
+                Features = new AccountFeatureCollection(),
             });
 
         public static BankAccountReference Reference(BankStore bank, UserRecord user, AccountRecord a) =>
