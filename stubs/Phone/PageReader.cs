@@ -251,7 +251,7 @@ namespace Phone
 
                     return;
                 case WebView webView:
-                    Add(new ScreenItem { Kind = "web", Element = webView, Depth = depth, Line = "web" + Id(webView) + ": " + WebText(webView.Source) });
+                    Add(new ScreenItem { Kind = "web", Element = webView, Depth = depth, Line = "web" + Id(webView) + ": " + (webView.Source == null && webView.GetType().GetProperty("Uri")?.GetValue(webView) is string uri ? uri : WebText(webView.Source)) });
                     return;
                 case ListView listView:
                     ReadListView(listView, depth);
@@ -263,6 +263,11 @@ namespace Phone
                     if (TapGesture(image) != null)
                     {
                         AddTappable(image, "tap image" + Id(image) + ": " + SourceText(image.Source), SourceText(image.Source), depth);
+                    }
+                    else if (!string.IsNullOrEmpty(image.AutomationId))
+                    {
+                        // Named, so a tap by its id reaches the tappable view around it (its line hides there like a label's).
+                        Add(new ScreenItem { Kind = "label", Element = image, Depth = depth, Line = "image" + Id(image) + ": " + SourceText(image.Source) });
                     }
 
                     return;

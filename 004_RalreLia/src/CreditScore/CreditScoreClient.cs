@@ -118,10 +118,11 @@ namespace RalreLia.CreditScore
 
                 if (success != null)
                 {
-                    // The profile is reset only on success with valid last four digits, and only
-                    // when a success callback was supplied.
+                    // The score history is reset only on success with valid last four digits, and
+                    // only when a success callback was supplied; the cached profile stays, as the
+                    // enrollment handlers mark it enrolled.
                     if (r.Success && r.InvalidLast4Ssn == false)
-                        SessionCache.ResetCreditScoreProfile();
+                        SessionCache.ResetCreditScoreHistory();
 
                     success.Invoke(m, r);
                 }

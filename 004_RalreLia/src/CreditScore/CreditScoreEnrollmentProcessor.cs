@@ -46,7 +46,7 @@ namespace RalreLia.CreditScore
 
         /// <summary>
         /// Always returns true, so callers learn the outcome through Signaled rather than the
-        /// return value. A user status other than csUnEnrolled or csEnrolled pushes nothing when no
+        /// return value. A user status other than csUnEnrolled or csSSNNeeded pushes nothing when no
         /// second-factor block applies.
         /// </summary>
         public async Task<bool> ProcessCreditScore(CreditScoreUserStatus csUserStatus)
@@ -94,7 +94,7 @@ namespace RalreLia.CreditScore
             {
                 //**********
                 // csUnEnrolled,   // User is not enrolled in scoretracker, so go enroll them
-                //   csEnrolled(0),   // User is enrolled enough that they can be asked for their SSN to get their scores.
+                //   csSSNNeeded(0),   // User is enrolled enough that they can be asked for their SSN to get their scores.
                 //**********
                 if (csUserStatus == CreditScoreUserStatus.csUnEnrolled)
                 {
@@ -134,7 +134,7 @@ namespace RalreLia.CreditScore
 
                     await nav.PushModalAsyncSingle(navPage, true);
                 }
-                else if (csUserStatus == CreditScoreUserStatus.csEnrolled)
+                else if (csUserStatus == CreditScoreUserStatus.csSSNNeeded)
                 {
                     await GetUsersSSN();
                 }
@@ -284,9 +284,9 @@ namespace RalreLia.CreditScore
                 return;
             }
 
-            // The tablet idiom pushes MainScoreTrackerPage and every other idiom pushes
+            // A phone pushes MainScoreTrackerPage and every other idiom pushes
             // MainScoreTrackerTabletPage. CreditScoreProcessor uses the same mapping.
-            if (Device.Idiom == TargetIdiom.Tablet)
+            if (Device.Idiom == TargetIdiom.Phone)
             {
                 await nav.PushAsyncSingle(new MainScoreTrackerPage(), false);
 

@@ -206,7 +206,7 @@ namespace RalreLia.CreditScore
 
         async Task showDataCommandExecuted()
         {
-            if (Device.Idiom == TargetIdiom.Tablet)
+            if (Device.Idiom == TargetIdiom.Phone)
             {
                 await caller.Navigation.PushAsyncSingle(new MainScoreTrackerPage(), false);
             }

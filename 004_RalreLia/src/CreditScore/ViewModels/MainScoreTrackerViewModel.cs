@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using RalreLia.Controls;
 using RalreLia.CreditScore.Models;
@@ -18,6 +19,40 @@ namespace RalreLia.CreditScore.ViewModels
     /// </summary>
     public class MainScoreTrackerViewModel : BaseCreditScoreViewModel
     {
+        public MainScoreTrackerViewModel()
+        {
+            InitializeCommands();
+            ShowScore();
+        }
+
+        /// <summary>
+        /// The score that the client cached (its history sorted newest first): the newest score
+        /// with its four positive and four negative factors, and the history oldest first.
+        /// </summary>
+        void ShowScore()
+        {
+            var history = SessionCache.CreditScoreResponse?.ScoreHistory;
+            if (history == null || history.Count == 0)
+            {
+                return;
+            }
+
+            var current = history[0];
+            SetCreditScore(current.Score.ToString(), current.Date);
+            PositiveFactor1 = current.PositiveFactors?.ElementAtOrDefault(0)?.ShortDescription;
+            PositiveFactor2 = current.PositiveFactors?.ElementAtOrDefault(1)?.ShortDescription;
+            PositiveFactor3 = current.PositiveFactors?.ElementAtOrDefault(2)?.ShortDescription;
+            PositiveFactor4 = current.PositiveFactors?.ElementAtOrDefault(3)?.ShortDescription;
+            NegativeFactor1 = current.NegativeFactors?.ElementAtOrDefault(0)?.ShortDescription;
+            NegativeFactor2 = current.NegativeFactors?.ElementAtOrDefault(1)?.ShortDescription;
+            NegativeFactor3 = current.NegativeFactors?.ElementAtOrDefault(2)?.ShortDescription;
+            NegativeFactor4 = current.NegativeFactors?.ElementAtOrDefault(3)?.ShortDescription;
+            IsHistoryVisible = history.Count > 1;
+            ScoreHistoryData = history.AsEnumerable().Reverse()
+                .Select(s => new ScoreValue { MonthName = s.Date.ToString("MMM").ToUpperInvariant(), DateValue = s.Date, Value = s.Score })
+                .ToList();
+        }
+
         ImageSource creditScoreImage;
         public ImageSource CreditScoreImage
         {
