@@ -8,6 +8,8 @@ namespace Xamarin.Essentials
 {
     public enum DeviceType
     {
+        Unknown,
+        Physical,
         Virtual
     }
 
@@ -31,7 +33,12 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static DeviceType DeviceType => DeviceType.Virtual;
+        /// <summary>
+        /// Virtual, unless RALRELIA_LOCATION gives the device a position as a phone's own location
+        /// service would (the app puts fixed coordinates in place of a virtual device's position).
+        /// </summary>
+        public static DeviceType DeviceType =>
+            string.IsNullOrWhiteSpace(Environment.GetEnvironmentVariable("RALRELIA_LOCATION")) ? DeviceType.Virtual : DeviceType.Physical;
     }
 
     public static class AppInfo
