@@ -1,0 +1,37 @@
+using Xunit;
+
+namespace Tests.App
+{
+    [Collection("Phone")]
+    public class LoanTests
+    {
+        readonly PhoneFixture fixture;
+
+        public LoanTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void HomeImprovementLoanAsksForAnAmountAndTheNoticeBeforeTheApplication()
+        {
+            using (var phone = fixture.SignIn(out _))
+            {
+                phone.Do("tap MainMenu_More");
+                Assert.Contains("== LoanApplicationPage", phone.Do("tap LoanApplicationTitle"));
+                phone.Do("tap HomeImprovementLoan");
+                string screen = phone.Do("tap HomeLoanApply");
+                Assert.Contains("== HomeImprovementLoanSelectionPage", screen);
+                Assert.Contains("StartApplicationText (disabled)", screen);
+
+                phone.Do("tap HomeImprovementMoreThan2500");
+                screen = phone.Do("tap StartApplicationButton");
+                Assert.Contains("LoanSpeedBumpTitle", screen);
+
+                screen = phone.Do("tap OK");
+                Assert.Contains("== LoanApplicationPage", screen);
+                Assert.DoesNotContain("== HomeImprovementLoanSelectionPage", screen);
+            }
+        }
+    }
+}
