@@ -36,7 +36,13 @@ namespace Tests.App
                 Assert.Contains("== ScoreFactorsPage", screen);
                 Assert.Contains("Your oldest account is 11 years old.", screen);
 
+                // Closed, the overview keeps the score; its details open the tracker again.
                 phone.Do("back");
+                screen = phone.Do("tap DoneCommand");
+                Assert.Contains("== AccountOverviewPage", screen);
+                Assert.Contains("[#scoreValue]: 721", screen);
+                Assert.Contains("== MainScoreTrackerPage", phone.Do("tap showDetails"));
+
                 Assert.Contains("== UnEnrollPage", phone.Do("tap UnEnrollText"));
                 screen = phone.Do("tap AcceptStack");
                 Assert.Contains("== AccountOverviewPage", screen);
