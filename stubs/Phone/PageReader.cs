@@ -317,6 +317,22 @@ namespace Phone
                 Add(new ScreenItem { Kind = "label", Text = text, Element = label, Depth = depth, Line = "label" + Id(label) + ": " + text });
             }
 
+            object urlContent = UrlContent(label);
+            if (urlContent?.GetType().GetProperty("Links")?.GetValue(urlContent) is System.Collections.IEnumerable links)
+            {
+                foreach (object link in links)
+                {
+                    object current = link;
+                    int start = (int)current.GetType().GetProperty("Start").GetValue(current);
+                    int length = (int)current.GetType().GetProperty("Length").GetValue(current);
+                    if (start >= 0 && length > 0 && start + length <= text.Length)
+                    {
+                        string linkText = text.Substring(start, length);
+                        Add(new ScreenItem { Kind = "tap", Text = linkText, Element = label, Depth = depth + 1, Tap = () => label.GetType().GetMethod("RaiseClickedUrl").Invoke(label, new[] { current }), Line = "tap link: " + linkText });
+                    }
+                }
+            }
+
             if (label.FormattedText != null)
             {
                 foreach (Span span in label.FormattedText.Spans)
@@ -810,8 +826,14 @@ namespace Phone
                 return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
             }
 
-            return label.Text;
+            return string.IsNullOrEmpty(label.Text) ? UrlContent(label)?.GetType().GetProperty("Content")?.GetValue(UrlContent(label)) as string : label.Text;
         }
+
+        /// <summary>
+        /// The text with links that the app's URL label carries in its UrlContent (its renderer draws
+        /// that text and makes each link range tappable); null for other labels.
+        /// </summary>
+        static object UrlContent(Label label) => label.GetType().GetProperty("UrlContent")?.GetValue(label);
 
         /// <summary>
         /// The texts shown inside a view, in order: labels, button texts and entry values.

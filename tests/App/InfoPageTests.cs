@@ -31,6 +31,14 @@ namespace Tests.App
                 Assert.Contains("General_01_answer", screen);
                 phone.Do("back");
                 phone.Do("back");
+
+                // An answer with links (drawn from the label's URL content).
+                phone.Do("tap row 11");
+                screen = phone.Do("tap CreditScore_10_question");
+                Assert.Contains("== FaqDisplayLinkPage", screen);
+                Assert.Contains("label: CreditScore_10_answer", screen);
+                phone.Do("back");
+                phone.Do("back");
                 phone.Do("back");
 
                 screen = phone.Do("tap AboutThisApp");
