@@ -65,11 +65,12 @@ namespace BankService
             var phones = new PhoneNumberCollection();
             if (!string.IsNullOrEmpty(b.Phone))
             {
+                // A branch's number goes out as area.prefix.line, which the app's list splits on
+                // its dots (no country code: the app would put it in front of the area code).
                 phones.Add(Contract.New<PhoneNumber>(new
                 {
                     Id = b.Id + "-phone",
-                    Number = b.Phone,
-                    Country = Contract.New<CountryCallingCode>(new { Digits = "1", Code = "US", Name = "United States" }),
+                    Number = b.Phone.Length == 10 ? $"{b.Phone.Substring(0, 3)}.{b.Phone.Substring(3, 3)}.{b.Phone.Substring(6)}" : b.Phone,
                 }));
             }
             var atm = b.Kind == "atm";

@@ -28,6 +28,7 @@ namespace Tests.App
                 screen = phone.Do("tap row 1");
                 Assert.Contains("== LocationsDetailModalPage \"100 Congress St\"", screen);
                 Assert.Contains("Tucson, AZ 85701", screen);
+                Assert.Contains("label: (520) 555-0100", screen);
                 Assert.Contains("opened link: geo:0,0?q=100+Congress+St+Tucson%2C+AZ+85701", phone.Do("tap DirectionsButton"));
             }
 
