@@ -19,6 +19,10 @@ namespace Tests.App
             using (var phone = fixture.StartPhone(out _))
             {
                 Assert.Contains("== LocationsModalPage", phone.Do("tap LocationsImageButton"));
+                phone.Do("type LocateABranch_SearchTextBox Nowhere");
+                Assert.Contains("We couldn't find \"Nowhere\"", phone.Do("enter LocateABranch_SearchTextBox"));
+                phone.Do("ok");
+
                 phone.Do("type LocateABranch_SearchTextBox 85701");
                 string screen = phone.Do("enter LocateABranch_SearchTextBox");
                 Assert.Contains("row 1: 100 Congress St | 0.00 Miles", screen);
