@@ -143,6 +143,8 @@ namespace BankService
         public List<RecipientRecord> P2pRecipients { get; set; } = new List<RecipientRecord>();
         public List<PaidBillRecord> PaidBills { get; set; } = new List<PaidBillRecord>();
         public List<WuTransferRecord> WuTransfers { get; set; } = new List<WuTransferRecord>();
+        /// <summary>Postal addresses on file (the money transfer network's sender details).</summary>
+        public List<AddressRecord> Addresses { get; set; } = new List<AddressRecord>();
 
         // State the service adds while it runs.
         public int FailedPasswords { get; set; }
@@ -165,6 +167,16 @@ namespace BankService
 
         public string FullName => $"{FirstName} {LastName}";
         public AccountRecord FindAccount(int id) => Accounts.FirstOrDefault(a => a.Id == id);
+    }
+
+    public class AddressRecord
+    {
+        public int Id { get; set; }
+        public string Tag { get; set; }
+        public string Street { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
     }
 
     public class QuestionRecord

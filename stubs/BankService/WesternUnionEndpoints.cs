@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bank.Online.Accounts;
+using Bank.Online.Contacts;
+using Bank.Online.Geography;
 using Bank.Online.WesternUnion;
 using Enterprise.ServiceModel;
 using Microsoft.AspNetCore.Builder;
@@ -81,11 +83,52 @@ namespace BankService
                 Nonce = nonce,
                 Profile = Contract.New<WesternUnionProfile>(new { Nonce = nonce, MissingInformation = false, SystemProtection = AccountEndpoints.Open() }),
                 Countries = countries,
+                ContactInformation = Contacts(c),
                 ReceiveAccounts = Accounts(c),
                 SendAccounts = Accounts(c),
                 Memberships = cards,
                 Receivers = Receivers(c),
             });
+        }
+
+        /// <summary>The sender's phones and postal addresses on file, which the network asks of a sender.</summary>
+        private static WesternUnionContactInformation Contacts(Call c)
+        {
+            var phones = new ContactInformationCollection();
+            phones.AddRange(c.User.Phones.Select((p, i) => Contract.New<ContactInformation>(new
+            {
+                Id = p.Id.ToString(),
+                Ordinal = i,
+                IsEnabled = true,
+                Tag = p.Kind,
+                Contact = Contract.New<PhoneNumber>(new
+                {
+                    Id = p.Id.ToString(),
+                    p.Number,
+                    Country = Contract.New<CountryCallingCode>(new { Digits = p.Country ?? "1", Code = "US", Name = "United States" }),
+                    LineType = Contract.Named<PhoneLineType>(p.Kind, "Mobile"),
+                    UsageType = Contract.Named<ContactUsageType>(p.Usage, "Personal"),
+                }),
+            })));
+            var addresses = new ContactInformationCollection();
+            addresses.AddRange(c.User.Addresses.Select((a, i) => Contract.New<ContactInformation>(new
+            {
+                Id = a.Id.ToString(),
+                Ordinal = i,
+                IsEnabled = true,
+                a.Tag,
+                Contact = Contract.New<DomesticAddress>(new
+                {
+                    Id = a.Id.ToString(),
+                    FormattedAddress = $"{a.Street}, {a.City}, {a.State} {a.Zip}",
+                    a.Street,
+                    a.City,
+                    a.State,
+                    PostalCode = a.Zip,
+                    Country = "US",
+                }),
+            })));
+            return Contract.New<WesternUnionContactInformation>(new { Addresses = addresses, Phones = phones });
         }
 
         private static PersonCollection Receivers(Call c)
