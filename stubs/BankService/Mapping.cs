@@ -64,6 +64,7 @@ namespace BankService
                 Category = Contract.New<ProductCategory>(new { Resource = a.Category, Name = a.Category, Ordinal = IsSavings(a) ? 2 : 1 }),
                 Balance = Balance(a),
                 Institution = Institution(bank),
+                Transactions = Limits(bank),
                 Statements = Contract.New<StatementSettings>(new
                 {
                     Cycle = "Monthly",
@@ -73,6 +74,17 @@ namespace BankService
                     PaperlessEligible = user.EStatementsEnrolled != null,
                 }),
             });
+
+        /// <summary>The per-transaction limits the account carries (Western Union sends and receives up to the network's maximum).</summary>
+        public static Bank.Online.Transactions.TransactionSettingsCollection Limits(BankStore bank)
+        {
+            var limits = new Bank.Online.Transactions.TransactionSettingsCollection();
+            foreach (var type in new[] { Bank.Online.Transactions.OnlineTransactionType.WesternUnionSend, Bank.Online.Transactions.OnlineTransactionType.WesternUnionReceive })
+            {
+                limits.Add(Contract.New<Bank.Online.Transactions.TransactionSettings>(new { Transaction = type, TransactionAmount = (decimal?)bank.WesternUnion.MaxAmount }));
+            }
+            return limits;
+        }
 
         public static BankAccountReference Reference(BankStore bank, UserRecord user, AccountRecord a) =>
             Contract.New<BankAccountReference>(new

@@ -183,6 +183,7 @@ namespace BankService
                 ServiceOffering = Offering(t),
                 QuestionAvailability = (QuestionAvailability?)QuestionAvailability.Optional,
                 t.Question,
+                t.Answer,
                 ShowDisputeDisclosure = (bool?)true,
             });
         }
@@ -261,61 +262,84 @@ namespace BankService
             return Contract.Fill(new DestinationRegionResponse(), new { Region = ToRegion(region, "region"), Places = places });
         }
 
-        /// <summary>Checks a send request and prices it: the draft the review page shows.</summary>
-        private static WuTransferRecord Draft(Call c, SendMoneyTransferRequest request)
+        /// <summary>
+        /// Applies what a send request carries to the draft: the receiver (a new one, or a previous one by its
+        /// oid), then the account, amount and currency, then the service, test question and notifications.
+        /// Each step of the app's send flow sends only its own part. The amount is priced with the network's
+        /// fee and the destination country's rate.
+        /// </summary>
+        private static void Apply(Call c, WuTransferRecord draft, SendMoneyTransferRequest request)
         {
             var network = Network(c);
-            var account = request.FromAccount == null ? null : c.User.FindAccount(request.FromAccount.Value);
-            if (account == null)
+            var receiver = request.Receiver;
+            if (receiver != null && !string.IsNullOrWhiteSpace(receiver.Oid))
             {
-                throw new Fault(400, "Choose the account to send from.", "account");
+                var previous = c.User.WuTransfers.LastOrDefault(t => t.Direction == "send" && t.Status == "Complete" && Person(c, t).Oid == receiver.Oid)
+                    ?? throw new Fault(400, "That receiver is not among the people you have sent money to.", "receiver");
+                (draft.GivenName, draft.Surname, draft.Country, draft.Region, draft.Place) = (previous.GivenName, previous.Surname, previous.Country, previous.Region, previous.Place);
             }
-            var receiver = request.Receiver ?? throw new Fault(400, "Enter who you are sending money to.", "receiver");
-            var country = network.Countries.FirstOrDefault(x => x.Id == receiver.Country) ?? throw new Fault(400, "Choose the country the money goes to.", "country");
-            if (country.Regions.Count > 0 && country.Regions.All(r => r.Id != receiver.Region))
+            else if (receiver != null)
             {
-                throw new Fault(400, $"Choose the state in {country.Name}.", "region");
+                var country = network.Countries.FirstOrDefault(x => x.Id == receiver.Country) ?? throw new Fault(400, "Choose the country the money goes to.", "country");
+                var region = country.Regions.FirstOrDefault(r => r.Id == receiver.Region);
+                if (country.Regions.Count > 0 && region == null)
+                {
+                    throw new Fault(400, $"Choose the state in {country.Name}.", "region");
+                }
+                if (region != null && region.Places.Count > 0 && region.Places.All(p => p.Id != receiver.Place))
+                {
+                    throw new Fault(400, $"Choose the city in {region.Name}.", "place");
+                }
+                if (string.IsNullOrWhiteSpace(receiver.GivenName) || receiver.Surname == null || receiver.Surname.Count == 0 || string.IsNullOrWhiteSpace(receiver.Surname[0]))
+                {
+                    throw new Fault(400, "Enter the receiver's first and last name as on their ID.", "receiver");
+                }
+                draft.GivenName = receiver.GivenName.Trim().ToUpperInvariant();
+                draft.Surname = receiver.Surname[0].Trim().ToUpperInvariant();
+                draft.Country = country.Id;
+                draft.Region = region?.Id;
+                draft.Place = receiver.Place;
             }
-            if (string.IsNullOrWhiteSpace(receiver.GivenName) || receiver.Surname == null || receiver.Surname.Count == 0 || string.IsNullOrWhiteSpace(receiver.Surname[0]))
-            {
-                throw new Fault(400, "Enter the receiver's first and last name as on their ID.", "receiver");
-            }
-            if (request.Amount == null || request.Amount <= 0)
-            {
-                throw new Fault(400, "Enter the amount to send.", "amount");
-            }
-            var amount = request.AmountCurrency == CurrencySource.Destination ? Math.Round(request.Amount.Value / country.Rate, 2) : request.Amount.Value;
-            if (amount > network.MaxAmount)
-            {
-                throw new Fault(400, $"You can send up to {network.MaxAmount:C} at a time.", "amount");
-            }
-            if (account.Balance < amount + network.Fee)
-            {
-                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its {network.Fee:C} fee.", "amount");
-            }
+            var destination = network.Countries.FirstOrDefault(x => x.Id == draft.Country) ?? throw new Fault(400, "Enter who you are sending money to.", "receiver");
+            draft.Rate = destination.Rate;
+            draft.Currency = destination.Currency;
+            draft.Fee = network.Fee;
+            draft.Membership ??= Cards(c).FirstOrDefault()?.Number;
             if (request.Membership != null && Cards(c).All(m => m.Number != request.Membership))
             {
                 throw new Fault(400, "That membership card is not on your profile.", "membership");
             }
-            return new WuTransferRecord
+            if (request.FromAccount != null)
             {
-                Direction = "send",
-                Account = account.Id,
-                Amount = amount,
-                Fee = network.Fee,
-                Rate = country.Rate,
-                Currency = country.Currency,
-                Country = country.Id,
-                Region = receiver.Region,
-                Place = receiver.Place,
-                GivenName = receiver.GivenName.Trim().ToUpperInvariant(),
-                Surname = receiver.Surname[0].Trim().ToUpperInvariant(),
-                Membership = request.Membership,
-                Question = request.Question,
-                Answer = request.Answer,
-                Status = "New",
-                Created = DateTime.Now,
-            };
+                draft.Account = (c.User.FindAccount(request.FromAccount.Value) ?? throw new Fault(400, "Choose the account to send from.", "account")).Id;
+            }
+            if (request.Amount != null)
+            {
+                if (request.Amount <= 0)
+                {
+                    throw new Fault(400, "Enter the amount to send.", "amount");
+                }
+                var amount = request.AmountCurrency == CurrencySource.Destination ? Math.Round(request.Amount.Value / destination.Rate, 2) : request.Amount.Value;
+                if (amount > network.MaxAmount)
+                {
+                    throw new Fault(400, $"You can send up to {network.MaxAmount:C} at a time.", "amount");
+                }
+                draft.Amount = amount;
+            }
+            var account = c.User.FindAccount(draft.Account);
+            if (account != null && draft.Amount > 0 && account.Balance < draft.Amount + draft.Fee)
+            {
+                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its {network.Fee:C} fee.", "amount");
+            }
+            if (request.Question != null || request.Answer != null)
+            {
+                if (string.IsNullOrWhiteSpace(request.Question) || string.IsNullOrWhiteSpace(request.Answer))
+                {
+                    throw new Fault(400, "Enter a test question and its answer for the receiver.", "question");
+                }
+                draft.Question = request.Question.Trim();
+                draft.Answer = request.Answer.Trim();
+            }
         }
 
         private static bool Trusted(Call c) =>
@@ -339,30 +363,43 @@ namespace BankService
             });
         }
 
-        /// <summary>Creates the draft (POST) or replaces it (PUT) and returns the quote.</summary>
+        /// <summary>Starts a draft (POST) or goes on with the user's draft (PUT), and returns its quote.</summary>
         private static SendMoneyTransferResponse Quote(Call c)
         {
             var request = c.Require<SendMoneyTransferRequest>("request");
-            var draft = Draft(c, request);
-            var existing = request.Id == null ? null : c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == request.Id && t.Status == "New");
-            draft.Id = existing?.Id ?? c.Bank.NextId();
-            c.User.WuTransfers.RemoveAll(t => t.Status == "New");
-            c.User.WuTransfers.Add(draft);
+            var draft = request.Id == null ? null : c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == request.Id && t.Status == "New");
+            if (draft == null)
+            {
+                draft = new WuTransferRecord { Id = c.Bank.NextId(), Direction = "send", Status = "New", Created = DateTime.Now };
+                c.User.WuTransfers.RemoveAll(t => t.Direction == "send" && t.Status == "New");
+                c.User.WuTransfers.Add(draft);
+            }
+            Apply(c, draft, request);
             return SendAnswer<SendMoneyTransferResponse>(c, draft);
         }
 
         private static WuTransferRecord CurrentDraft(Call c, string id) =>
-            c.User.WuTransfers.FirstOrDefault(t => t.Status == "New" && (id == null || t.Id.ToString() == id))
+            c.User.WuTransfers.FirstOrDefault(t => t.Direction == "send" && t.Status == "New" && (id == null || t.Id.ToString() == id))
             ?? throw new Fault(400, "Start the transfer again: the quote has expired.");
 
+        /// <summary>Checks that the draft is complete before the review; sending then needs the user's identity confirmed.</summary>
         private static SendMoneyTransferResponse Validate(Call c)
         {
             var request = c.Require<SendMoneyTransferRequest>("request");
-            var existing = CurrentDraft(c, request.Id);
-            var draft = Draft(c, request);
-            draft.Id = existing.Id;
-            c.User.WuTransfers.Remove(existing);
-            c.User.WuTransfers.Add(draft);
+            var draft = CurrentDraft(c, request.Id);
+            Apply(c, draft, request);
+            if (c.User.FindAccount(draft.Account) == null)
+            {
+                throw new Fault(400, "Choose the account to send from.", "account");
+            }
+            if (draft.Amount <= 0)
+            {
+                throw new Fault(400, "Enter the amount to send.", "amount");
+            }
+            if (string.IsNullOrWhiteSpace(draft.Question) || string.IsNullOrWhiteSpace(draft.Answer))
+            {
+                throw new Fault(400, "Enter a test question and its answer for the receiver.", "question");
+            }
             return SendAnswer<SendMoneyTransferResponse>(c, draft);
         }
 
