@@ -396,10 +396,6 @@ namespace BankService
             {
                 throw new Fault(400, "Enter the amount to send.", "amount");
             }
-            if (string.IsNullOrWhiteSpace(draft.Question) || string.IsNullOrWhiteSpace(draft.Answer))
-            {
-                throw new Fault(400, "Enter a test question and its answer for the receiver.", "question");
-            }
             return SendAnswer<SendMoneyTransferResponse>(c, draft);
         }
 
