@@ -223,7 +223,7 @@ namespace BankService
                 PayoutAmount = t.Payout,
                 TotalToReceiver = (decimal?)t.Payout,
                 PayoutMethod = "cash",
-                OriginatorFees = Contract.New<TransactionFees>(new { BaseCharges = (decimal?)t.Fee, Charges = (decimal?)t.Fee }),
+                OriginatorFees = Contract.New<TransactionFees>(new { Charges = (decimal?)t.Fee }),
                 AvailableForPickup = (DateTime?)DateTime.Now.AddMinutes(15),
             });
 
