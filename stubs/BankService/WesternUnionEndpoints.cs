@@ -51,6 +51,7 @@ namespace BankService
                 r.Id,
                 r.Name,
                 Type = type,
+                Codes = Contract.New<RegionCodes>(new { ISO = r.Id.Substring(r.Id.LastIndexOf('-') + 1) }),
                 EnglishName = r.Name,
                 LocalName = r.Name,
                 RequiresSubregion = r.Regions.Count > 0,
