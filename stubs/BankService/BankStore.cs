@@ -464,6 +464,8 @@ namespace BankService
         public string GivenName { get; set; }
         public string Surname { get; set; }
         public string Membership { get; set; }
+        /// <summary>The user's address (its id) that a received transfer is paid out at.</summary>
+        public string Address { get; set; }
         public string Question { get; set; }
         public string Answer { get; set; }
         /// <summary>A MoneyTransferStatus name.</summary>

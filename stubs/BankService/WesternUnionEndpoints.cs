@@ -200,7 +200,7 @@ namespace BankService
                 Completed = t.Completed ?? t.Created,
                 MTCN = t.Mtcn,
                 Sender = Person(c, t),
-                Receiver = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Receiver = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName, Address = Postal(c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == t.Address)) }),
                 Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
                 Currency = Contract.New<CurrencyDetail>(new { Code = "USD", Name = "US Dollar", UnitScale = 2 }),
                 Amount = (decimal?)t.Amount,
@@ -210,6 +210,19 @@ namespace BankService
                 Message = country == null ? null : $"Sent from {country.Name}",
             });
         }
+
+        /// <summary>One of the user's addresses on file as the network writes an address.</summary>
+        private static PostalAddress Postal(AddressRecord a) =>
+            a == null ? null : Contract.New<PostalAddress>(new
+            {
+                Id = a.Id.ToString(),
+                FormattedAddress = $"{a.Street}, {a.City}, {a.State} {a.Zip}",
+                a.Street,
+                PostalCode = a.Zip,
+                Place = Contract.New<PlaceDetail>(new { Name = a.City }),
+                Region = Contract.New<RegionDetail>(new { Id = "US-" + a.State, Name = a.State, Codes = Contract.New<RegionCodes>(new { ISO = a.State }) }),
+                Country = Contract.New<RegionDetail>(new { Id = "US", Name = "United States", Codes = Contract.New<RegionCodes>(new { ISO = "US" }) }),
+            });
 
         private static ServiceOffering Offering(WuTransferRecord t) =>
             Contract.New<ServiceOffering>(new
@@ -445,10 +458,12 @@ namespace BankService
             {
                 throw new Fault(400, "Choose the account to receive the money into.", "to_account");
             }
+            var address = c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == request.ToAddress)
+                ?? throw new Fault(400, "Choose your address, where the money is paid out.", "to_address");
             c.User.WuTransfers.RemoveAll(t => t.Direction == "receive" && t.Status == "New");
             var record = new WuTransferRecord
             {
-                Id = c.Bank.NextId(), Direction = "receive", Mtcn = incoming.Mtcn, Account = account.Id, Amount = incoming.Amount, Rate = 1m,
+                Id = c.Bank.NextId(), Direction = "receive", Mtcn = incoming.Mtcn, Account = account.Id, Address = address.Id.ToString(), Amount = incoming.Amount, Rate = 1m,
                 Currency = "USD", Country = incoming.Country, GivenName = incoming.SenderGiven, Surname = incoming.SenderSurname, Status = "New", Created = DateTime.Now,
             };
             c.User.WuTransfers.Add(record);
