@@ -464,8 +464,10 @@ namespace BankService
         public string GivenName { get; set; }
         public string Surname { get; set; }
         public string Membership { get; set; }
-        /// <summary>The user's address (its id) that a received transfer is paid out at.</summary>
+        /// <summary>The user's address (its id): the sender's on a send, where a received transfer is paid out.</summary>
         public string Address { get; set; }
+        /// <summary>The sender's phone (its id) on a send.</summary>
+        public string Phone { get; set; }
         public string Question { get; set; }
         public string Answer { get; set; }
         /// <summary>A MoneyTransferStatus name.</summary>

@@ -132,10 +132,14 @@ namespace BankService
             return Contract.New<WesternUnionContactInformation>(new { Addresses = addresses, Phones = phones });
         }
 
-        private static PersonCollection Receivers(Call c)
+        /// <summary>
+        /// The people the user has sent money to: those sent with a membership card belong to that card's
+        /// list (the membership answers carry them), the others to the profile's.
+        /// </summary>
+        private static PersonCollection Receivers(Call c, string card = null)
         {
             var people = new PersonCollection();
-            people.AddRange(c.User.WuTransfers.Where(t => t.Direction == "send" && t.Status == "Complete")
+            people.AddRange(c.User.WuTransfers.Where(t => t.Direction == "send" && t.Status == "Complete" && t.Membership == card)
                 .GroupBy(t => (t.GivenName, t.Surname, t.Country)).Select(g => Person(c, g.Last())));
             return people;
         }
@@ -167,13 +171,20 @@ namespace BankService
             var country = Network(c).Countries.First(x => x.Id == t.Country);
             var account = c.User.FindAccount(t.Account);
             var card = Network(c).Memberships.FirstOrDefault(m => m.Number == t.Membership);
+            var phone = c.User.Phones.FirstOrDefault(p => p.Id.ToString() == t.Phone);
             return Contract.New<SendMoneyTransfer>(new
             {
                 Id = t.Id.ToString(),
                 Status = Enum.Parse<MoneyTransferStatus>(t.Status),
                 Completed = t.Completed ?? t.Created,
                 MTCN = t.Mtcn,
-                Sender = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Sender = Contract.New<User>(new
+                {
+                    GivenName = c.User.FirstName,
+                    Surname = c.User.LastName,
+                    ContactPhone = phone == null ? null : Contract.New<PhoneNumber>(new { Id = phone.Id.ToString(), phone.Number }),
+                    Address = Postal(c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == t.Address)),
+                }),
                 Receiver = Person(c, t),
                 Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
                 Membership = card == null ? null : ToCard(card),
@@ -326,6 +337,14 @@ namespace BankService
             if (request.FromAccount != null)
             {
                 draft.Account = (c.User.FindAccount(request.FromAccount.Value) ?? throw new Fault(400, "Choose the account to send from.", "account")).Id;
+            }
+            if (request.FromAddress != null)
+            {
+                draft.Address = (c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == request.FromAddress) ?? throw new Fault(400, "Choose your address.", "address")).Id.ToString();
+            }
+            if (request.ContactPhone != null)
+            {
+                draft.Phone = (c.User.Phones.FirstOrDefault(p => p.Id.ToString() == request.ContactPhone) ?? throw new Fault(400, "Choose your phone number.", "phone")).Id.ToString();
             }
             if (request.Amount != null)
             {
@@ -506,7 +525,7 @@ namespace BankService
             {
                 throw new Fault(404, "That membership card is not on your profile.", "id");
             }
-            return Contract.Fill(new CardMembershipResponse(), new { Membership = card == null ? null : ToCard(card), Receivers = Receivers(c) });
+            return Contract.Fill(new CardMembershipResponse(), new { Membership = card == null ? null : ToCard(card), Receivers = card == null ? new PersonCollection() : Receivers(c, card.Number) });
         }
 
         /// <summary>Links a membership card: it must be the user's card (same name) in the network.</summary>
@@ -521,7 +540,7 @@ namespace BankService
             }
             card.Owner = c.User.Username;
             card.Linked = true;
-            return Contract.Fill(new VerifyMembershipResponse(), new { Membership = ToCard(card), Receivers = Receivers(c), SystemProtection = AccountEndpoints.Open() });
+            return Contract.Fill(new VerifyMembershipResponse(), new { Membership = ToCard(card), Receivers = Receivers(c, card.Number), SystemProtection = AccountEndpoints.Open() });
         }
 
         private static RemoveMembershipResponse RemoveMembership(Call c)
