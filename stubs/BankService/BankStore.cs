@@ -143,6 +143,8 @@ namespace BankService
         public List<RecipientRecord> P2pRecipients { get; set; } = new List<RecipientRecord>();
         public List<PaidBillRecord> PaidBills { get; set; } = new List<PaidBillRecord>();
         public List<WuTransferRecord> WuTransfers { get; set; } = new List<WuTransferRecord>();
+        /// <summary>Postal addresses on file (the money transfer network's sender details).</summary>
+        public List<AddressRecord> Addresses { get; set; } = new List<AddressRecord>();
 
         // State the service adds while it runs.
         public int FailedPasswords { get; set; }
@@ -169,6 +171,16 @@ namespace BankService
 
         public string FullName => $"{FirstName} {LastName}";
         public AccountRecord FindAccount(int id) => Accounts.FirstOrDefault(a => a.Id == id);
+    }
+
+    public class AddressRecord
+    {
+        public int Id { get; set; }
+        public string Tag { get; set; }
+        public string Street { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
     }
 
     public class QuestionRecord
@@ -458,6 +470,10 @@ namespace BankService
         public string GivenName { get; set; }
         public string Surname { get; set; }
         public string Membership { get; set; }
+        /// <summary>The user's address (its id): the sender's on a send, where a received transfer is paid out.</summary>
+        public string Address { get; set; }
+        /// <summary>The sender's phone (its id) on a send.</summary>
+        public string Phone { get; set; }
         public string Question { get; set; }
         public string Answer { get; set; }
         /// <summary>A MoneyTransferStatus name.</summary>

@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bank.Online.Accounts;
+using Bank.Online.Contacts;
+using Bank.Online.Geography;
 using Bank.Online.WesternUnion;
 using Enterprise.ServiceModel;
 using Microsoft.AspNetCore.Builder;
@@ -49,6 +51,7 @@ namespace BankService
                 r.Id,
                 r.Name,
                 Type = type,
+                Codes = Contract.New<RegionCodes>(new { ISO = r.Id.Substring(r.Id.LastIndexOf('-') + 1) }),
                 EnglishName = r.Name,
                 LocalName = r.Name,
                 RequiresSubregion = r.Regions.Count > 0,
@@ -81,6 +84,7 @@ namespace BankService
                 Nonce = nonce,
                 Profile = Contract.New<WesternUnionProfile>(new { Nonce = nonce, MissingInformation = false, SystemProtection = AccountEndpoints.Open() }),
                 Countries = countries,
+                ContactInformation = Contacts(c),
                 ReceiveAccounts = Accounts(c),
                 SendAccounts = Accounts(c),
                 Memberships = cards,
@@ -88,10 +92,54 @@ namespace BankService
             });
         }
 
-        private static PersonCollection Receivers(Call c)
+        /// <summary>The sender's phones and postal addresses on file, which the network asks of a sender.</summary>
+        private static WesternUnionContactInformation Contacts(Call c)
+        {
+            var phones = new ContactInformationCollection();
+            phones.AddRange(c.User.Phones.Select((p, i) => Contract.New<ContactInformation>(new
+            {
+                Id = p.Id.ToString(),
+                Ordinal = i,
+                IsEnabled = true,
+                Tag = p.Kind,
+                Contact = Contract.New<PhoneNumber>(new
+                {
+                    Id = p.Id.ToString(),
+                    p.Number,
+                    Country = Contract.New<CountryCallingCode>(new { Digits = p.Country ?? "1", Code = "US", Name = "United States" }),
+                    LineType = Contract.Named<PhoneLineType>(p.Kind, "Mobile"),
+                    UsageType = Contract.Named<ContactUsageType>(p.Usage, "Personal"),
+                }),
+            })));
+            var addresses = new ContactInformationCollection();
+            addresses.AddRange(c.User.Addresses.Select((a, i) => Contract.New<ContactInformation>(new
+            {
+                Id = a.Id.ToString(),
+                Ordinal = i,
+                IsEnabled = true,
+                a.Tag,
+                Contact = Contract.New<DomesticAddress>(new
+                {
+                    Id = a.Id.ToString(),
+                    FormattedAddress = $"{a.Street}, {a.City}, {a.State} {a.Zip}",
+                    a.Street,
+                    a.City,
+                    a.State,
+                    PostalCode = a.Zip,
+                    Country = "US",
+                }),
+            })));
+            return Contract.New<WesternUnionContactInformation>(new { Addresses = addresses, Phones = phones });
+        }
+
+        /// <summary>
+        /// The people the user has sent money to: those sent with a membership card belong to that card's
+        /// list (the membership answers carry them), the others to the profile's.
+        /// </summary>
+        private static PersonCollection Receivers(Call c, string card = null)
         {
             var people = new PersonCollection();
-            people.AddRange(c.User.WuTransfers.Where(t => t.Direction == "send" && t.Status == "Complete")
+            people.AddRange(c.User.WuTransfers.Where(t => t.Direction == "send" && t.Status == "Complete" && t.Membership == card)
                 .GroupBy(t => (t.GivenName, t.Surname, t.Country)).Select(g => Person(c, g.Last())));
             return people;
         }
@@ -123,13 +171,20 @@ namespace BankService
             var country = Network(c).Countries.First(x => x.Id == t.Country);
             var account = c.User.FindAccount(t.Account);
             var card = Network(c).Memberships.FirstOrDefault(m => m.Number == t.Membership);
+            var phone = c.User.Phones.FirstOrDefault(p => p.Id.ToString() == t.Phone);
             return Contract.New<SendMoneyTransfer>(new
             {
                 Id = t.Id.ToString(),
                 Status = Enum.Parse<MoneyTransferStatus>(t.Status),
                 Completed = t.Completed ?? t.Created,
                 MTCN = t.Mtcn,
-                Sender = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Sender = Contract.New<User>(new
+                {
+                    GivenName = c.User.FirstName,
+                    Surname = c.User.LastName,
+                    ContactPhone = phone == null ? null : Contract.New<PhoneNumber>(new { Id = phone.Id.ToString(), phone.Number }),
+                    Address = Postal(c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == t.Address)),
+                }),
                 Receiver = Person(c, t),
                 Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
                 Membership = card == null ? null : ToCard(card),
@@ -140,6 +195,7 @@ namespace BankService
                 ServiceOffering = Offering(t),
                 QuestionAvailability = (QuestionAvailability?)QuestionAvailability.Optional,
                 t.Question,
+                t.Answer,
                 ShowDisputeDisclosure = (bool?)true,
             });
         }
@@ -155,7 +211,7 @@ namespace BankService
                 Completed = t.Completed ?? t.Created,
                 MTCN = t.Mtcn,
                 Sender = Person(c, t),
-                Receiver = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName }),
+                Receiver = Contract.New<User>(new { GivenName = c.User.FirstName, Surname = c.User.LastName, Address = Postal(c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == t.Address)) }),
                 Account = account == null ? null : Mapping.Reference(c.Bank, c.User, account),
                 Currency = Contract.New<CurrencyDetail>(new { Code = "USD", Name = "US Dollar", UnitScale = 2 }),
                 Amount = (decimal?)t.Amount,
@@ -165,6 +221,19 @@ namespace BankService
                 Message = country == null ? null : $"Sent from {country.Name}",
             });
         }
+
+        /// <summary>One of the user's addresses on file as the network writes an address.</summary>
+        private static PostalAddress Postal(AddressRecord a) =>
+            a == null ? null : Contract.New<PostalAddress>(new
+            {
+                Id = a.Id.ToString(),
+                FormattedAddress = $"{a.Street}, {a.City}, {a.State} {a.Zip}",
+                a.Street,
+                PostalCode = a.Zip,
+                Place = Contract.New<PlaceDetail>(new { Name = a.City }),
+                Region = Contract.New<RegionDetail>(new { Id = "US-" + a.State, Name = a.State, Codes = Contract.New<RegionCodes>(new { ISO = a.State }) }),
+                Country = Contract.New<RegionDetail>(new { Id = "US", Name = "United States", Codes = Contract.New<RegionCodes>(new { ISO = "US" }) }),
+            });
 
         private static ServiceOffering Offering(WuTransferRecord t) =>
             Contract.New<ServiceOffering>(new
@@ -179,7 +248,7 @@ namespace BankService
                 PayoutAmount = t.Payout,
                 TotalToReceiver = (decimal?)t.Payout,
                 PayoutMethod = "cash",
-                OriginatorFees = Contract.New<TransactionFees>(new { BaseCharges = (decimal?)t.Fee, Charges = (decimal?)t.Fee }),
+                OriginatorFees = Contract.New<TransactionFees>(new { Charges = (decimal?)t.Fee }),
                 AvailableForPickup = (DateTime?)DateTime.Now.AddMinutes(15),
             });
 
@@ -218,61 +287,92 @@ namespace BankService
             return Contract.Fill(new DestinationRegionResponse(), new { Region = ToRegion(region, "region"), Places = places });
         }
 
-        /// <summary>Checks a send request and prices it: the draft the review page shows.</summary>
-        private static WuTransferRecord Draft(Call c, SendMoneyTransferRequest request)
+        /// <summary>
+        /// Applies what a send request carries to the draft: the receiver (a new one, or a previous one by its
+        /// oid), then the account, amount and currency, then the service, test question and notifications.
+        /// Each step of the app's send flow sends only its own part. The amount is priced with the network's
+        /// fee and the destination country's rate.
+        /// </summary>
+        private static void Apply(Call c, WuTransferRecord draft, SendMoneyTransferRequest request)
         {
             var network = Network(c);
-            var account = request.FromAccount == null ? null : c.User.FindAccount(request.FromAccount.Value);
-            if (account == null)
+            var receiver = request.Receiver;
+            if (receiver != null && !string.IsNullOrWhiteSpace(receiver.Oid))
             {
-                throw new Fault(400, "Choose the account to send from.", "account");
+                var previous = c.User.WuTransfers.LastOrDefault(t => t.Direction == "send" && t.Status == "Complete" && Person(c, t).Oid == receiver.Oid)
+                    ?? throw new Fault(400, "That receiver is not among the people you have sent money to.", "receiver");
+                (draft.GivenName, draft.Surname, draft.Country, draft.Region, draft.Place) = (previous.GivenName, previous.Surname, previous.Country, previous.Region, previous.Place);
             }
-            var receiver = request.Receiver ?? throw new Fault(400, "Enter who you are sending money to.", "receiver");
-            var country = network.Countries.FirstOrDefault(x => x.Id == receiver.Country) ?? throw new Fault(400, "Choose the country the money goes to.", "country");
-            if (country.Regions.Count > 0 && country.Regions.All(r => r.Id != receiver.Region))
+            else if (receiver != null)
             {
-                throw new Fault(400, $"Choose the state in {country.Name}.", "region");
+                var country = network.Countries.FirstOrDefault(x => x.Id == receiver.Country) ?? throw new Fault(400, "Choose the country the money goes to.", "country");
+                var region = country.Regions.FirstOrDefault(r => r.Id == receiver.Region);
+                if (country.Regions.Count > 0 && region == null)
+                {
+                    throw new Fault(400, $"Choose the state in {country.Name}.", "region");
+                }
+                if (region != null && region.Places.Count > 0 && region.Places.All(p => p.Id != receiver.Place))
+                {
+                    throw new Fault(400, $"Choose the city in {region.Name}.", "place");
+                }
+                if (string.IsNullOrWhiteSpace(receiver.GivenName) || receiver.Surname == null || receiver.Surname.Count == 0 || string.IsNullOrWhiteSpace(receiver.Surname[0]))
+                {
+                    throw new Fault(400, "Enter the receiver's first and last name as on their ID.", "receiver");
+                }
+                draft.GivenName = receiver.GivenName.Trim().ToUpperInvariant();
+                draft.Surname = receiver.Surname[0].Trim().ToUpperInvariant();
+                draft.Country = country.Id;
+                draft.Region = region?.Id;
+                draft.Place = receiver.Place;
             }
-            if (string.IsNullOrWhiteSpace(receiver.GivenName) || receiver.Surname == null || receiver.Surname.Count == 0 || string.IsNullOrWhiteSpace(receiver.Surname[0]))
-            {
-                throw new Fault(400, "Enter the receiver's first and last name as on their ID.", "receiver");
-            }
-            if (request.Amount == null || request.Amount <= 0)
-            {
-                throw new Fault(400, "Enter the amount to send.", "amount");
-            }
-            var amount = request.AmountCurrency == CurrencySource.Destination ? Math.Round(request.Amount.Value / country.Rate, 2) : request.Amount.Value;
-            if (amount > network.MaxAmount)
-            {
-                throw new Fault(400, $"You can send up to {network.MaxAmount:C} at a time.", "amount");
-            }
-            if (account.Balance < amount + network.Fee)
-            {
-                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its {network.Fee:C} fee.", "amount");
-            }
+            var destination = network.Countries.FirstOrDefault(x => x.Id == draft.Country) ?? throw new Fault(400, "Enter who you are sending money to.", "receiver");
+            draft.Rate = destination.Rate;
+            draft.Currency = destination.Currency;
+            draft.Fee = network.Fee;
+            draft.Membership ??= Cards(c).FirstOrDefault()?.Number;
             if (request.Membership != null && Cards(c).All(m => m.Number != request.Membership))
             {
                 throw new Fault(400, "That membership card is not on your profile.", "membership");
             }
-            return new WuTransferRecord
+            if (request.FromAccount != null)
             {
-                Direction = "send",
-                Account = account.Id,
-                Amount = amount,
-                Fee = network.Fee,
-                Rate = country.Rate,
-                Currency = country.Currency,
-                Country = country.Id,
-                Region = receiver.Region,
-                Place = receiver.Place,
-                GivenName = receiver.GivenName.Trim().ToUpperInvariant(),
-                Surname = receiver.Surname[0].Trim().ToUpperInvariant(),
-                Membership = request.Membership,
-                Question = request.Question,
-                Answer = request.Answer,
-                Status = "New",
-                Created = DateTime.Now,
-            };
+                draft.Account = (c.User.FindAccount(request.FromAccount.Value) ?? throw new Fault(400, "Choose the account to send from.", "account")).Id;
+            }
+            if (request.FromAddress != null)
+            {
+                draft.Address = (c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == request.FromAddress) ?? throw new Fault(400, "Choose your address.", "address")).Id.ToString();
+            }
+            if (request.ContactPhone != null)
+            {
+                draft.Phone = (c.User.Phones.FirstOrDefault(p => p.Id.ToString() == request.ContactPhone) ?? throw new Fault(400, "Choose your phone number.", "phone")).Id.ToString();
+            }
+            if (request.Amount != null)
+            {
+                if (request.Amount <= 0)
+                {
+                    throw new Fault(400, "Enter the amount to send.", "amount");
+                }
+                var amount = request.AmountCurrency == CurrencySource.Destination ? Math.Round(request.Amount.Value / destination.Rate, 2) : request.Amount.Value;
+                if (amount > network.MaxAmount)
+                {
+                    throw new Fault(400, $"You can send up to {network.MaxAmount:C} at a time.", "amount");
+                }
+                draft.Amount = amount;
+            }
+            var account = c.User.FindAccount(draft.Account);
+            if (account != null && draft.Amount > 0 && account.Balance < draft.Amount + draft.Fee)
+            {
+                throw new Fault(400, $"{account.Nickname} doesn't have enough money for this transfer and its {network.Fee:C} fee.", "amount");
+            }
+            if (request.Question != null || request.Answer != null)
+            {
+                if (string.IsNullOrWhiteSpace(request.Question) || string.IsNullOrWhiteSpace(request.Answer))
+                {
+                    throw new Fault(400, "Enter a test question and its answer for the receiver.", "question");
+                }
+                draft.Question = request.Question.Trim();
+                draft.Answer = request.Answer.Trim();
+            }
         }
 
         private static bool Trusted(Call c) =>
@@ -296,30 +396,39 @@ namespace BankService
             });
         }
 
-        /// <summary>Creates the draft (POST) or replaces it (PUT) and returns the quote.</summary>
+        /// <summary>Starts a draft (POST) or goes on with the user's draft (PUT), and returns its quote.</summary>
         private static SendMoneyTransferResponse Quote(Call c)
         {
             var request = c.Require<SendMoneyTransferRequest>("request");
-            var draft = Draft(c, request);
-            var existing = request.Id == null ? null : c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == request.Id && t.Status == "New");
-            draft.Id = existing?.Id ?? c.Bank.NextId();
-            c.User.WuTransfers.RemoveAll(t => t.Status == "New");
-            c.User.WuTransfers.Add(draft);
+            var draft = request.Id == null ? null : c.User.WuTransfers.FirstOrDefault(t => t.Id.ToString() == request.Id && t.Status == "New");
+            if (draft == null)
+            {
+                draft = new WuTransferRecord { Id = c.Bank.NextId(), Direction = "send", Status = "New", Created = DateTime.Now };
+                c.User.WuTransfers.RemoveAll(t => t.Direction == "send" && t.Status == "New");
+                c.User.WuTransfers.Add(draft);
+            }
+            Apply(c, draft, request);
             return SendAnswer<SendMoneyTransferResponse>(c, draft);
         }
 
         private static WuTransferRecord CurrentDraft(Call c, string id) =>
-            c.User.WuTransfers.FirstOrDefault(t => t.Status == "New" && (id == null || t.Id.ToString() == id))
+            c.User.WuTransfers.FirstOrDefault(t => t.Direction == "send" && t.Status == "New" && (id == null || t.Id.ToString() == id))
             ?? throw new Fault(400, "Start the transfer again: the quote has expired.");
 
+        /// <summary>Checks that the draft is complete before the review; sending then needs the user's identity confirmed.</summary>
         private static SendMoneyTransferResponse Validate(Call c)
         {
             var request = c.Require<SendMoneyTransferRequest>("request");
-            var existing = CurrentDraft(c, request.Id);
-            var draft = Draft(c, request);
-            draft.Id = existing.Id;
-            c.User.WuTransfers.Remove(existing);
-            c.User.WuTransfers.Add(draft);
+            var draft = CurrentDraft(c, request.Id);
+            Apply(c, draft, request);
+            if (c.User.FindAccount(draft.Account) == null)
+            {
+                throw new Fault(400, "Choose the account to send from.", "account");
+            }
+            if (draft.Amount <= 0)
+            {
+                throw new Fault(400, "Enter the amount to send.", "amount");
+            }
             return SendAnswer<SendMoneyTransferResponse>(c, draft);
         }
 
@@ -368,10 +477,12 @@ namespace BankService
             {
                 throw new Fault(400, "Choose the account to receive the money into.", "to_account");
             }
+            var address = c.User.Addresses.FirstOrDefault(a => a.Id.ToString() == request.ToAddress)
+                ?? throw new Fault(400, "Choose your address, where the money is paid out.", "to_address");
             c.User.WuTransfers.RemoveAll(t => t.Direction == "receive" && t.Status == "New");
             var record = new WuTransferRecord
             {
-                Id = c.Bank.NextId(), Direction = "receive", Mtcn = incoming.Mtcn, Account = account.Id, Amount = incoming.Amount, Rate = 1m,
+                Id = c.Bank.NextId(), Direction = "receive", Mtcn = incoming.Mtcn, Account = account.Id, Address = address.Id.ToString(), Amount = incoming.Amount, Rate = 1m,
                 Currency = "USD", Country = incoming.Country, GivenName = incoming.SenderGiven, Surname = incoming.SenderSurname, Status = "New", Created = DateTime.Now,
             };
             c.User.WuTransfers.Add(record);
@@ -414,7 +525,7 @@ namespace BankService
             {
                 throw new Fault(404, "That membership card is not on your profile.", "id");
             }
-            return Contract.Fill(new CardMembershipResponse(), new { Membership = card == null ? null : ToCard(card), Receivers = Receivers(c) });
+            return Contract.Fill(new CardMembershipResponse(), new { Membership = card == null ? null : ToCard(card), Receivers = card == null ? new PersonCollection() : Receivers(c, card.Number) });
         }
 
         /// <summary>Links a membership card: it must be the user's card (same name) in the network.</summary>
@@ -429,7 +540,7 @@ namespace BankService
             }
             card.Owner = c.User.Username;
             card.Linked = true;
-            return Contract.Fill(new VerifyMembershipResponse(), new { Membership = ToCard(card), Receivers = Receivers(c), SystemProtection = AccountEndpoints.Open() });
+            return Contract.Fill(new VerifyMembershipResponse(), new { Membership = ToCard(card), Receivers = Receivers(c, card.Number), SystemProtection = AccountEndpoints.Open() });
         }
 
         private static RemoveMembershipResponse RemoveMembership(Call c)
