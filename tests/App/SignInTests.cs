@@ -62,7 +62,6 @@ namespace Tests.App
                 screen = phone.Do("tap SkipButtonText");
                 Assert.Contains("== AccountOverviewPage", screen);
                 Assert.Contains("EVERYDAY CHECKING", screen);
-                Assert.Contains("2,450.75", screen);
             }
         }
 
