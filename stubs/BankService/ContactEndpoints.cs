@@ -327,7 +327,7 @@ namespace BankService
         private static IPhoneNumber DisableSms(Call c)
         {
             var phone = FindPhone(c, c.Text("id"));
-            phone.SmsEnabled = false;
+            phone.Verified = phone.SmsEnabled = false;
             return ToPhone(c.User, phone);
         }
     }

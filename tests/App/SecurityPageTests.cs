@@ -1,3 +1,5 @@
+using System.Linq;
+using BankService;
 using Xunit;
 
 namespace Tests.App
@@ -13,7 +15,7 @@ namespace Tests.App
         }
 
         [Fact]
-        public void SecurityPageFromTheMenuListsItsSettings()
+        public void SecurityPageFromTheMenuListsItsSettingsAndKeepsThemAfterARestart()
         {
             using (var phone = fixture.SignIn(out _))
             {
@@ -24,6 +26,22 @@ namespace Tests.App
                 Assert.Contains("BiometricTitleText", screen);
                 Assert.Contains("SecondFactorAuthenticationTitleText", screen);
                 Assert.Contains("ChangePasswordTitleText", screen);
+                Assert.Contains("5205550142 | EnabledOnText", phone.Do("tap SecuritySMSButton"));
+                phone.Do("tap DisableButtonText");
+                Assert.Contains("toast (success): DisableSMSToastTitleText", phone.Do("tap ContinueButtonText"));
+            }
+
+            // A new phone: text messages for alice's number stay off, and are turned on again.
+            using (var phone = fixture.SignIn(out _))
+            {
+                phone.Do("tap MainMenu_More");
+                phone.Do("tap SecurityMenu");
+                Assert.Contains("NoPhoneNumbersEnabledText", phone.Do("tap SecuritySMSButton"));
+                Assert.Contains("== VerifySMSPage", phone.Do("tap EnableButtonText"));
+                var number = fixture.Service.Bank().FindUser("alice").Phones.Single(p => p.Number == "5205550142");
+                phone.Do("type ContactInformationSMSVerificationCode " + number.PendingCode);
+                Assert.Contains("5205550142 | EnabledOnText", phone.Do("tap SubmitButtonText"));
+                phone.Do("tap CloseCommand");
                 Assert.Contains("== ChangePasswordChallengeAndFeaturePage", phone.Do("tap SecurityPage_ChangePassword"));
             }
         }
