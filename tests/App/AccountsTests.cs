@@ -16,13 +16,6 @@ namespace Tests.App
             this.fixture = fixture;
         }
 
-        static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
-
-        /// <summary>
-        /// The app formats amounts with the neutral "en" culture: "$" on a phone, "¤" in ICU's data here.
-        /// </summary>
-        static string Dollars(string screen) => screen.Replace("¤", "$");
-
         [Fact]
         public void OverviewListsEveryAccountWithItsBalanceAndARowOpensItsActivity()
         {
@@ -31,15 +24,15 @@ namespace Tests.App
                 var alice = fixture.Service.Bank().FindUser("alice");
                 foreach (var account in alice.Accounts)
                 {
-                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview | $" + Money(account.Balance), Dollars(screen));
+                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview | $" + PhoneFixture.Money(account.Balance), PhoneFixture.Dollars(screen));
                 }
 
                 screen = phone.Do("tap EVERYDAY CHECKING");
                 Assert.Contains("== AccountActivityPage", screen);
                 Assert.Contains("label: Everyday Checking", screen);
                 // Newest first.
-                int check = Dollars(screen).IndexOf("| CHECK | Check | $250.00", StringComparison.Ordinal);
-                int payroll = Dollars(screen).IndexOf("| PAYROLL DIRECT DEPOSIT | Deposit | $1,850.00", StringComparison.Ordinal);
+                int check = PhoneFixture.Dollars(screen).IndexOf("| CHECK | Check | $250.00", StringComparison.Ordinal);
+                int payroll = PhoneFixture.Dollars(screen).IndexOf("| PAYROLL DIRECT DEPOSIT | Deposit | $1,850.00", StringComparison.Ordinal);
                 Assert.True(check > 0 && payroll > check, screen);
             }
         }
@@ -52,7 +45,7 @@ namespace Tests.App
                 phone.Do("tap EVERYDAY CHECKING");
                 phone.Do("type Search WATER");
                 string screen = phone.Do("enter");
-                Assert.Contains("row 1: Nov | 7 | CITY WATER UTILITY | Bill Payment | $120.00", Dollars(screen));
+                Assert.Contains("row 1: Nov | 7 | CITY WATER UTILITY | Bill Payment | $120.00", PhoneFixture.Dollars(screen));
                 Assert.DoesNotContain("row 2:", screen);
                 Assert.DoesNotContain("GROCERY MARKET", screen);
 

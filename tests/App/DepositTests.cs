@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using BankService;
@@ -18,45 +17,12 @@ namespace Tests.App
             this.fixture = fixture;
         }
 
-        /// <summary>A small white PNG, as the phone's camera would hand back a picture.</summary>
+        /// <summary>A one-pixel PNG, as the phone's camera would hand back a picture.</summary>
         static string WritePng()
         {
             string path = Path.Combine(Path.GetTempPath(), "check-" + Guid.NewGuid().ToString("N") + ".png");
-            byte[] Chunk(string type, byte[] data)
-            {
-                byte[] body = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-                byte[] length = BitConverter.GetBytes(data.Length).Reverse().ToArray();
-                byte[] crc = BitConverter.GetBytes(Crc32(body)).Reverse().ToArray();
-                return length.Concat(body).Concat(crc).ToArray();
-            }
-
-            byte[] header = { 0, 0, 0, 8, 0, 0, 0, 4, 8, 2, 0, 0, 0 };
-            byte[] pixels = Enumerable.Range(0, 4).SelectMany(_ => new byte[] { 0 }.Concat(Enumerable.Repeat((byte)255, 24))).ToArray();
-            var compressed = new MemoryStream();
-            using (var z = new ZLibStream(compressed, CompressionLevel.Optimal, true))
-            {
-                z.Write(pixels, 0, pixels.Length);
-            }
-
-            byte[] png = new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }
-                .Concat(Chunk("IHDR", header)).Concat(Chunk("IDAT", compressed.ToArray())).Concat(Chunk("IEND", new byte[0])).ToArray();
-            File.WriteAllBytes(path, png);
+            File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
             return path;
-        }
-
-        static uint Crc32(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++)
-                {
-                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-                }
-            }
-
-            return ~crc;
         }
 
         [Fact]

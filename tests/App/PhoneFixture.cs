@@ -63,6 +63,13 @@ namespace Tests.App
             return phone;
         }
 
+        public static string Money(decimal value) => value.ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// The app formats amounts with the neutral "en" culture: "$" on a phone, "¤" in ICU's data here.
+        /// </summary>
+        public static string Dollars(string screen) => screen.Replace("¤", "$");
+
         public void Dispose()
         {
             Service.StopAsync().GetAwaiter().GetResult();

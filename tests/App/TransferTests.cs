@@ -16,13 +16,6 @@ namespace Tests.App
             this.fixture = fixture;
         }
 
-        static string Money(decimal value) => value.ToString("#,##0.00", CultureInfo.InvariantCulture);
-
-        /// <summary>
-        /// The app formats amounts with the neutral "en" culture: "$" on a phone, "¤" in ICU's data here.
-        /// </summary>
-        static string Dollars(string screen) => screen.Replace("¤", "$");
-
         /// <summary>The transfer form with checking as the source and savings as the destination.</summary>
         static void OpenForm(Phone.Host phone, string amount)
         {
@@ -47,17 +40,17 @@ namespace Tests.App
                 Assert.Contains("== TransferVerifyModalPage \"ReviewTitle\"", phone.Do("tap NextTransferButton"));
                 string screen = phone.Do("tap SendTransferButton");
                 Assert.Contains("[Transfers_ReviewTransfer_Status]: Completed", screen);
-                Assert.Contains("AvailableBalance: $" + Money(checking - 25), screen);
-                Assert.Contains("AvailableBalance: $" + Money(savings + 25), screen);
+                Assert.Contains("AvailableBalance: $" + PhoneFixture.Money(checking - 25), screen);
+                Assert.Contains("AvailableBalance: $" + PhoneFixture.Money(savings + 25), screen);
 
                 screen = phone.Do("tap Close");
                 Assert.Contains("Everyday Checking LongAccountMaskTextFormat | $25.00", screen);
 
                 screen = phone.Do("back");
-                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview | $" + Money(checking - 25), Dollars(screen));
-                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview | $" + Money(savings + 25), Dollars(screen));
+                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview | $" + PhoneFixture.Money(checking - 25), PhoneFixture.Dollars(screen));
+                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview | $" + PhoneFixture.Money(savings + 25), PhoneFixture.Dollars(screen));
                 screen = phone.Do("tap RAINY DAY SAVINGS");
-                Assert.Contains("row 1: " + DateTime.Today.ToString("MMM | d", CultureInfo.GetCultureInfo("en-US")) + " | TRANSFER FROM Everyday Checking x0987 - rent | Transfer | $25.00", Dollars(screen));
+                Assert.Contains("row 1: " + DateTime.Today.ToString("MMM | d", CultureInfo.GetCultureInfo("en-US")) + " | TRANSFER FROM Everyday Checking x0987 - rent | Transfer | $25.00", PhoneFixture.Dollars(screen));
             }
 
             Assert.Equal(checking - 25, alice.FindAccount(1001).Balance);
@@ -129,7 +122,7 @@ namespace Tests.App
                 phone.Do("type Transfers_Transfer_Amount " + (checking + 1).ToString(CultureInfo.InvariantCulture));
                 phone.Do("tap NextTransferButton");
                 screen = phone.Do("tap SendTransferButton");
-                Assert.Contains("alert: BadRequestTitle: The transfer is more than the available balance of Everyday Checking ($" + Money(checking) + ").", screen);
+                Assert.Contains("alert: BadRequestTitle: The transfer is more than the available balance of Everyday Checking ($" + PhoneFixture.Money(checking) + ").", screen);
             }
 
             Assert.Equal(checking, alice.FindAccount(1001).Balance);
