@@ -35,7 +35,7 @@ namespace BankService
             }
             if (text.StartsWith("24"))
             {
-                hours.Add(Contract.New<LocationHours>(new { Status = Contract.Named<LocationAvailability>("Open") }));
+                hours.Add(Contract.New<LocationHours>(new { Status = Contract.Named<LocationAvailability>("AlwaysOpen") }));
                 return hours;
             }
             var parts = text.Split(' ', 2);

@@ -26,7 +26,7 @@ namespace Tests.App
                 phone.Do("type LocateABranch_SearchTextBox 85701");
                 string screen = phone.Do("enter LocateABranch_SearchTextBox");
                 Assert.Contains("row 1: 100 Congress St | 0.00 Miles", screen);
-                Assert.Contains("row 2: 1200 E University Blvd | 1.40 Miles", screen);
+                Assert.Contains("row 2: 1200 E University Blvd | 1.40 Miles | \uF138 | HoursToday | Lobby | AlwaysOpen", screen);
                 Assert.DoesNotContain("2 N Central Ave", screen);
 
                 screen = phone.Do("tap row 1");
@@ -46,6 +46,9 @@ namespace Tests.App
                     string screen = phone.Do("tap LocateABranch_UseMyLocationButton");
                     Assert.Contains("row 1: 1200 E University Blvd | 0.60 Miles", screen);
                     Assert.Contains("row 2: 100 Congress St | 0.80 Miles", screen);
+
+                    // The 24-hour ATM's detail agrees with its row.
+                    Assert.Contains("label: LobbyHours\n  label: AlwaysOpen", phone.Do("tap row 1").Replace("\r", ""));
                 }
             }
             finally

@@ -89,7 +89,7 @@ namespace Tests.App
                 // Leaving the membership.
                 phone.Do("back");
                 phone.Do("tap SendButton");
-                phone.Do("tap Accept");
+                Assert.Contains(".....7265", phone.Do("tap Accept"));
                 Assert.Contains("WUNumberRemovedMessage", phone.Do("tap " + CloseIcon));
                 Assert.False(bank.WesternUnion.Memberships.Single(m => m.Number == "840317265").Linked);
             }

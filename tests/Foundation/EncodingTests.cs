@@ -57,6 +57,7 @@ namespace Tests.Foundation
         {
             Assert.False(Base32.Standard.TryGetBytes("MZ1W", out _));
             Assert.False(Base64.Url.TryGetBytes("ab$d", out _));
+            Assert.False(Base64.Url.TryGetBytes("Zm9\u0176", out _));
             Assert.False(Base32.Safe.TryUInt32("ZZZZZZZZ", out _));
         }
     }

@@ -37,9 +37,7 @@ namespace Foundation.Encoding
         /// <returns></returns>
         protected override byte Decode(char input)
         {
-            // Casting to byte drops the high bits of the char, so a char above 255 can map onto an
-            // ASCII letter and decode as valid.
-            var i = (byte)input;
+            var i = (int)input;
 
             //A-Z
             if (i >= 65 &&

@@ -104,7 +104,7 @@ namespace RalreLia.Locations
                     item.LobbyHours = new List<string>();
 
                     // Handle 24-hour locations
-                    if (location.Lobby.Count == 1 && location.Lobby[0].Status == LocationAvailability.Open)
+                    if (location.Lobby.Count == 1 && location.Lobby[0].Status == LocationAvailability.AlwaysOpen)
                     {
                         item.LobbyHours.Add(LocationsResources.AlwaysOpen);
                     }

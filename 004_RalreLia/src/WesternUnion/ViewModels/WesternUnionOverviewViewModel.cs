@@ -280,8 +280,8 @@ namespace RalreLia.WesternUnion.ViewModels
 
             if (SessionCache.WUMembership != null)
             {
-                // Only the number held in the membership is shown, behind a fixed prefix of dots.
-                SenderProfile.Membership = "....." + SessionCache.WUMembership.Number;
+                // Only the last four digits of the membership number are shown, behind a fixed prefix of dots.
+                SenderProfile.Membership = "....." + SessionCache.WUMembership.Number.Substring(SessionCache.WUMembership.Number.Length - 4);
             }
 
             SenderProfile.Nonce = SessionCache.WUProfile.Nonce;
