@@ -33,6 +33,11 @@ namespace RalreLia
         public static string MobileAdsCreditScoreAd = "Credit_Score_Mobile_App.jpeg";
         public static string MenuLocationsImage = "ic_menu_locate.png";
         public static string MenuWUImage = "ic_menu_wu.png";
+        public static string MenuPreferencesImage = "ic_menu_preferences.png";
+        public static string MenuFaqImage = "ic_menu_faq.png";
+        public static string MenuAboutImage = "ic_menu_about.png";
+        public static string MenuPrivacyPolicyImage = "ic_menu_privacypolicy.png";
+        public static string MenuTermsAndConditionsImage = "ic_menu_termsandconditions.png";
         public static string ShareImage = "ic_share.png";
         public static string HomeImprovementImage = "ic_homeimprovement.png";
         public static string ReliImage = "ic_reli.png";

@@ -77,7 +77,7 @@ namespace RalreLia
                 Spacing = 15
             };
 
-            menuStack.Children.Add(CreateMenu(AppResources.Logout, Constants.MenuExitImage,
+            menuStack.Children.Add(CreateMenu(AppResources.Logout, Constants.SVGLogOut,
                                            new MenuAction(Logout), backGroundColor: defaultBackgroundColor));
 
             menuStack.Children.Add(CreateMenu(PreferencesResources.PreferenceTitle, Constants.MenuPreferencesImage,
@@ -99,13 +99,13 @@ namespace RalreLia
             }
             if (biometricsEnrolled)
             {
-                menuStack.Children.Add(CreateMenu(AppResources.Security, Constants.MenuSecurityImage,
+                menuStack.Children.Add(CreateMenu(AppResources.SecurityMenu, Constants.SVGSecurity,
                                                   new MenuAction(LaunchSecurity), defaultBackgroundColor));
             }
 
-            menuStack.Children.Add(CreateMenu(AppResources.ContactUs, Constants.MenuContactUsImage,
+            menuStack.Children.Add(CreateMenu(AppResources.ContactUs, Constants.SVGContactUs,
                                               new MenuAction(LaunchContactUs), defaultBackgroundColor));
-            menuStack.Children.Add(CreateMenu(AppResources.Locations, Constants.MenuLocationsImage,
+            menuStack.Children.Add(CreateMenu(AppResources.LocationsMenuAndTitle, Constants.MenuLocationsImage,
                                               new MenuAction(LaunchLocations), defaultBackgroundColor));
 
             outSideStackLayout.Children.Add(menuStack);
@@ -139,7 +139,7 @@ namespace RalreLia
                 otherStack.Children.Add(CreateMenu(AppResources.WU, Constants.MenuWUImage,
                                                   new MenuAction(LaunchWesternUnion), backGroundColor: menuTabColor));
             }
-            otherStack.Children.Add(CreateMenu(AppResources.LoanApplicationTitle, Constants.MenuApplyForLoanImage,
+            otherStack.Children.Add(CreateMenu(AppResources.LoanApplicationTitle, Constants.SVGLoanApplication,
                                               new MenuAction(LaunchLoanApplication), backGroundColor: menuTabColor));
 
             outSideStackLayout.Children.Add(otherStack);
@@ -156,14 +156,14 @@ namespace RalreLia
             footerMenuStack.Children.Add(CreateMenu(AppResources.FAQ, Constants.MenuFaqImage,
                                           new MenuAction(LaunchFAQ), otherServicesBackgroundColor, StyleHelper.MoreMenuItemsGray));
             
-            footerMenuStack.Children.Add(CreateMenu(AppResources.About, Constants.MenuAboutImage,
+            footerMenuStack.Children.Add(CreateMenu(AppResources.AboutMenuAndTitle, Constants.MenuAboutImage,
                                               new MenuAction(LaunchAbout), otherServicesBackgroundColor, StyleHelper.MoreMenuItemsGray));
 
             footerMenuStack.Children.Add(CreateMenu(AppResources.ConsumerPrivacyPolicy, Constants.MenuPrivacyPolicyImage,
                                                      new MenuAction(LaunchConsumerPrivacyPolicy)  , 
                                                      otherServicesBackgroundColor, 
                                                      StyleHelper.MoreMenuItemsGray));
-            footerMenuStack.Children.Add(CreateMenu(AppResources.TermsAndConditions, Constants.MenuTermsAndConditionsImage,
+            footerMenuStack.Children.Add(CreateMenu(AppResources.TermsAndConditionsMenuAndTitle, Constants.MenuTermsAndConditionsImage,
                                               new MenuAction(LaunchTermsAndConditions),
                                               otherServicesBackgroundColor,
                                               StyleHelper.MoreMenuItemsGray));
@@ -227,7 +227,7 @@ namespace RalreLia
 
         private void LaunchContactUs()
         {
-            LaunchMenuPage(new ContactUsPage(bLoginCallHandling: true));
+            LaunchMenuPage(new ContactUsPage(true));
         }
 
         private void LaunchPreferences()
@@ -237,17 +237,17 @@ namespace RalreLia
 
         private void LaunchLocations()
         {
-            LaunchMenuPage(new LocationsModalPage(true));
+            LaunchMenuPage(new LocationsModalPage());
         }
 
         private void LaunchWesternUnion()
         {
-            LaunchMenuPage(new WesternUnionOverviewPage(true));
+            LaunchMenuPage(new WesternUnionOverviewPage());
         }
 
         private void LaunchFAQ()
         {
-            LaunchMenuPage(new FaqPage(true));
+            LaunchMenuPage(new FaqPage());
         }
 
         private void LaunchAbout()
@@ -273,7 +273,7 @@ namespace RalreLia
 
         private void LaunchLoanApplication()
         {
-            LaunchMenuPage(new LoanApplicationPage(true));
+            LaunchMenuPage(new LoanApplicationPage());
         }
 
         private async void LaunchSecurity()

@@ -65,6 +65,12 @@ namespace RalreLia.Helpers
         const string BackgroundImageKey = "backgroundimage_key";
         static readonly string BackgroundImageDefault = string.Empty;
 
+        const string ShowBackButtonKey = "showbackbutton_key";
+        /// <summary>
+        /// True by default, as a navigation bar shows its back button until told otherwise.
+        /// </summary>
+        static readonly bool ShowBackButtonDefault = true;
+
         public static string AdvertisementIds
         {
             get => Preferences.Get(AdvertisementIdKey, AdvertisementDefault);
@@ -138,6 +144,12 @@ namespace RalreLia.Helpers
         {
             get => Preferences.Get(BackgroundImageKey, BackgroundImageDefault);
             set => Preferences.Set(BackgroundImageKey, value);
+        }
+
+        public static bool ShowBackButton
+        {
+            get => Preferences.Get(ShowBackButtonKey, ShowBackButtonDefault);
+            set => Preferences.Set(ShowBackButtonKey, value);
         }
     }
 }
