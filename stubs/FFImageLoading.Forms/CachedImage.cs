@@ -7,11 +7,10 @@ using Xamarin.Forms;
 namespace FFImageLoading.Work
 {
     /// <summary>
-    /// A change made to the image once loaded; Key tells transformations apart.
+    /// A change made to the image once loaded.
     /// </summary>
     public interface ITransformation
     {
-        string Key { get; }
     }
 }
 

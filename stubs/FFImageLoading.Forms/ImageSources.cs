@@ -13,24 +13,14 @@ namespace FFImageLoading.Forms
     {
         public EmbeddedResourceImageSource(string resourceName, Assembly assembly)
         {
-            ResourceName = resourceName;
-            Assembly = assembly;
         }
 
         /// <summary>
         /// "resource://Name"; the assembly holding the resource is not named.
         /// </summary>
         public EmbeddedResourceImageSource(Uri uri)
-            : this(Uri.UnescapeDataString(uri.OriginalString.Substring(uri.Scheme.Length + 3)), null)
         {
         }
-
-        public string ResourceName { get; }
-
-        /// <summary>
-        /// Null when the source was given as a "resource://" text.
-        /// </summary>
-        public Assembly Assembly { get; }
     }
 
     public class ImageSourceConverter : TypeConverter

@@ -12,7 +12,5 @@ namespace FFImageLoading.Transformations
         public string HexColor { get; set; }
 
         public bool EnableSolidColor { get; set; }
-
-        public string Key => string.Format("TintTransformation,hexColor={0},enableSolidColor={1}", HexColor, EnableSolidColor);
     }
 }

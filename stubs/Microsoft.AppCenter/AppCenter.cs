@@ -1,5 +1,5 @@
 // Stand-in for the crash and analytics SDK's entry point (see README): records which services were
-// started and the user id; nothing leaves the process.
+// started; nothing leaves the process.
 using System;
 using System.Collections.Generic;
 
@@ -9,19 +9,6 @@ namespace Microsoft.AppCenter
     {
         static readonly object Gate = new object();
         static readonly List<Type> StartedServices = new List<Type>();
-
-        /// <summary>
-        /// The services started so far (Crashes, Analytics), in the order they were started.
-        /// </summary>
-        public static IReadOnlyList<Type> Services
-        {
-            get { lock (Gate) return StartedServices.ToArray(); }
-        }
-
-        /// <summary>
-        /// The id given with SetUserId, or null.
-        /// </summary>
-        public static string UserId { get; private set; }
 
         /// <summary>
         /// Starts each service once; a service started again stays as it is. The app secret is not
@@ -41,7 +28,6 @@ namespace Microsoft.AppCenter
 
         public static void SetUserId(string userId)
         {
-            UserId = userId;
         }
 
         internal static bool IsStarted(Type service)

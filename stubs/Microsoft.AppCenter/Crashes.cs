@@ -1,5 +1,5 @@
-// Stand-in for the SDK's crash service (see README): keeps its enabled flag and the errors tracked
-// in memory. No crash survives the process, so no earlier session ever crashed.
+// Stand-in for the SDK's crash service (see README): keeps its enabled flag; tracked errors are not
+// kept. No crash survives the process, so no earlier session ever crashed.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -25,26 +25,8 @@ namespace Microsoft.AppCenter.Crashes
     {
     }
 
-    /// <summary>
-    /// One TrackError call: the exception and the properties given with it.
-    /// </summary>
-    public class TrackedError
-    {
-        internal TrackedError(Exception exception, IDictionary<string, string> properties)
-        {
-            Exception = exception;
-            Properties = properties == null ? new Dictionary<string, string>() : new Dictionary<string, string>(properties);
-        }
-
-        public Exception Exception { get; }
-
-        public IReadOnlyDictionary<string, string> Properties { get; }
-    }
-
     public static class Crashes
     {
-        static readonly object Gate = new object();
-        static readonly List<TrackedError> Tracked = new List<TrackedError>();
         static bool _enabled = true;
 
         /// <summary>
@@ -66,19 +48,6 @@ namespace Microsoft.AppCenter.Crashes
         /// Raised when sending a crash report failed; no report is ever sent here.
         /// </summary>
         public static event EventHandler<FailedToSendErrorReportEventArgs> FailedToSendErrorReport;
-
-        /// <summary>
-        /// The user's last answer to the send-crash-reports question, or null.
-        /// </summary>
-        public static UserConfirmation? LastUserConfirmation { get; private set; }
-
-        /// <summary>
-        /// Errors tracked while the service was started and enabled, oldest first.
-        /// </summary>
-        public static IReadOnlyList<TrackedError> TrackedErrors
-        {
-            get { lock (Gate) return Tracked.ToArray(); }
-        }
 
         /// <summary>
         /// False until AppCenter.Start has started this service.
@@ -113,15 +82,10 @@ namespace Microsoft.AppCenter.Crashes
         /// </summary>
         public static void NotifyUserConfirmation(UserConfirmation userConfirmation)
         {
-            LastUserConfirmation = userConfirmation;
         }
 
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
         {
-            if (!IsEnabled || exception == null)
-                return;
-            lock (Gate)
-                Tracked.Add(new TrackedError(exception, properties));
         }
 
         static bool IsEnabled => AppCenter.IsStarted(typeof(Crashes)) && _enabled;

@@ -557,15 +557,8 @@ namespace Phone
                 return;
             }
 
-            List<Page> popups = PopupStack();
-            if (popups.Count > 0)
+            if (Rg.Plugins.Popup.Popup.SendBackPressed())
             {
-                Page top = popups[popups.Count - 1];
-                if (!top.SendBackButtonPressed())
-                {
-                    RemovePopup(top);
-                }
-
                 return;
             }
 
@@ -945,16 +938,6 @@ namespace Phone
             object navigation = instance?.GetValue(null);
             var stack = navigation == null ? null : instance.PropertyType.GetProperty("PopupStack")?.GetValue(navigation) as IEnumerable;
             return stack?.OfType<Page>().ToList() ?? new List<Page>();
-        }
-
-        /// <summary>
-        /// Closes a popup as the popup library does when the back key reaches it.
-        /// </summary>
-        void RemovePopup(Page page)
-        {
-            PropertyInfo instance = popupNavigationType.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
-            MethodInfo remove = instance.PropertyType.GetMethod("RemovePageAsync");
-            remove.Invoke(instance.GetValue(null), remove.GetParameters().Select((p, i) => i == 0 ? page : p.HasDefaultValue ? p.DefaultValue : (object)true).ToArray());
         }
 
         static string Describe(Exception ex)

@@ -27,14 +27,8 @@ namespace Syncfusion.SfPdfViewer.XForms
         /// </summary>
         public string Text { get; private set; }
 
-        /// <summary>
-        /// The file holding the document shown, or null.
-        /// </summary>
-        public string FilePath { get; private set; }
-
         void Show(Stream pdf)
         {
-            FilePath = null;
             Text = null;
             if (pdf == null)
             {
@@ -61,7 +55,6 @@ namespace Syncfusion.SfPdfViewer.XForms
                 pdf.Position = start;
             }
 
-            FilePath = path;
             Text = "PDF document, " + new FileInfo(path).Length + " bytes, shown from " + path;
         }
     }

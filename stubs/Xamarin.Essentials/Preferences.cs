@@ -1,11 +1,10 @@
-// Stand-in for the device's preferences and secure storage (see README): each is a file of
-// key/value pairs in the app's data folder, kept across runs.
+// Stand-in for the device's preferences and secure storage (see README): the preferences are a file
+// of key/value pairs in the app's data folder, kept across runs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 
 namespace Xamarin.Essentials
@@ -42,32 +41,12 @@ namespace Xamarin.Essentials
     }
 
     /// <summary>
-    /// On a phone this store is encrypted with a key of the device; here it is a plain file of the
-    /// app's data folder, apart from the preferences.
+    /// The app only clears this store, so it holds nothing here.
     /// </summary>
     public static class SecureStorage
     {
-        static readonly KeyValueFile Store = new KeyValueFile("securestorage.xml");
-
-        /// <summary>
-        /// Null when the key holds nothing.
-        /// </summary>
-        public static Task<string> GetAsync(string key)
-        {
-            return Task.FromResult(Store.Get(key));
-        }
-
-        public static Task SetAsync(string key, string value)
-        {
-            if (value == null)
-                throw new ArgumentNullException(nameof(value));
-            Store.Set(key, value);
-            return Task.CompletedTask;
-        }
-
         public static void RemoveAll()
         {
-            Store.Clear();
         }
     }
 
@@ -106,12 +85,6 @@ namespace Xamarin.Essentials
                     pairs[key] = value;
                 Write(pairs);
             }
-        }
-
-        public void Clear()
-        {
-            lock (_gate)
-                Write(new Dictionary<string, string>());
         }
 
         string FilePath => Path.Combine(FileSystem.AppDataDirectory, _fileName);

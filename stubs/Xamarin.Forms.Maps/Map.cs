@@ -1,6 +1,4 @@
-// Stand-in for the map view (see README): a Xamarin.Forms view holding its pins and the region it
-// was last moved to; nothing is drawn.
-using System;
+// Stand-in for the map view (see README): a Xamarin.Forms view holding its pins; nothing is drawn.
 using System.Collections.ObjectModel;
 
 namespace Xamarin.Forms.Maps
@@ -23,52 +21,25 @@ namespace Xamarin.Forms.Maps
     {
         public Position(double latitude, double longitude)
         {
-            Latitude = latitude;
-            Longitude = longitude;
         }
-
-        public double Latitude { get; }
-
-        public double Longitude { get; }
     }
 
     public struct Distance
     {
-        const double MetersPerMile = 1609.344;
-
-        Distance(double meters)
-        {
-            Meters = meters;
-        }
-
-        public double Meters { get; }
-
-        public double Miles => Meters / MetersPerMile;
-
         public static Distance FromMiles(double miles)
         {
-            return new Distance(miles * MetersPerMile);
+            return new Distance();
         }
     }
 
     /// <summary>
-    /// The area a map shows: a circle of Radius around Center.
+    /// The area a map shows: a circle around a center.
     /// </summary>
     public sealed class MapSpan
     {
-        MapSpan(Position center, Distance radius)
-        {
-            Center = center;
-            Radius = radius;
-        }
-
-        public Position Center { get; }
-
-        public Distance Radius { get; }
-
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {
-            return new MapSpan(center, radius);
+            return new MapSpan();
         }
     }
 
@@ -96,15 +67,8 @@ namespace Xamarin.Forms.Maps
 
         public ObservableCollection<Pin> Pins { get; } = new ObservableCollection<Pin>();
 
-        /// <summary>
-        /// The region given to the last MoveToRegion, or null before any.
-        /// </summary>
-        public MapSpan VisibleRegion { get; private set; }
-
         public void MoveToRegion(MapSpan mapSpan)
         {
-            VisibleRegion = mapSpan ?? throw new ArgumentNullException(nameof(mapSpan));
-            OnPropertyChanged(nameof(VisibleRegion));
         }
     }
 }

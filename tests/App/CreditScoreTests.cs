@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using BankService;
 using Xunit;
 
@@ -34,7 +36,8 @@ namespace Tests.App
 
                 screen = phone.Do("tap CreditScorePositiveText");
                 Assert.Contains("== ScoreFactorsPage", screen);
-                Assert.Contains("Your oldest account is 11 years old.", screen);
+                var years = (DateTime.Today - fixture.Service.Bank().FindUser("alice").Accounts.Min(a => a.Opened)).TotalDays / 365.25;
+                Assert.Contains($"Your oldest account is {years:0} years old.", screen);
 
                 // Closed, the overview keeps the score; its details open the tracker again.
                 phone.Do("back");

@@ -27,15 +27,6 @@ namespace Tests.Enterprise
             var written = JsonObject.ParseDictionary(Serializer.JsonContract(response, outbound));
             Assert.Equal("n-1", written["nonce"]);
             Assert.False(written.ContainsKey("status_code"));
-
-            // Read for In: the Read members are taken, the Out-only ones skipped.
-            var inbound = new JsonDeserializationOptions();
-            inbound.InputData.Add(DataSetType.In);
-            var read = Deserializer.JsonContract<CreditScoreEnrollmentResponse>(
-                "{\"nonce\":\"n-2\",\"is_locked\":true,\"requires_challenge\":true}", inbound);
-            Assert.True(read.RequiresSecurityChallenge);
-            Assert.Null(read.Nonce);
-            Assert.False(read.IsLocked);
         }
 
         [Fact]

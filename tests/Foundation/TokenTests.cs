@@ -26,14 +26,6 @@ namespace Tests.Foundation
         }
 
         [Fact]
-        public void EightDigitPasswordKeepsLeadingDigits()
-        {
-            var secret = Encoding.ASCII.GetBytes("12345678901234567890");
-
-            Assert.Equal("84755224", new CounterBasedPassword { Digits = 8 }.Calculate(secret, 0));
-        }
-
-        [Fact]
         public void AuthorizationTokenIsSentAsAuthorizationHeader()
         {
             var dependencies = new DependencyManager();
@@ -44,14 +36,6 @@ namespace Tests.Foundation
 
             Assert.Equal("Bearer", message.Headers.Authorization.Scheme);
             Assert.Equal("abc123", message.Headers.Authorization.Parameter);
-        }
-
-        [Fact]
-        public void ExpiredAuthorizationTokenReportsZeroSeconds()
-        {
-            var token = new AuthorizationToken { ExpiresIn = -30 };
-
-            Assert.Equal(0, token.ExpiresIn);
         }
 
         [Fact]

@@ -46,8 +46,7 @@ namespace Enterprise.Serialization
 
     /// <summary>
     /// Direction: In marks a member that is read from a message, Out one that is written to it. A
-    /// serializer asked for Out writes only the members that carry Out; a deserializer asked for
-    /// In (JsonDeserializationOptions.InputData) reads only the members that carry In.
+    /// serializer asked for Out writes only the members that carry Out.
     /// </summary>
     In    = 0x08,
     Out    = 0x10,

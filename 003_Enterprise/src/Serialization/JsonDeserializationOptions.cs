@@ -39,25 +39,15 @@ namespace Enterprise.Serialization {
       public HashSet<string> SkipKeys { get; set; }
 
       /// <summary>
-      /// Gets a list of data sets to read when deserializing; empty reads every member. A member is
-      /// read when its <see cref="DataSetType"/> holds one of these sets, so [In] reads the members
-      /// marked In (or Read, InBound) and skips those marked only Out.
-      /// </summary>
-      public List<DataSetType> InputData { get; } = new List<DataSetType>();
-
-      /// <summary>
       /// Copies this instance.
       /// </summary>
       /// <returns>JsonDeserializationOptions.</returns>
       public JsonDeserializationOptions Copy() {
-         // SkipKeys is not carried over, so the copy starts with an empty set. The input sets
-         // are, so nested members are read by the same sets.
-         var copy = new JsonDeserializationOptions {
+         // SkipKeys is not carried over, so the copy starts with an empty set.
+         return new JsonDeserializationOptions {
             AllowDerivedTypes = AllowDerivedTypes,
             ThrowOnUnknown = ThrowOnUnknown
          };
-         copy.InputData.AddRange(InputData);
-         return copy;
       }
    }
 }

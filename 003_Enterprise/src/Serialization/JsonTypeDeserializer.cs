@@ -548,12 +548,6 @@ namespace Enterprise.Serialization
 
 		private bool TryDeserializeAttribute( DataBaseMap attr, JsonDeserializerOptions options, object source, ref object destination )
 		{
-			// A member outside the sets the options read is consumed without being read.
-			if ( !CanDeserialize( options, attr ) )
-			{
-				return true;
-			}
-
 			if ( !CanSetValue( attr, options ) )
 			{
 				return false;
@@ -596,11 +590,6 @@ namespace Enterprise.Serialization
 
 		private bool TryDeserializeProperty( DataBaseMap prop, JsonDeserializerOptions options, DataEnumerationRules rules, object source, ref object destination )
 		{
-			if ( !CanDeserialize( options, prop ) )
-			{
-				return true;
-			}
-
 			if( destination == null )
 			{
 				destination = CreateInstance();
@@ -632,29 +621,6 @@ namespace Enterprise.Serialization
 
 			// mark it taken
 			return true;
-		}
-
-		/// <summary>
-		/// Mirrors the serializer's set rule: with no input sets every member is read, a member
-		/// marked All always is, and otherwise the member must carry every bit of one requested set.
-		/// For example, InputData [In] reads members marked In, Read or Message but not Out.
-		/// </summary>
-		private static bool CanDeserialize( JsonDeserializerOptions options, DataBaseMap map )
-		{
-			if ( options.InputData.Count == 0 || map.DataSet == DataSetType.All )
-			{
-				return true;
-			}
-
-			foreach ( DataSetType inputType in options.InputData )
-			{
-				if ( ( map.DataSet & inputType ) == inputType )
-				{
-					return true;
-				}
-			}
-
-			return false;
 		}
 
 		protected virtual bool CanSetValue( DataBaseMap prop, JsonDeserializerOptions options )
