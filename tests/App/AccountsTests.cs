@@ -24,7 +24,7 @@ namespace Tests.App
                 var alice = fixture.Service.Bank().FindUser("alice");
                 foreach (var account in alice.Accounts)
                 {
-                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview | $" + PhoneFixture.Money(account.Balance), PhoneFixture.Dollars(screen));
+                    Assert.Contains(account.Nickname.ToUpperInvariant() + " | AccountMaskOverview " + account.Mask + " | $" + PhoneFixture.Money(account.Balance), PhoneFixture.Dollars(screen));
                 }
 
                 screen = phone.Do("tap EVERYDAY CHECKING");

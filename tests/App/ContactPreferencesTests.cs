@@ -61,14 +61,24 @@ namespace Tests.App
                 screen = phone.Do("tap SubmitButtonText");
                 Assert.True(mobile.Verified && mobile.SmsEnabled);
                 Assert.Contains("== ContactInfoLandingPage", screen);
-                Assert.Contains("5205550199 | PhoneTypeMobileText", screen);
+                Assert.Contains("5205550199 | Mobile", screen);
 
-                phone.Do("tap 5205550199 | PhoneTypeMobileText");
+                phone.Do("tap 5205550199 | Mobile");
                 Assert.Contains("== ConfirmDeletePhonePage", phone.Do("tap Delete_Phone_Button"));
                 screen = phone.Do("tap AcceptStack");
                 Assert.Contains("toast (success): PhoneDeletedToastTitleText", screen);
                 Assert.DoesNotContain("5205550199", screen);
                 Assert.DoesNotContain(alice.Phones, p => p.Number == "5205550199");
+
+                // A landline is saved as a landline.
+                phone.Do("tap ContactInformationAddPhoneNumberButton");
+                phone.Do("type Add_Phone_Number_Text 5205550177");
+                phone.Do("tap Landline");
+                Assert.Contains("5205550177 | Landline", phone.Do("tap Add_Phone_Save_Button"));
+                Assert.Equal("Landline", alice.Phones.Single(p => p.Number == "5205550177").Kind);
+                phone.Do("tap 5205550177 | Landline");
+                phone.Do("tap Delete_Phone_Button");
+                Assert.DoesNotContain("5205550177", phone.Do("tap AcceptStack"));
             }
         }
     }

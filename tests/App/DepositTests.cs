@@ -71,7 +71,7 @@ namespace Tests.App
 
                 // In the history with its status, and its detail with the check's pictures.
                 screen = phone.Do("tap Done");
-                Assert.Contains("Rainy Day Savings LongAccountMaskTextFormat | $42.10", screen);
+                Assert.Contains("Rainy Day Savings LongAccountMaskTextFormat x0995 | $42.10", screen);
                 Assert.Contains("DepositStatusCodeReviewNoStar", screen);
                 screen = phone.Do("tap Rainy Day Savings");
                 Assert.Contains("[DepositsDetailPage_LabelStatus]: DepositStatusCodeReview", screen);

@@ -36,7 +36,8 @@ namespace Tests.App
                 phone.Do("tap row 11");
                 screen = phone.Do("tap CreditScore_10_question");
                 Assert.Contains("== FaqDisplayLinkPage", screen);
-                Assert.Contains("label: CreditScore_10_answer", screen);
+                Assert.Contains("label: CreditScore_10_answer CreditScore_10_answer_Phone", screen);
+                Assert.Contains("opened dialer: CreditScore_10_answer_Phone", phone.Do("tap CreditScore_10_answer_Phone"));
                 phone.Do("back");
                 phone.Do("back");
                 phone.Do("back");
@@ -44,6 +45,7 @@ namespace Tests.App
                 screen = phone.Do("tap AboutThisApp");
                 Assert.Contains("== AboutUsPage", screen);
                 Assert.Contains("AboutUsNotice", screen);
+                Assert.Contains("opened link: https://www.bank.example/LearMoreUrl", phone.Do("tap LearnMore"));
                 phone.Do("back");
 
                 screen = phone.Do("tap PrivacyPolicy");

@@ -29,8 +29,13 @@ namespace Tests.App
                 Assert.Contains("LoanSpeedBumpTitle", screen);
 
                 screen = phone.Do("tap OK");
+                Assert.Contains("opened link: https://www.bank.example/HomeImprovementMoreThan2500URL", screen);
                 Assert.Contains("== LoanApplicationPage", screen);
                 Assert.DoesNotContain("== HomeImprovementLoanSelectionPage", screen);
+
+                phone.Do("tap ReliLoan");
+                phone.Do("tap ReliLoanApply");
+                Assert.Contains("opened link: https://www.bank.example/ReLiUnSecuredURL", phone.Do("tap OK"));
             }
         }
     }

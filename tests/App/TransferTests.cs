@@ -44,11 +44,11 @@ namespace Tests.App
                 Assert.Contains("AvailableBalance: $" + PhoneFixture.Money(savings + 25), screen);
 
                 screen = phone.Do("tap Close");
-                Assert.Contains("Everyday Checking LongAccountMaskTextFormat | $25.00", screen);
+                Assert.Contains("Everyday Checking LongAccountMaskTextFormat x0987 | $25.00", screen);
 
                 screen = phone.Do("back");
-                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview | $" + PhoneFixture.Money(checking - 25), PhoneFixture.Dollars(screen));
-                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview | $" + PhoneFixture.Money(savings + 25), PhoneFixture.Dollars(screen));
+                Assert.Contains("EVERYDAY CHECKING | AccountMaskOverview x0987 | $" + PhoneFixture.Money(checking - 25), PhoneFixture.Dollars(screen));
+                Assert.Contains("RAINY DAY SAVINGS | AccountMaskOverview x0995 | $" + PhoneFixture.Money(savings + 25), PhoneFixture.Dollars(screen));
                 screen = phone.Do("tap RAINY DAY SAVINGS");
                 Assert.Contains("row 1: " + DateTime.Today.ToString("MMM | d", CultureInfo.GetCultureInfo("en-US")) + " | TRANSFER FROM Everyday Checking x0987 - rent | Transfer | $25.00", PhoneFixture.Dollars(screen));
             }
@@ -85,6 +85,8 @@ namespace Tests.App
                 screen = phone.Do("tap " + row.Trim().Split(':')[0]);
                 Assert.Contains("== TransferDetailPage", screen);
                 Assert.Contains("label: " + shown, screen);
+                // The coming dates, as DateFormat_Mddyy spells them (M/dd/yy).
+                Assert.Contains("label: " + first.AddDays(7).ToString("M/dd/yy"), screen);
 
                 // Skipping the next one moves the series on by a week.
                 phone.Do("tap CancelButton");
