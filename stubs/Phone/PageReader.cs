@@ -213,8 +213,9 @@ namespace Phone
                     ReadLabel(label, depth, disabled);
                     return;
                 case Button button:
-                    string buttonText = string.IsNullOrEmpty(button.Text) && button.ImageSource != null ? "image " + SourceText(button.ImageSource) : button.Text;
-                    Add(new ScreenItem { Kind = "button", Text = string.IsNullOrEmpty(button.Text) && button.ImageSource != null ? SourceText(button.ImageSource) : button.Text, Element = button, Depth = depth, Tap = Enabled(button, () => { button.SendPressed(); button.SendReleased(); button.SendClicked(); }), Line = "button" + Id(button) + ": " + buttonText + disabled });
+                    bool imageOnly = string.IsNullOrEmpty(button.Text) && button.ImageSource != null;
+                    string buttonText = imageOnly ? SourceText(button.ImageSource) : button.Text;
+                    Add(new ScreenItem { Kind = "button", Text = buttonText, Element = button, Depth = depth, Tap = Enabled(button, () => { button.SendPressed(); button.SendReleased(); button.SendClicked(); }), Line = "button" + Id(button) + ": " + (imageOnly ? "image " : string.Empty) + buttonText + disabled });
                     return;
                 case ImageButton imageButton:
                     Add(new ScreenItem { Kind = "button", Text = SourceText(imageButton.Source), Element = imageButton, Depth = depth, Tap = Enabled(imageButton, () => { imageButton.SendPressed(); imageButton.SendReleased(); imageButton.SendClicked(); }), Line = "button" + Id(imageButton) + ": image " + SourceText(imageButton.Source) + disabled });
@@ -859,7 +860,8 @@ namespace Phone
                 return string.Concat(label.FormattedText.Spans.Select(s => s.Text));
             }
 
-            return string.IsNullOrEmpty(label.Text) ? UrlContent(label)?.GetType().GetProperty("Content")?.GetValue(UrlContent(label)) as string : label.Text;
+            object urlContent = UrlContent(label);
+            return string.IsNullOrEmpty(label.Text) ? urlContent?.GetType().GetProperty("Content")?.GetValue(urlContent) as string : label.Text;
         }
 
         /// <summary>

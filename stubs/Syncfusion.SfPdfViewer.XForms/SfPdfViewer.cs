@@ -1,6 +1,6 @@
 // Stand-in for the vendor's PDF viewer (see README): a Xamarin.Forms view holding the document
 // stream it shows. There is no screen to draw on, so the document it is given is kept as a file in
-// the app's data folder (RALRELIA_DATA, else .ralrelia in the user's home folder, under Viewer) and
+// the app's data folder (FileSystem.AppDataDirectory, under Viewer) and
 // Text says which file the viewer shows.
 using System;
 using System.IO;
@@ -35,13 +35,7 @@ namespace Syncfusion.SfPdfViewer.XForms
                 return;
             }
 
-            var folder = Environment.GetEnvironmentVariable("RALRELIA_DATA");
-            if (string.IsNullOrWhiteSpace(folder))
-            {
-                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ralrelia");
-            }
-
-            folder = Path.Combine(folder, "Viewer");
+            var folder = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "Viewer");
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "document-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".pdf");
             long start = pdf.CanSeek ? pdf.Position : 0;
