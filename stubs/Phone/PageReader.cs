@@ -692,6 +692,13 @@ namespace Phone
                 return false;
             }
 
+            // A view of the app's own that loads an address (its renderer does on a phone): its type and that address.
+            if (element is View && !(element is Layout) && type.GetProperty("Uri")?.GetValue(element) is string address && !string.IsNullOrEmpty(address))
+            {
+                Add(new ScreenItem { Kind = "view", Text = type.Name, Element = element, Depth = depth, Line = type.Name + Id(element) + ": " + address });
+                return false;
+            }
+
             // A drawn control of another library (a chart, a document viewer; not an image): named by its type.
             if (element is View && !(element is Layout) && type.GetProperty("Source") == null && type.Assembly != Application.Current?.GetType().Assembly)
             {

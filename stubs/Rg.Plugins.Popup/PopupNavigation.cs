@@ -54,6 +54,9 @@ namespace Rg.Plugins.Popup.Services
                 if (page.Parent == null)
                     page.Parent = Application.Current;
 
+                // The platform adds the page on the UI loop's next turn, so what the caller does
+                // right after pushing (closing the popup that pushed this one) happens first.
+                await Task.Yield();
                 _stack.Add(page);
                 if (animate)
                     page.PreparingAnimation();

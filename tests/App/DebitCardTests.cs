@@ -32,6 +32,11 @@ namespace Tests.App
                 Assert.Contains("ALICE MORENO - 1234 | CardStatusOn", screen);
                 Assert.True(fixture.Service.Bank().FindUser("alice").CardManagementEnrolled);
 
+                // The lost-or-stolen number and the terms are links in their texts; the terms open.
+                Assert.Contains("tap link: CardLostOrStolenPhoneNumber", screen);
+                Assert.Contains("web: https://online.bank.example/doc?uri=terms.umanage", phone.Do("tap TermsAndConditionsText"));
+                phone.Do("back");
+
                 // Off, then on again; the list shows each state.
                 Assert.Contains("CARDSTATUSON", phone.Do("tap row 1"));
                 Assert.Contains("== DebitCardTurnOnOffPage", phone.Do("tap ManageDebitCard_TurnCardOnOffButton"));

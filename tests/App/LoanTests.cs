@@ -18,9 +18,12 @@ namespace Tests.App
             using (var phone = fixture.SignIn(out _))
             {
                 phone.Do("tap MainMenu_More");
-                Assert.Contains("== LoanApplicationPage", phone.Do("tap LoanApplicationTitle"));
+                string screen = phone.Do("tap LoanApplicationTitle");
+                Assert.Contains("== LoanApplicationPage", screen);
+                Assert.Contains("tap link: TrailerTextURLSearch", screen);
+                Assert.Contains("opened dialer: TrailerTextPhone", phone.Do("tap TrailerTextPhone"));
                 phone.Do("tap HomeImprovementLoan");
-                string screen = phone.Do("tap HomeLoanApply");
+                screen = phone.Do("tap HomeLoanApply");
                 Assert.Contains("== HomeImprovementLoanSelectionPage", screen);
                 Assert.Contains("StartApplicationText (disabled)", screen);
 

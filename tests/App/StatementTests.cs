@@ -26,6 +26,11 @@ namespace Tests.App
                 Assert.Contains("== StatementsPage", screen);
                 Assert.Contains("NoEStatementAccessText", screen);
 
+                // The paperless text's link opens the sample statement after the leaving-the-app notice.
+                phone.Do("tap GoPaperLessLinkText");
+                Assert.Contains("PdfViewer: https://www.bank.example/uploadedFiles/ESTATEMENT-SAMPLE.pdf", phone.Do("tap SpeedBumpAcceptButton"));
+                Assert.Contains("== StatementsPage", phone.Do("tap Done"));
+
                 Assert.Contains("== StatementsNewUserPage", phone.Do("tap GoPaperlessApplicationButton"));
                 Assert.Contains("== StatementsTermsPage", phone.Do("tap ContinueButton"));
                 screen = phone.Do("tap AgreeTermsButton");

@@ -67,6 +67,13 @@ namespace Tests.App
                 phone.Do("type codeEntry " + (screen.Contains("first pet") ? "biscuit" : "tucson"));
                 screen = phone.Do("tap SecurityQuestionStackView_LoginButton");
                 Assert.Contains("== SendReviewAndSendPage", screen);
+                foreach (string link in new[] { "SendCertifyWUPrivacyURLSearchText", "SendCertifyWUTermsAndConditionsSearchText", "SendCertifyMyWuTermsText", "SendCertifyWUESignDisclosureSearchText" })
+                {
+                    Assert.Contains("tap link: " + link, screen);
+                }
+
+                phone.Do("tap SendCertifyMyWuTermsText");
+                Assert.Contains("opened link: https://www.bank.example/SendCertifyMyWuTermsURL", phone.Do("tap SpeedBumpAcceptButton"));
                 Assert.Contains("¤104.99 USD", screen);
 
                 phone.Do("tap WesternUnion_SendMoney_Confirmation_HaveReadFraud_AgreeCheck");
