@@ -225,25 +225,27 @@ namespace Foundation.Caching
         {
             // A zero timeout tests the gate without waiting. The first caller takes it and loads;
             // later callers wait below.
-            if(!this._gate.WaitOne(millisecondsTimeout: 0))
+            System.Threading.Interlocked.Increment(ref this._waiting);
+            try
             {
-                System.Threading.Interlocked.Increment(ref this._waiting);
-                try
-                {
-                    this._gate.WaitOne();
-                }
-                finally
-                {
-                    System.Threading.Interlocked.Decrement(ref this._waiting);
-                }
-
-                // A waiter finds a store once an earlier caller has loaded it. It must still pass
-                // the gate on, otherwise the next waiter would never wake.
-                if(this._cache != null)
-                {
-                    LeaveBlocking(success: true);
+                // After a successful load the gate may already be gone, but the store is then set.
+                if (this._cache != null)
                     return this._cache;
-                }
+
+                if(!this._gate.WaitOne(millisecondsTimeout: 0))
+                    this._gate.WaitOne();
+            }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref this._waiting);
+            }
+
+            // A waiter finds a store once an earlier caller has loaded it. It must still pass
+            // the gate on, otherwise the next waiter would never wake.
+            if(this._cache != null)
+            {
+                LeaveBlocking(success: true);
+                return this._cache;
             }
 
             // When the earlier load failed, a woken waiter falls through to this point and tries
@@ -340,7 +342,10 @@ namespace Foundation.Caching
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
         {
             // Enumerates the current store without loading it first.
-            return GetCurrentStore().GetEnumerator();
+            var store = GetCurrentStore();
+            return store == null
+                ? Enumerable.Empty<KeyValuePair<TKey, TValue>>().GetEnumerator()
+                : store.GetEnumerator();
         }
         IEnumerator IEnumerable.GetEnumerator()
         {
