@@ -312,10 +312,16 @@ namespace Foundation.Caching
             }
 
             //Commit any changes to the store here
-            ReviewStores();
+            ConcurrentDictionary<TKey, CacheEntry<TKey, TValue>> active;
+            do
+            {
+                ReviewStores();
+                active = this._active;
+            }
+            while (active == null);
 
             //Attempt to get the old version from the cache, returns new entry if not found
-            CacheEntry<TKey, TValue> entry = this._active.GetOrAdd(key, GetExpiredOrCreate);
+            CacheEntry<TKey, TValue> entry = active.GetOrAdd(key, GetExpiredOrCreate);
 
             //Revalidate the value, fetch could be false here
             if (!preventFetch)
