@@ -173,18 +173,25 @@ namespace Foundation.Caching
         {
             // A zero timeout tests the gate without waiting. The first caller takes it and
             // fetches; later callers wait below.
-            if (!this._gate.WaitOne(millisecondsTimeout: 0))
+            System.Threading.Interlocked.Increment(ref this._waiting);
+            bool entered;
+            try
             {
-                System.Threading.Interlocked.Increment(ref this._waiting);
-                try
-                {
-                    this._gate.WaitOne();
-                }
-                finally
-                {
-                    System.Threading.Interlocked.Decrement(ref this._waiting);
-                }
+                // After a successful fetch the gate may already be gone, but CachedAt is then set.
+                if (this.CachedAt.HasValue)
+                    return;
 
+                entered = this._gate.WaitOne(millisecondsTimeout: 0);
+                if (!entered)
+                    this._gate.WaitOne();
+            }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref this._waiting);
+            }
+
+            if (!entered)
+            {
                 // A woken waiter passes the gate on and returns when the earlier fetch stored a
                 // value. Otherwise it retries the fetch itself.
                 if (this.CachedAt.HasValue)
@@ -198,13 +205,13 @@ namespace Foundation.Caching
             try
             {
                 // Success here means the fetch reported success, even when ExcludeIfDefault
-                // skipped storing the result. The gate may then be disposed while CachedAt is
-                // still null, and a later caller reaching GetBlockingAsync would find it null.
+                // skipped storing the result. The gate is kept in that case, since CachedAt is
+                // still null and a later caller reaching GetBlockingAsync still needs it.
                 success = await PopulateCache(fetch, updated, settings);
             }
             finally
             {
-                LeaveBlocking(success);
+                LeaveBlocking(success && this.CachedAt.HasValue);
             }
         }
         private void LeaveBlocking(bool success)
