@@ -116,25 +116,38 @@ namespace Foundation.Caching
         {
             // Tries to take the gate without waiting. If another caller holds it, this caller
             // waits for it and then checks whether that caller loaded a value.
-            if (_gate!.WaitOne(0) == false)
+            AutoResetEvent? gate = _gate;
+            if (gate == null)
             {
-                _ = Interlocked.Increment(ref _waiting);
-                try
-                {
-                    _ = _gate.WaitOne();
-                }
-                finally
-                {
-                    _ = Interlocked.Decrement(ref _waiting);
-                }
+                return _cache;
+            }
 
-                // The previous holder loaded a value, so this caller passes the gate on and skips
-                // its own fetch.
-                if (_initialized == true)
+            try
+            {
+                if (gate.WaitOne(0) == false)
                 {
-                    LeaveBlocking(true);
-                    return _cache;
+                    _ = Interlocked.Increment(ref _waiting);
+                    try
+                    {
+                        _ = gate.WaitOne();
+                    }
+                    finally
+                    {
+                        _ = Interlocked.Decrement(ref _waiting);
+                    }
+
+                    // The previous holder loaded a value, so this caller passes the gate on and skips
+                    // its own fetch.
+                    if (_initialized == true)
+                    {
+                        LeaveBlocking(true);
+                        return _cache;
+                    }
                 }
+            }
+            catch (ObjectDisposedException) when (_initialized == true)
+            {
+                return _cache;
             }
 
             bool success = false;
