@@ -311,6 +311,11 @@ namespace Foundation.Caching
                 return await _getEntry!(located_key);
             }
 
+            if (_fetch == null || preventFetch == true)
+            {
+                return new CacheEntry<TKey, TValue>(default);
+            }
+
             // On a miss the key is fetched and stored through setEntry, so the primary store and
             // its indexes receive it.
             TryCache<KeyValuePair<TKey, TValue>> response = await _fetch!(key, default);
