@@ -179,7 +179,7 @@ namespace Foundation.Configuration
 				{
 					basePath = ExpandEnvironmentVariables(basePath)?.Trim();
 
-					if (!String.IsNullOrWhiteSpace(basePath) && !System.IO.Path.IsPathRooted(basePath))
+					if (!String.IsNullOrWhiteSpace(basePath) && !System.IO.Path.IsPathRooted(basePath) && WorkingDirectory != null)
 						basePath = System.IO.Path.Combine(WorkingDirectory, basePath);
 				}
 
