@@ -144,6 +144,7 @@ namespace Foundation.Configuration
         private bool _initialized;
         private AutoResetEvent _gate = new AutoResetEvent(true);
         private int _waiting;
+        private int _gateOwner;
 
         private LockRemovalManager _lockManager;
         private ILockRemovalToken _environmentLock;
@@ -200,7 +201,7 @@ namespace Foundation.Configuration
             // 3. So, the original call to CMGR.GetRoot(Block) must yield the lock until the new root has been resolved
             // 4. So, calling _gate.WaitForOne() before PopulateConfiguration()
 
-            if (!_gate.WaitOne(0))
+            if (_gateOwner != Thread.CurrentThread.ManagedThreadId && !_gate.WaitOne(0))
             {
                 // _gate is locked; wait for it to set before trying again
                 Interlocked.Increment(ref _waiting);
@@ -230,16 +231,19 @@ namespace Foundation.Configuration
             }
 
             bool success = false;
+            var previousOwner = _gateOwner;
+            _gateOwner = Thread.CurrentThread.ManagedThreadId;
             try
             {
                 // A reentrant call to GetConfigurationRoot made while this populate runs reaches
-                // GetBlocking again and takes the signal that was left set, so it does not
+                // GetBlocking again on the owning thread and skips the gate, so it does not
                 // deadlock on this thread.
                 PopulateConfiguration();
                 success = true;
             }
             finally
             {
+                _gateOwner = previousOwner;
                 LeaveBlocking(success);
             }
 
@@ -248,20 +252,23 @@ namespace Foundation.Configuration
 
         private void LeaveBlocking(bool success)
         {
-            _gate.Set();
-            // The gate is only disposed after a successful load with nobody counted as waiting;
-            // after that, _initialized keeps every later call away from GetBlocking.
-            if (success && _waiting <= 0)
+            lock (_syncRoot)
             {
-                try
+                _gate?.Set();
+                // The gate is only disposed after a successful load with nobody counted as waiting;
+                // after that, _initialized keeps every later call away from GetBlocking.
+                if (success && _waiting <= 0)
                 {
-                    // The gate may already be null here because LeaveBlocking can run more than
-                    // once after a successful load.
-                    _gate?.Dispose();
-                }
-                finally
-                {
-                    _gate = null;
+                    try
+                    {
+                        // The gate may already be null here because LeaveBlocking can run more than
+                        // once after a successful load.
+                        _gate?.Dispose();
+                    }
+                    finally
+                    {
+                        _gate = null;
+                    }
                 }
             }
         }
