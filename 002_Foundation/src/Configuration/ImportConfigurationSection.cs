@@ -114,12 +114,15 @@ namespace Foundation.Configuration
             }
             else
             {
-                // If the path is not found, _section stays null and the members that call straight
-                // into Initialize() will throw NullReferenceException.
+                // If the path is not found, an empty section is used instead.
                 if (root.TryGetSection(ImportPath, out IConfigurationSection section))
                 {
                     // copy the imported section at the path we are supposed to be writing to
                     _section = section?.Copy() ?? new ConfigurationDictionary();
+                }
+                else
+                {
+                    _section = new ConfigurationDictionary();
                 }
             }
 
