@@ -16,9 +16,12 @@ namespace Foundation.Data
         public IConnectionProvider Get(string name)
         {
             // Blank or unknown names return null rather than throwing.
-            return (!string.IsNullOrWhiteSpace(name) && _connections.TryGetValue(name.Trim(), out var connection))
-                ? connection
-                : null;
+            lock (_connections)
+            {
+                return (!string.IsNullOrWhiteSpace(name) && _connections.TryGetValue(name.Trim(), out var connection))
+                    ? connection
+                    : null;
+            }
         }
 
         public void Set(string name, IConnectionProvider provider)
@@ -31,8 +34,7 @@ namespace Foundation.Data
 
             name = name.Trim();
 
-            // Set locks, but Get, Remove, Clear and enumeration do not, so concurrent writes
-            // alongside them are not covered by this lock.
+            // Get, Set, Remove, Clear and enumeration all take this same lock.
             lock (_connections)
             {
                 // Adding or replacing under one name means the last Set wins.
@@ -49,22 +51,25 @@ namespace Foundation.Data
                 return false;
 
             // Trimmed to match how Set stores names.
-            return _connections.Remove(name.Trim());
+            lock (_connections)
+                return _connections.Remove(name.Trim());
         }
 
         public void Clear()
         {
-            _connections.Clear();
+            lock (_connections)
+                _connections.Clear();
         }
 
         public IEnumerator<KeyValuePair<string, IConnectionProvider>> GetEnumerator()
         {
-            return _connections.GetEnumerator();
+            lock (_connections)
+                return new List<KeyValuePair<string, IConnectionProvider>>(_connections).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _connections.GetEnumerator();
+            return GetEnumerator();
         }
     }
 }
