@@ -143,9 +143,9 @@ namespace Foundation.Data
 
 		public Query AddAndTrim(string name, string value, bool nullOnEmpty = true)
 		{
-			// Trimming runs only for non-empty input. With nullOnEmpty, "   " becomes null, but ""
-			// is passed through unchanged as an empty string.
-			if (!string.IsNullOrEmpty(value))
+			// Trimming runs for any non-null input. With nullOnEmpty, both "   " and "" become
+			// null.
+			if (value != null)
 			{
 				value = value.Trim();
 				if (nullOnEmpty && value.Length == 0)
