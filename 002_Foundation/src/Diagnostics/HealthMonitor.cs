@@ -23,34 +23,40 @@ namespace Foundation.Diagnostics
 
         public void LogRequest()
         {
-            var now = DateTime.UtcNow;
-            // Slots left since the last sample are cleared before logging, so old counts do not
-            // mix into the current slot.
-            PushSamples(this._secondSamples, 1, this._lastSample, now, TimeSpan.FromMinutes(1));
-            PushSamples(this._minuteSamples, 60, this._lastSample, now, TimeSpan.FromHours(1));
-            // Unlike PushSamples(), logging takes no lock, so concurrent calls may race on the
-            // slots.
-            var ss = this._secondSamples[now.Second];
-            var ms = this._minuteSamples[now.Minute];
-            ss.LogRequest();
-            ms.LogRequest();
-            this._lastSample = now;
+            lock (this)
+            {
+                var now = DateTime.UtcNow;
+                // Slots left since the last sample are cleared before logging, so old counts do not
+                // mix into the current slot.
+                PushSamples(this._secondSamples, 1, this._lastSample, now, TimeSpan.FromMinutes(1));
+                PushSamples(this._minuteSamples, 60, this._lastSample, now, TimeSpan.FromHours(1));
+                // Like PushSamples(), logging takes the instance lock, so concurrent calls do not
+                // race on the slots.
+                var ss = this._secondSamples[now.Second];
+                var ms = this._minuteSamples[now.Minute];
+                ss.LogRequest();
+                ms.LogRequest();
+                this._lastSample = now;
+            }
         }
 
         public void LogOutcome(bool success, TimeSpan? duration)
         {
-            var now = DateTime.UtcNow;
-            PushSamples(this._secondSamples, 1, this._lastSample, now, TimeSpan.FromMinutes(1));
-            PushSamples(this._minuteSamples, 60, this._lastSample, now, TimeSpan.FromHours(1));
-            var ss = this._secondSamples[now.Second];
-            var ms = this._minuteSamples[now.Minute];
-            ss.LogOutcome(success, duration);
-            ms.LogOutcome(success, duration);
-            this._lastSample = now;
-            if (duration.HasValue)
+            lock (this)
             {
-                // Only outcomes that carry a duration update the last duration.
-                this._lastDuration = duration.Value;
+                var now = DateTime.UtcNow;
+                PushSamples(this._secondSamples, 1, this._lastSample, now, TimeSpan.FromMinutes(1));
+                PushSamples(this._minuteSamples, 60, this._lastSample, now, TimeSpan.FromHours(1));
+                var ss = this._secondSamples[now.Second];
+                var ms = this._minuteSamples[now.Minute];
+                ss.LogOutcome(success, duration);
+                ms.LogOutcome(success, duration);
+                this._lastSample = now;
+                if (duration.HasValue)
+                {
+                    // Only outcomes that carry a duration update the last duration.
+                    this._lastDuration = duration.Value;
+                }
             }
         }
 
