@@ -31,8 +31,10 @@ namespace Foundation.Diagnostics
 
             if (!string.IsNullOrEmpty(category))
             {
-                // Double-checked lookup: the cheap read runs unlocked, the re-check under the lock
+                // The lookup runs under the lock; the re-check under the lock
                 // keeps two threads from adding the same category twice.
+                lock(this)
+                {
                 if (!_profileIndex.TryGetValue(category, out index))
                 {
                     lock(this)
@@ -54,6 +56,7 @@ namespace Foundation.Diagnostics
 
                 // Null or empty category skips the per-category monitor and only updates General.
                 profile = Profiles[index];
+                }
             }
 
             // One lock covers both updates so General and the category monitor see the same
