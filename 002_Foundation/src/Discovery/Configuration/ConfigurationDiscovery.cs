@@ -111,9 +111,9 @@ namespace Foundation.Discovery.Configuration
             {
                 if (manager.LastModified.HasValue)
                 {
-                    // The cache is stale whenever the fetch time differs from the manager's
-                    // LastModified, whichever is later.
-                    return this._lastFetched.Value != manager.LastModified.Value;
+                    // The cache is stale whenever the manager's LastModified is later than the
+                    // review time.
+                    return lastReviewed.Value < manager.LastModified.Value;
                 }
             }
             return true;
@@ -180,7 +180,7 @@ namespace Foundation.Discovery.Configuration
             // The service Uri is trimmed to match how GetEndpointSetup keys its lookups. The map
             // itself ignores case.
             var key = instance?.Version?.Service?.Uri?.Trim();
-            if (all.TryGetValue(key, out _) == false)
+            if (all == null || all.TryGetValue(key, out _) == false)
             {
                 return ComponentUpdate.Missing;
             }
