@@ -47,9 +47,8 @@ namespace Foundation.Discovery
 
         public virtual bool TryGetValue(IDependencyLoadContext context, out object value, bool allowContextSharing = true)
         {
-            // The static lookup is called with true for sharing regardless of the caller's value,
-            // which is only passed to the default type below.
-            if (TryGetValue(this, context, out value, true))
+            // The static lookup and the default type below both use the caller's sharing value.
+            if (TryGetValue(this, context, out value, allowContextSharing))
                 return true;
 
             // A parameter default wins over a discoverable default type, so a defaulted parameter
