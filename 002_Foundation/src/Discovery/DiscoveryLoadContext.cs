@@ -45,6 +45,11 @@ namespace Foundation.Discovery
         private readonly Dictionary<string, Dictionary<string, DiscoveryLoadContextEntry>> _entries = new Dictionary<string, Dictionary<string, DiscoveryLoadContextEntry>>();
 
         /// <summary>
+        /// Guards reads and writes of the entry dictionaries
+        /// </summary>
+        private readonly object _entriesLock = new object();
+
+        /// <summary>
         /// Default constructor
         /// </summary>
         private DiscoveryLoadContext() { }
@@ -116,14 +121,17 @@ namespace Foundation.Discovery
         /// <returns>The requested information if found, otherwise false</returns>
         private bool TryGet(string service, string version, out DiscoveryLoadContextEntry entry)
         {
-            // Throws on a null service name because of Trim.
-            if (!_entries.TryGetValue(service.Trim(), out var versions))
+            lock (_entriesLock)
             {
-                entry = null;
-                return false;
-            }
+                // Throws on a null service name because of Trim.
+                if (!_entries.TryGetValue(service.Trim(), out var versions))
+                {
+                    entry = null;
+                    return false;
+                }
 
-            return versions.TryGetValue((version ?? string.Empty).Trim(), out entry);
+                return versions.TryGetValue((version ?? string.Empty).Trim(), out entry);
+            }
         }
 
         /// <summary>
@@ -178,7 +186,8 @@ namespace Foundation.Discovery
                 if (!_entries.TryGetValue(service.Trim(), out var versions))
                 {
                     versions = new Dictionary<string, DiscoveryLoadContextEntry>();
-                    _entries.Add(service.Trim(), versions);
+                    lock (_entriesLock)
+                        _entries.Add(service.Trim(), versions);
                 }
 
                 // Double-check for concurrent access issues
@@ -198,7 +207,8 @@ namespace Foundation.Discovery
                     Loader = loader
                 };
 
-                versions.Add(version, existing);
+                lock (_entriesLock)
+                    versions.Add(version, existing);
 
                 return existing;
             }
