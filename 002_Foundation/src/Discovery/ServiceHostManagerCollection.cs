@@ -67,7 +67,11 @@ namespace Foundation.Discovery
             {
                 return this;
             }
-            return await this.Discovery.GetCurrentSystemAsync();
+            if (this.Uri == null)
+            {
+                return await this.Discovery.GetCurrentSystemAsync();
+            }
+            return await this.Discovery.GetHostAsync(this.Uri);
         }
 
         public async Task<IServiceEndpointManager> GetEndpointAsync(string service, string version = null)
