@@ -35,11 +35,12 @@ namespace Foundation.Documentation
             // A member that is neither a Type nor declared on one has a null DeclaringType, and
             // type.Assembly then throws.
             Type type = member as Type ?? member.DeclaringType;
-            // This read happens outside the lock, while Add runs inside it, so a read can overlap
+            // This read happens inside the same lock as Add, so a read cannot overlap
             // a write to the Dictionary.
-            if (!_assemblies.TryGetValue(type.Assembly, out var result))
+            IDocumentationProvider result;
+            lock (_syncRoot)
             {
-                lock (_syncRoot)
+                if (!_assemblies.TryGetValue(type.Assembly, out result))
                 {
                     // The lookup is checked again inside the lock, so each assembly gets only one
                     // AssemblyDocumentation.
