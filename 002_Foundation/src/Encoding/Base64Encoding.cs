@@ -366,7 +366,10 @@ namespace Foundation.Encoding
                     bitsLeft += 2;
 
                     //shift the remainder into the third-8 bits, and place it in the result
-                    *output = (Byte)(binary << bitsLeft);
+                    if (start + 1 < end)
+                    {
+                        *output = (Byte)(binary << bitsLeft);
+                    }
                 }
 
                 ++value;
