@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Security.Authentication;
@@ -17,6 +18,7 @@ namespace Foundation.Http
         private TimeSpan? _timeout = null;
         private TimeSpan? _maxLifetime = null;
         private HttpClient _client = null;
+        private List<HttpClient> _retiredClients = new List<HttpClient>();
         private DateTime _keepUntil = DateTime.MinValue;
         private bool _disposed = false;
 
@@ -234,7 +236,7 @@ namespace Foundation.Http
             {
                 if (_client != null && _keepUntil <= DateTime.UtcNow)
                 {
-                    _client.Dispose();
+                    _retiredClients.Add(_client);
                     _client = null;
                 }
                 if (_client == null)
@@ -255,7 +257,7 @@ namespace Foundation.Http
             {
                 if (_client != null)
                 {
-                    _client.Dispose();
+                    _retiredClients.Add(_client);
                     _client = null;
                 }
             }
@@ -315,6 +317,14 @@ namespace Foundation.Http
                 {
                     _client.Dispose();
                     _client = null;
+                }
+                lock (_syncRoot)
+                {
+                    foreach (HttpClient retired in _retiredClients)
+                    {
+                        retired.Dispose();
+                    }
+                    _retiredClients.Clear();
                 }
             }
         }
