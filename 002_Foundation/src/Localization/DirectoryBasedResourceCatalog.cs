@@ -25,12 +25,12 @@ namespace Foundation.Localization
         public string this[string name, string resource, string culture] => Get(name, resource,culture);
 
         /// <summary>
-        /// Double-checked lookup. The first read takes no lock. The second read, under the lock,
+        /// Locked lookup. Every read takes the lock. The read under the lock
         /// makes sure a group is built at most once per name even when callers race.
         /// </summary>
         public IResourceGroup Get(string name)
         {
-            if (!_groups.TryGetValue(name, out var resources))
+            ResourceGroup resources;
             {
                 try
                 {
@@ -105,10 +105,11 @@ namespace Foundation.Localization
                 {
                     var currentCulture = culture;
                     var parts = Path.GetFileName(fileList[j]).Split('.');
+                    var nameSegments = name.Split('.').Length;
                     // "Strings.de-DE.resx" splits into three parts, giving culture "de-DE".
-                    if (parts.Length > 2)
+                    if (parts.Length > nameSegments + 1)
                     {
-                        currentCulture = parts[1];
+                        currentCulture = parts[nameSegments];
                     }
                     // An empty culture here lets LoadFrom use the file's root culture attribute
                     // instead. The true flag keeps values from earlier files.
