@@ -32,10 +32,12 @@ namespace Foundation.Localization
         /// <summary>
         /// Tries the exact culture first, then drops trailing "-" segments, then tries the neutral
         /// key "". For example, "zh-Hant-TW" tries "zh-Hant", then "zh", then "". Returns null for
-        /// an unknown name. Reads take no lock.
+        /// an unknown name. Reads take the same lock as writes.
         /// </summary>
         public string GetValue(string name, string culture)
         {
+            lock (_resources)
+            {
             if (!_resources.TryGetValue(name, out var resource))
             {
                 return null;
@@ -72,6 +74,7 @@ namespace Foundation.Localization
                 }
             }
             return resource.TryGetValue(string.Empty, out value) ? value : null;
+            }
         }
 
         public void SetValue(string name, string culture, string value)
