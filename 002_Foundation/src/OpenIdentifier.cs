@@ -67,6 +67,17 @@ namespace Foundation
             {
                 return base.GetHashCode();
             }
+            else if (value is byte[] bytes)
+            {
+                // Arrays hash by content, in step with the byte by byte comparison in Equals.
+                unchecked
+                {
+                    int hash = 17;
+                    foreach (var b in bytes)
+                        hash = hash * 31 + b;
+                    return hash;
+                }
+            }
             else
             {
                 return value.GetHashCode();
@@ -282,7 +293,7 @@ namespace Foundation
                     hasLength = true;
                     break;
                 case IdentifierType.SByte:
-                    binaryValue = BitConverter.GetBytes((sbyte)Value);
+                    binaryValue = new byte[] { unchecked((byte)(sbyte)Value) };
                     hasLength = true;
                     break;
                 case IdentifierType.Byte:
@@ -333,9 +344,9 @@ namespace Foundation
                     hasLength = true;
                     break;
                 case IdentifierType.DateTimeOffset:
-                    // Only the DateTime part of the offset value is taken and converted to UTC.
+                    // Only the UTC instant of the offset value is taken.
                     // Reading it back gives a DateTimeOffset built from that UTC time.
-                    var dateTimeOffsetValue = ((DateTimeOffset)Value).DateTime;
+                    var dateTimeOffsetValue = ((DateTimeOffset)Value).UtcDateTime;
                     dateTimeOffsetValue = dateTimeOffsetValue.ToUniversalTime();
                     binaryValue = BitConverter.GetBytes(dateTimeOffsetValue.ToBinary());
                     hasLength = true;
@@ -1136,6 +1147,10 @@ namespace Foundation
                 return true;
             }
 
+            // An empty instance equals only null, as in Equals(object).
+            if (Value == null)
+                return false;
+
             // The held values must match in both type and content. For example, int 5 and long 5
             // are not equal.
             return Value.Equals(oid.Value);
@@ -1337,8 +1352,8 @@ namespace Foundation
             if (!TryCompare(left, right, out int result))
                 return false;
 
-            // Only a result of exactly -1 counts as less.
-            return (result == -1);
+            // Any negative result counts as less.
+            return (result < 0);
         }
 
         public static bool operator <=(OpenIdentifier left, OpenIdentifier right)
@@ -1346,7 +1361,7 @@ namespace Foundation
             if (!TryCompare(left, right, out int result))
                 return false;
 
-            return (result == 0 || result == -1);
+            return (result <= 0);
         }
 
         public static bool operator >(OpenIdentifier left, OpenIdentifier right)
@@ -1354,7 +1369,7 @@ namespace Foundation
             if (!TryCompare(left, right, out int result))
                 return false;
 
-            return (result == 1);
+            return (result > 0);
         }
 
         public static bool operator >=(OpenIdentifier left, OpenIdentifier right)
@@ -1362,7 +1377,7 @@ namespace Foundation
             if (!TryCompare(left, right, out int result))
                 return false;
 
-            return (result == 0 || result == 1);
+            return (result >= 0);
         }
 
         /// <summary>
