@@ -159,9 +159,8 @@ namespace Foundation.Packaging
             }
             set
             {
-                // The manager is attached to the old collection, not to the new value, which keeps
-                // whatever manager it already had.
-                _loader?.ForPackageManager(_packages);
+                // The manager is attached to the new value.
+                value?.ForPackageManager(_packages);
                 _loader = value;
             }
         }
