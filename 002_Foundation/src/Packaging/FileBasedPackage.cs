@@ -184,9 +184,8 @@ namespace Foundation.Packaging
             }
             set
             {
-                // The manager is attached to the old collection, not to the new value, which keeps
-                // whatever manager it already had.
-                _loader?.ForPackageManager(_packages);
+                // The manager is attached to the new collection before it replaces the old one.
+                value?.ForPackageManager(_packages);
                 _loader = value;
             }
         }
