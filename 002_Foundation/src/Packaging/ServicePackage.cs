@@ -60,7 +60,7 @@ namespace Foundation.Packaging
         public virtual bool TryGetType(string typeName, out IDependencyType result, Action<object> setup = null)
         {
             var asm = GetPackageAssembly();
-            var t = asm.GetType(typeName, true, true);
+            var t = asm?.GetType(typeName, false, true);
 
             if (t != null)
             {
