@@ -22,6 +22,8 @@ namespace Foundation.Packaging
                 // A blank version picks Default, which can be null when no loader was marked
                 // default.
                 loader = Default;
+                if (loader == null)
+                    return null;
             }
             else if (!_versions.TryGetValue(version.Trim(), out loader))
             {
@@ -38,6 +40,11 @@ namespace Foundation.Packaging
             if (String.IsNullOrWhiteSpace(version))
             {
                 loader = Default;
+                if (loader == null)
+                {
+                    package = null;
+                    return false;
+                }
             }
             else if (!_versions.TryGetValue(version.Trim(), out loader))
             {
