@@ -324,10 +324,12 @@ namespace Foundation
 
         private bool TryUnsigned(out ulong value, int maxPrecision)
         {
-            // Twenty digits can exceed ulong.MaxValue, and the wrap is not detected here.
+            // Twenty digits can exceed ulong.MaxValue; the checked arithmetic below turns that into a failure.
             if (Precision > maxPrecision)         { value = 0; return false; }
             try
             {
+                checked
+                {
                 ulong result = 0;
                 for (int i = 0; i < (_value.Length - 1); i++)
                 {
@@ -351,6 +353,7 @@ namespace Foundation
 
                 value = result;
                 return true;
+                }
             }
             catch { value = 0; return false; }
         }
