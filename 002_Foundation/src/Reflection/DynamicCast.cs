@@ -184,20 +184,17 @@ namespace Foundation.Reflection
 		/// <returns></returns>
 		public bool TryExplicitCast(object value, Type resultType, out object result)
 		{
-			// The unlocked read lets cached lookups skip the lock; the second lookup inside the
-			// lock stops two threads from both generating and adding the same key, which would
-			// make Add throw.
-			if (!_explicitCache.TryGetValue(resultType, out CastObjectDelegate cast))
+			// Every lookup is made inside the lock, so a read never runs alongside an Add, and
+			// two threads cannot both generate and add the same key.
+			CastObjectDelegate cast;
+			lock (_explicitCache)
 			{
-				lock (_explicitCache)
+				if (!_explicitCache.TryGetValue(resultType, out cast))
 				{
-					if (!_explicitCache.TryGetValue(resultType, out cast))
-					{
-						cast = GenerateExplicitCastMethod(resultType, TypeInfo);
-						// A null result is cached as well, so a type pair with no operator is
-						// searched by reflection only once.
-						_explicitCache.Add(resultType, cast);
-					}
+					cast = GenerateExplicitCastMethod(resultType, TypeInfo);
+					// A null result is cached as well, so a type pair with no operator is
+					// searched by reflection only once.
+					_explicitCache.Add(resultType, cast);
 				}
 			}
 			if (cast == null)
@@ -232,16 +229,14 @@ namespace Foundation.Reflection
 			// The cache is keyed on the runtime type of the value, so a null value throws here
 			// rather than returning false.
 			Type implementType = value.GetType();
-			if (!_implicitCache.TryGetValue(implementType, out CastObjectDelegate cast))
+			CastObjectDelegate cast;
+			lock (_implicitCache)
 			{
-				lock (_implicitCache)
+				// To avoid double caching of implicits.
+				if (!_implicitCache.TryGetValue(implementType, out cast))
 				{
-					// To avoid double caching of implicits.
-					if (!_implicitCache.TryGetValue(implementType, out cast))
-					{
-						cast = GenerateImplicitCastMethod(TypeInfo, implementType);
-						_implicitCache.Add(implementType, cast);
-					}
+					cast = GenerateImplicitCastMethod(TypeInfo, implementType);
+					_implicitCache.Add(implementType, cast);
 				}
 			}
 			if (cast == null)
@@ -301,6 +296,11 @@ namespace Foundation.Reflection
 				result = value;
 				return true;
 			}
+			if (value == null)
+			{
+				result = null;
+				return !resultType.IsValueType || Nullable.GetUnderlyingType(resultType) != null;
+			}
 			IDynamicCast destinationCast = DynamicCast.Get(resultType);
 			// The destination's implicit operators are tried first, then explicit operators found
 			// through the source type, and only then the wrapped type of a Nullable or Optional
@@ -310,7 +310,7 @@ namespace Foundation.Reflection
 			{
 				return true;
 			}
-			// A null value that got this far throws here from GetType rather than returning false.
+			// A null value never gets this far, as it is handled above.
 			IDynamicCast sourceCast = DynamicCast.Get(value.GetType());
 			if (sourceCast.TryExplicitCast(value, resultType, out result))
 			{
