@@ -58,7 +58,7 @@ namespace Foundation.Reflection
 				return context.IsValueType ? BuildDefaultValue(context) : null;
 			}
 			// we have a constructor so... define a new emitted method we can operate on
-			var method = new DynamicMethod(">_<defaultConstructor_" + Guid.NewGuid().ToString().Replace("-", ""), typeof(object), new Type[] { }, DynamicType.Module);
+			var method = new DynamicMethod(">_<defaultConstructor_" + Guid.NewGuid().ToString().Replace("-", ""), typeof(object), new Type[] { }, DynamicType.Module, true);
 			var il = method.GetILGenerator();
 			// Newobj leaves the new value type on the stack unboxed, so it must be boxed to match
 			// the object return type.
