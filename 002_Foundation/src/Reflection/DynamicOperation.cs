@@ -52,11 +52,13 @@ namespace Foundation.Reflection
 			{
 				if (right != null)
 				{
-					// Just swap them around
-					left = right;
-					// After the swap, right is null, so a non-commutative operation such as null -
-					// 5 reaches the helper as 5 - null.
-					right = null;
+					// Keep the operand order and ask the right-hand type's helper, so a
+					// non-commutative operation such as null - 5 is not evaluated as 5 - null.
+					if (operation == BinaryOperationType.NotEquals)
+						return true;
+					if (IsRelational(operation))
+						return false;
+					return DynamicOperation.Get(right.GetType()).PerformOperation(left, operation, right);
 				}
 				else // right is also null 
 				{
