@@ -17,7 +17,7 @@ namespace Foundation.Reflection
 		private static readonly BindingFlags _bindingFlags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
 
 		/// <summary>
-		/// Reads happen without the lock; only writes are serialized.
+		/// Reads and writes both happen under the lock.
 		/// </summary>
 		private static Dictionary<MemberInfo, DynamicProperty> _cache = new Dictionary<MemberInfo, DynamicProperty>();
 
@@ -54,10 +54,13 @@ namespace Foundation.Reflection
 			if (member == null) throw new ArgumentException("The provided object member must be for a property or field.");
 
 			DynamicProperty result;
-			// This lock-free read can overlap a locked Add, because Dictionary is not safe for a
+			// This read takes the lock too, because Dictionary is not safe for a
 			// concurrent read and write.
-			if (_cache.TryGetValue(member, out result))
-				return result;
+			lock (_cache)
+			{
+				if (_cache.TryGetValue(member, out result))
+					return result;
+			}
 
 			// If it's not in the cache, we lock.  Then check again just in case the cache was updated while we waited for the lock.  
 			// If it's still not there, add it.
@@ -345,15 +348,18 @@ namespace Foundation.Reflection
 			var dm = new DynamicMethod(">_<setPropertyOrField_" + property.Name, null, new Type[] { typeof(object), typeof(object) }, DynamicType.Module, nonPublic);
 			var il = dm.GetILGenerator();
 
-			// The target is always loaded, so static properties are treated as instance ones here.
-			il.Emit(OpCodes.Ldarg_0);
-			//if instance, then we load the first argument (an object ref) unto the stack
-			if (property.DeclaringType.IsValueType)
-				// unbox it to type T, if necessary
-				il.Emit(OpCodes.Unbox, property.DeclaringType);
-			else
-				// for non-value types, we just cast it appropriately . . . mostly for type safety
-				il.Emit(OpCodes.Castclass, property.DeclaringType);
+			// The target is loaded only for instance properties; static setters take no target.
+			if (!property.GetSetMethod(nonPublic).IsStatic)
+			{
+				il.Emit(OpCodes.Ldarg_0);
+				//if instance, then we load the first argument (an object ref) unto the stack
+				if (property.DeclaringType.IsValueType)
+					// unbox it to type T, if necessary
+					il.Emit(OpCodes.Unbox, property.DeclaringType);
+				else
+					// for non-value types, we just cast it appropriately . . . mostly for type safety
+					il.Emit(OpCodes.Castclass, property.DeclaringType);
+			}
 			// now we load the argument 1
 			il.Emit(OpCodes.Ldarg_1);
 			// Unbox followed by Ldobj copies the struct value out of its box; the setter takes the
@@ -370,7 +376,7 @@ namespace Foundation.Reflection
 				il.Emit(OpCodes.Castclass, property.PropertyType);
 
 			// if we think we can, let's just call this with our setter method . . .
-			il.EmitCall(OpCodes.Callvirt, property.GetSetMethod(nonPublic), null);
+			il.EmitCall(property.GetSetMethod(nonPublic).IsStatic ? OpCodes.Call : OpCodes.Callvirt, property.GetSetMethod(nonPublic), null);
 			il.Emit(OpCodes.Ret);
 
 			return (SetPropertyFieldDelegate)dm.CreateDelegate(typeof(SetPropertyFieldDelegate));
