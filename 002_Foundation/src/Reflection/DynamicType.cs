@@ -32,8 +32,7 @@ namespace Foundation.Reflection
 		};
 
 		/// <summary>
-		/// Same pattern as DynamicProperty's cache: a lock-free read, then a locked double-checked
-		/// insert.
+		/// A locked read, then a locked double-checked insert.
 		/// </summary>
 		private static Dictionary<Type, DynamicType> _cache = new Dictionary<Type, DynamicType>();
 
@@ -43,8 +42,11 @@ namespace Foundation.Reflection
 				throw new ArgumentException("Provide the type to get the dynamic helper for.");
 
 			DynamicType result;
-			if (_cache.TryGetValue(type, out result))
-				return result;
+			lock (_cache)
+			{
+				if (_cache.TryGetValue(type, out result))
+					return result;
+			}
 
 			// If it's not in the cache, we lock.  Then check again just in case the cache was updated while we waited for the lock.  
 			// If it's still not there, add it.
