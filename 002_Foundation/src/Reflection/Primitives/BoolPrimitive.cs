@@ -46,15 +46,15 @@ namespace Foundation.Reflection.Primitives
             // always gets the final say on whether the value can be cast.
             try
             {
-                // Unboxing succeeds only when the boxed value is exactly a byte. Any other boxed
+                // Unboxing succeeds only when the boxed value is exactly a bool. Any other boxed
                 // type throws, is caught below, and falls through to the base cast.
-                var castValue = (byte) value;
+                var castValue = (bool) value ? (byte) 1 : (byte) 0;
 
                 // The target is chosen by the TypeCode of resultType. Target types without a case
                 // here fall through to the base cast.
                 switch(Type.GetTypeCode(resultType))
                 {
-                    case TypeCode.String: result = castValue.ToString(); return true;
+                    case TypeCode.String: result = ((bool) value).ToString(); return true;
                     case TypeCode.Byte:   result = (byte) castValue;  return true;
                     case TypeCode.Int16:  result = (short) castValue; return true;
                     case TypeCode.Int32:  result = (int) castValue; return true;
