@@ -132,9 +132,9 @@ namespace Foundation.Reflection.Primitives
         {
             format = DateTimePrimitive.CheckFormat(format);
             // A format with a null provider still gets here and uses the current culture. A null
-            // format with a provider reaches ParseExact with a null format, which throws.
-            if (format == null && provider == null)
-                return Parse(value);
+            // format goes to the provider-based general parse.
+            if (format == null)
+                return Parse(value, provider);
             if (string.IsNullOrWhiteSpace(value))
             {
                 return DateTimeOffset.MinValue;
@@ -192,10 +192,10 @@ namespace Foundation.Reflection.Primitives
         public override bool TryParse(string value, string format, IFormatProvider provider, out object result)
         {
             format = DateTimePrimitive.CheckFormat(format);
-            // Same rule as the matching Parse: a null format with a non-null provider goes on to
-            // TryParseExact with a null format.
-            if (format == null && provider == null)
-                return TryParse(value, out result);
+            // Same rule as the matching Parse: a null format goes to the provider-based general
+            // parse.
+            if (format == null)
+                return TryParse(value, provider, out result);
             if (string.IsNullOrWhiteSpace(value))
             {
                 result = DateTimeOffset.MinValue;
