@@ -146,8 +146,8 @@ namespace Foundation.Reflection.Primitives
         public override object Parse(string value, string format, IFormatProvider provider)
         {
             format = CheckFormat(format);
-            if (format == null && provider == null)
-                return Parse(value);
+            if (format == null)
+                return Parse(value, provider);
             if (string.IsNullOrWhiteSpace(value))
             {
                 return DateTime.MinValue;
@@ -203,8 +203,8 @@ namespace Foundation.Reflection.Primitives
         public override bool TryParse(string value, string format, IFormatProvider provider, out object result)
         {
             format = CheckFormat(format);
-            if (format == null && provider == null)
-                return TryParse(value, out result);
+            if (format == null)
+                return TryParse(value, provider, out result);
             if (string.IsNullOrWhiteSpace(value))
             {
                 result = DateTime.MinValue;
