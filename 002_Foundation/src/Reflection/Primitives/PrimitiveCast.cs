@@ -65,23 +65,21 @@ namespace Foundation.Reflection.Primitives
                                                Type resultType,
                                                out Object result)
         {
-            if (!_explicitCache.TryGetValue(resultType,
-                                            out CastObjectDelegate method))
-            {
-                // The second lookup inside the lock stops two threads from both generating and
-                // adding, because a duplicate Add would throw ArgumentException.
-                lock (_explicitCache)
-                {
-                    if (!_explicitCache.TryGetValue(resultType,
-                                                    out method))
-                    {
-                        method = DynamicCast.GenerateExplicitCastMethod(
-                            resultType,
-                            TypeInfo);
+            CastObjectDelegate method;
 
-                        _explicitCache.Add(resultType,
-                                           method);
-                    }
+            // The lookup inside the lock stops two threads from both generating and
+            // adding, because a duplicate Add would throw ArgumentException.
+            lock (_explicitCache)
+            {
+                if (!_explicitCache.TryGetValue(resultType,
+                                                out method))
+                {
+                    method = DynamicCast.GenerateExplicitCastMethod(
+                        resultType,
+                        TypeInfo);
+
+                    _explicitCache.Add(resultType,
+                                       method);
                 }
             }
 
@@ -117,23 +115,21 @@ namespace Foundation.Reflection.Primitives
         {
             Type valueType = value.GetType();
 
-            if (!_implicitCache.TryGetValue(valueType,
-                                            out CastObjectDelegate method))
-            {
-                lock (_implicitCache)
-                {
-                    if (!_implicitCache.TryGetValue(valueType,
-                                                    out method))
-                    {
-                        // The arguments are in the order (target, source), the reverse of the
-                        // explicit call.
-                        method = DynamicCast.GenerateImplicitCastMethod(
-                            TypeInfo,
-                            valueType);
+            CastObjectDelegate method;
 
-                        _implicitCache.Add(valueType,
-                                           method);
-                    }
+            lock (_implicitCache)
+            {
+                if (!_implicitCache.TryGetValue(valueType,
+                                                out method))
+                {
+                    // The arguments are in the order (target, source), the reverse of the
+                    // explicit call.
+                    method = DynamicCast.GenerateImplicitCastMethod(
+                        TypeInfo,
+                        valueType);
+
+                    _implicitCache.Add(valueType,
+                                       method);
                 }
             }
 
