@@ -362,10 +362,9 @@ namespace Foundation.Reflection.Primitives
                 case BinaryOperationType.LogicalExclusiveOr:
                     return left ^ right;
                 case BinaryOperationType.LogicalOr:
-                    // Unlike the other bitwise cases, right is first reinterpreted as signed.
-                    // Right 200 becomes -56 and is sign-extended, so 0 | 200 gives -56, while 0 ^
-                    // 200 gives 200.
-                    sbyte other = (sbyte)right;
+                    // As in the other bitwise cases, right is widened without sign extension, so
+                    // 0 | 200 gives 200, matching 0 ^ 200.
+                    int other = right;
                     return left | other;
             }
 
