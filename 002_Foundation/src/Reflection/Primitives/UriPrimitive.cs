@@ -41,7 +41,7 @@ namespace Foundation.Reflection.Primitives
                 }
 
                 // Only a Uri target can be handled here; it returns the same instance.
-                if (resultType == TypeInfo)
+                if (resultType == TypeInfo && (value == null || uriValue != null))
                 {
                     result = uriValue;
                     return true;
