@@ -145,7 +145,7 @@ namespace Foundation.Routing.Documentation
             IApiPathCollection paths = BuildPathCollection(behavior.Hosts);
             IDocumentSectionCollection sections = Environment.Documentation?.GetDocumentation(behavior.Method);
             
-            List<ArgumentDocumentation> arguments = GenerateArguments(behavior.Parameters);
+            List<ArgumentDocumentation> arguments = GenerateArguments(behavior.Parameters) ?? new List<ArgumentDocumentation>();
             string title, description;
             // The parameter-aware pass runs only when there is documentation and at least one
             // argument; otherwise the sections get the plain review.
