@@ -163,10 +163,10 @@ namespace Foundation.Routing
 			object result;
 			if (current is IDictionary<string, object> dictionary)
 			{
-				if (!dictionary.TryGetValue(localPath, out result))
+				if (!dictionary.TryGetValue(localPath, out result) || result == null)
 				{
 					result = getValue();
-					dictionary.Add(localPath, result);
+					dictionary[localPath] = result;
 				}
 			}
 			else if (current is IList<object> list && int.TryParse(localPath, out var index))
