@@ -215,7 +215,7 @@ namespace Foundation.Routing
 
 				value = _list[index];
 				if (continueFrom < path.Length)
-					return new RequestProperties(value).TryGetValue(path, continueFrom, out value);
+					return (value as IRequestProperties ?? new RequestProperties(value)).TryGetValue(path, continueFrom, out value);
 
 				return true;
 			}
@@ -228,7 +228,7 @@ namespace Foundation.Routing
 
 			var found = _dictionary.TryGetValue(localPath, out value);
 			if (found && continueFrom < path.Length)
-				return new RequestProperties(value).TryGetValue(path, continueFrom, out value);
+				return (value as IRequestProperties ?? new RequestProperties(value)).TryGetValue(path, continueFrom, out value);
 
 			return found;
 		}
