@@ -74,7 +74,7 @@ namespace Foundation.Routing
 
 			var result = Method.Invoke(controller, args);
 			// Awaited handlers: the result is the Task's Result when the task type has one generic
-			// argument, else null.
+			// argument and the method is not declared to return plain Task, else null.
 			if (result is Task awaitable)
 			{
 				await awaitable.ConfigureAwait(false);
@@ -84,7 +84,7 @@ namespace Foundation.Routing
 				while (type.IsGenericType && type.GenericTypeArguments.Length > 1)
 					type = type.BaseType;
 
-				if (type.IsGenericType && type.GenericTypeArguments.Length == 1)
+				if (Method.ReturnType != typeof(Task) && type.IsGenericType && type.GenericTypeArguments.Length == 1)
 				{
 					// Reads Result through Task<T> itself so the property is found regardless of
 					// the runtime subclass.
