@@ -130,7 +130,7 @@ namespace Foundation.Routing
             // A required parameter whose name and properties were all absent from the request
             // cannot be routed.
             if (result.IsRoutable && !hasProperties && result.PropertiesHit == 0 
-                && !ParameterInfo.HasDefaultValue && !ParameterInfo.IsOptional)
+                && Required)
             {
                 result.IsRoutable = false;
             }
