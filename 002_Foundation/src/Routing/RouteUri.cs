@@ -70,7 +70,7 @@ namespace Foundation.Routing
 
             // Anything that is not an absolute URI is kept as a bare path. For example,
             // "orders/list" gives Path = "orders/list" with no scheme, host or port.
-            if (!Uri.TryCreate(value, UriKind.Absolute, out Uri uri))
+            if (!Uri.TryCreate(value, UriKind.Absolute, out Uri uri) || (uri.IsFile && !uri.IsUnc && value.StartsWith("/", StringComparison.Ordinal)))
             {
                 result = new RouteUri { Path = value };
                 return true;
