@@ -62,10 +62,13 @@ namespace Foundation.Routing.Tables
             List<IRouteBehavior> table;
 
             // A request without a verb sees only verb-less behaviors, and a request with a verb
-            // sees only that verb's list, never the verb-less ones.
-            if (string.IsNullOrWhiteSpace(verb))
-                table = Unspecified;
-            else if (!Verbs.TryGetValue(verb.Trim(), out table))
+            // sees the verb-less ones followed by that verb's list.
+            foreach (var route in Unspecified)
+            {
+                yield return new PendingRoute { Behavior = route, AdditionalContent = null };
+            }
+
+            if (string.IsNullOrWhiteSpace(verb) || !Verbs.TryGetValue(verb.Trim(), out table))
                 yield break;
 
             foreach (var route in table)
