@@ -307,14 +307,16 @@ namespace Foundation.Routing.Tables
                     // property comparisons, so a higher priority wins even with fewer property
                     // hits.
                     if (entry.Priority.GetValueOrDefault() > route.Priority.GetValueOrDefault() ||
-                        entryRouteReview.PropertiesHit > routeReview.PropertiesHit ||
-                        (entryRouteReview.PropertiesHit == routeReview.PropertiesHit && entryRouteReview.PropertiesReviewed < routeReview.PropertiesReviewed))
+                        (entry.Priority.GetValueOrDefault() == route.Priority.GetValueOrDefault() &&
+                        (entryRouteReview.PropertiesHit > routeReview.PropertiesHit ||
+                        (entryRouteReview.PropertiesHit == routeReview.PropertiesHit && entryRouteReview.PropertiesReviewed < routeReview.PropertiesReviewed))))
                     {
                         routeReview = entryRouteReview;
                         route = entry;
                         hasTie = false;
                     }
-                    else if (entryRouteReview.PropertiesHit != routeReview.PropertiesHit || entryRouteReview.PropertiesReviewed <= routeReview.PropertiesReviewed)
+                    else if (entry.Priority.GetValueOrDefault() == route.Priority.GetValueOrDefault() &&
+                        entryRouteReview.PropertiesHit == routeReview.PropertiesHit && entryRouteReview.PropertiesReviewed == routeReview.PropertiesReviewed)
                     {
                         // Marks an unresolved tie; any later candidate that beats the current best
                         // clears it again.
