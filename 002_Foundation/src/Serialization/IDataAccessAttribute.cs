@@ -1,9 +1,9 @@
 namespace Foundation.Serialization
 {
-    public class IDataAccessAttribute
+    public interface IDataAccessAttribute
     {
         /// <summary>
-        /// This member is private and this is a class, so nothing outside can read Access.
+        /// Gets the data access mode that implementers expose through this contract.
         /// </summary>
         DataAccessMode Access { get; }
     }
