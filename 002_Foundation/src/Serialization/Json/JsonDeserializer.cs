@@ -426,8 +426,9 @@ namespace Foundation.Serialization.Json
                 val = prop.GetMethod(destination);
             }
             // A property that cannot be set is filled only through its existing value; with no
-            // value there is nothing to fill and the value is not consumed here.
+            // value there is nothing to fill and the value is parsed and discarded.
             if (!set && null == val) {
+                JsonParser.ParseFragment(input, depth, parseOptions);
                 return;
             }
             // The current value is passed as destination so nested objects and collections are
