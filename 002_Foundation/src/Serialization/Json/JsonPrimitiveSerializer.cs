@@ -720,7 +720,7 @@ namespace Foundation.Serialization.Json
 		{
 			// A DateTimeOffset is treated as local so that its own offset is written; the offset
 			// is passed explicitly, so the local time zone is not consulted.
-			if(!FormatDateTime(output, DateTimeKind.Local, value.Date, value.TimeOfDay, value.Offset, format, buffer)) {
+			if(!FormatDateTime(output, DateTimeKind.Local, value.DateTime, value.TimeOfDay, value.Offset, format, buffer)) {
 				var result = value.ToString(format, System.Globalization.DateTimeFormatInfo.InvariantInfo);
 				SerializeString(output, result);
 			}
@@ -766,8 +766,8 @@ namespace Foundation.Serialization.Json
 			}
 
 			if(format.Equals("time", StringComparison.OrdinalIgnoreCase)) {
-				// Takes the time from the date argument rather than from timeOfDay.
-				FormatTimeOnly(output, date.TimeOfDay, buffer);
+				// Takes the time from the timeOfDay argument.
+				FormatTimeOnly(output, timeOfDay, buffer);
 				return true;
 			}
 
