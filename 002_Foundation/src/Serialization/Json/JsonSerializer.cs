@@ -305,10 +305,10 @@ namespace Foundation.Serialization.Json
 			foreach (var element in enumerable)
 			{
 				// record attributes should not check length
+				if (index >= limit)
+					throw new ArgumentOutOfRangeException($"Collection exceeds the maximum allowed size of {limit}");
 				if (index > 0)
 					output.Write(',');
-				else if (index > limit)
-					throw new ArgumentOutOfRangeException($"Collection exceeds the maximum allowed size of {limit}");
 
 				SerializeFragment(element, output, depth, elementOptions);
 				index++;
