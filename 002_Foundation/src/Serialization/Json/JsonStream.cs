@@ -191,7 +191,7 @@ namespace Foundation.Serialization.Json
 					// reused from index 0.
 					if (builder == null)
 						builder = new StringBuilder();
-					builder.Append(_buffer, start, _buffer.Length - start);
+					builder.Append(_buffer, start, _read - start);
 					start = 0;
 
 					_read = _message.Read(_buffer, 0, _buffer.Length);
@@ -244,8 +244,8 @@ namespace Foundation.Serialization.Json
 
 			if (_block == null)
 				_block = new StringBuilder();
-			if (_blockStart < _buffer.Length)
-				_block.Append(_buffer, _blockStart.Value, _buffer.Length - _blockStart.Value);
+			if (_blockStart < _read)
+				_block.Append(_buffer, _blockStart.Value, _read - _blockStart.Value);
 			// After a refill, the open block continues from the start of the new buffer.
 			_blockStart = 0;
 		}
