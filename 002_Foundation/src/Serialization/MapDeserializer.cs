@@ -224,9 +224,9 @@ namespace Foundation.Serialization
 
             destination = InitCollection(map, destination, options, out var items, out var manager, out var assign, out var parentObject);
 
-            // Null items means an array that is reached through a property, so there is nothing to
-            // fill here.
-            if (items == null)
+            // Null items means an array, which is built by PopulateArray below rather than filled
+            // in place.
+            if (items == null && !manager.IsArray)
                 return destination;
 
             var entryMap = map.CollectionValue;
@@ -269,6 +269,10 @@ namespace Foundation.Serialization
                     if (assign != null)
                     {
                         assign.SetMethod(parentObject, items);
+                    }
+                    else
+                    {
+                        destination = items;
                     }
                 }
                 else
@@ -416,6 +420,7 @@ namespace Foundation.Serialization
                     )
                 {
                     // Can be cast / parsed
+                    value = result;
                 }
                 else
                 {
@@ -580,9 +585,9 @@ namespace Foundation.Serialization
                 return destination;
             }
 
-            // A destination is reused only when its type is strictly derived from the map's type;
-            // an exact type match is dropped and replaced by a new instance.
-            if (destination != null && map.Type != destination.GetType() && map.Type.IsAssignableFrom(destination.GetType()))
+            // A destination is reused when its type is the map's type or derived from it;
+            // otherwise it is dropped and replaced by a new instance.
+            if (destination != null && map.Type.IsAssignableFrom(destination.GetType()))
             {
                 map = options.TypeResolver.GetTypeMap(destination.GetType()) ?? TypeMap.Setup(destination.GetType(), options.TypeResolver);
             }
