@@ -21,7 +21,7 @@ namespace Foundation.Serialization
 		private object _syncRoot = new object();
 
 		/// <summary>
-		/// Reads the map without taking the gate; a miss loads the whole declaring assembly and
+		/// Reads the map under the gate; a miss loads the whole declaring assembly and
 		/// then looks again.
 		/// </summary>
 		public ITypeMap GetTypeMap(Type type)
@@ -31,16 +31,32 @@ namespace Foundation.Serialization
 				return null;
 			}
 			ITypeMap typeMap;
-			if (_mappings.TryGetValue(type, out typeMap))
+			if (TryGetMapGated(type, out typeMap))
 			{
 				return typeMap;
 			}
 			LoadAssembly(type.Assembly);
-			if (!_mappings.TryGetValue(type, out typeMap))
+			if (!TryGetMapGated(type, out typeMap))
 			{
 				return null;
 			}
 			return typeMap;
+		}
+
+		private bool TryGetMapGated(Type type, out ITypeMap typeMap)
+		{
+			if (!_gate.WaitOne(this.WaitTimeout))
+			{
+				throw new SynchronizationLockException("Timeout occurred while attempting to read serialization type resolver");
+			}
+			try
+			{
+				return _mappings.TryGetValue(type, out typeMap);
+			}
+			finally
+			{
+				_gate.Set();
+			}
 		}
 
 		/// <summary>
