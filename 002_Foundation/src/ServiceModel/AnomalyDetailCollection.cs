@@ -56,9 +56,9 @@ namespace Foundation.ServiceModel
                 if (!(anomaly.IsInformational == true))
                 {
                     // With includeInner, a non-informational anomaly is excused when its inner
-                    // anomalies are all informational or absent. The nested call uses the default,
+                    // collection is present and informational. The nested call uses the default,
                     // so it checks only one level below, without deeper inner anomalies.
-                    if (includeInner && (anomaly.InnerAnomalies?.IsInformational() ?? true)) continue;
+                    if (includeInner && (anomaly.InnerAnomalies?.IsInformational() ?? false)) continue;
 
                     return false;
                 }
