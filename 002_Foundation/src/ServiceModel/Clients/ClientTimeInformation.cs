@@ -37,9 +37,9 @@ namespace Foundation.ServiceModel.Clients
             if (output != null)
                 return output;
             if (Offset.HasValue)
-                return TimeZoneInfo.CreateCustomTimeZone(string.Empty, Offset.Value, string.Empty, string.Empty);
+                return TimeZoneInfo.CreateCustomTimeZone(Offset.Value.ToString(), Offset.Value, string.Empty, string.Empty);
             if (Current.HasValue)
-                return TimeZoneInfo.CreateCustomTimeZone(string.Empty, Current.Value.Offset, string.Empty, string.Empty);
+                return TimeZoneInfo.CreateCustomTimeZone(Current.Value.Offset.ToString(), Current.Value.Offset, string.Empty, string.Empty);
             return null;
         }
     }
