@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
+using System.Runtime.ExceptionServices;
 using Foundation.Discovery;
 namespace Foundation.ServiceModel
 {
@@ -114,10 +115,10 @@ namespace Foundation.ServiceModel
                 // response of the anomaly type instead of being thrown.
                 return Responses.UnhandledException<TAnomaly>(ex);
             }
-            // When a synchronous after-handler claims the response, the original result is
-            // returned, not the replacement it set.
+            // When a synchronous after-handler claims the response, the replacement it set is
+            // returned.
             if (AfterTaskExecution<TResponse, TAnomaly>(svc, handlers, result, out var changeTo))
-                return result;
+                return changeTo;
             if (0 < asyncHandlers.Count)
             {
                 var handled = AfterTaskExecution<TResponse, TAnomaly>(svc, asyncHandlers, result).GetAwaiter().GetResult();
@@ -174,7 +175,7 @@ namespace Foundation.ServiceModel
                 return Responses.UnhandledException<TAnomaly>(ex);
             }
             if (AfterTaskExecution<TResponse, TAnomaly>(behavior, handlers, response, out var changeTo))
-                return response;
+                return changeTo;
             if (0 < asyncHandlers.Count)
             {
                 var handled = await AfterTaskExecution<TResponse, TAnomaly>(behavior, asyncHandlers, response);
@@ -354,10 +355,10 @@ namespace Foundation.ServiceModel
         public virtual bool OnTaskException<TResponse, TAnomaly>(object behavior, Exception thrown, out TResponse response)
             where TAnomaly : TResponse, IAnomalyContainer, new()
         {
-            // Claiming the exception with a default response makes Execute return that default
-            // instead of mapping the exception; no exception is thrown here.
+            // When set, the task's exception is rethrown to the caller instead of being mapped.
             if (ThrowTaskExceptions)
             {
+                ExceptionDispatchInfo.Capture(thrown).Throw();
                 response = default(TResponse);
                 return true;
             }
