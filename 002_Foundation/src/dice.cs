@@ -65,15 +65,21 @@ namespace Foundation
           "The minimum seed value cannot be greater than or equal to the maximum value.");
       }
 
-      // Create a buffer for the number
-      var buffer = GetBytes(4);
+      var range = maximum - minimum;
+      var limit = (1L << 31) - ((1L << 31) % range);
+      int random;
+      do
+      {
+        // Create a buffer for the number
+        var buffer = GetBytes(4);
 
-      // Convert to a positive int and calculate mod.
-      var random = BitConverter.ToInt32(buffer, 0) & int.MaxValue;
+        // Convert to a positive int, drawing again above the largest whole multiple of the range.
+        random = BitConverter.ToInt32(buffer, 0) & int.MaxValue;
+      } while (random >= limit);
 
       // Clearing the sign bit gives a value from 0 to int.MaxValue, so the remainder is never
       // negative. For example, minimum 10 and maximum 15 give 10 plus a remainder of 0 to 4.
-      return minimum + (random % (maximum - minimum));
+      return minimum + (random % range);
     }
   }
 }
