@@ -196,9 +196,21 @@ namespace Enterprise
         {
             get
             {
-                // Convert.ToInt32 throws OverflowException for values of a 64-bit or unsigned
-                // underlying type that do not fit in an int.
-                return _value.HasValue ? Convert.ToInt32(_value.Value) : (int?)null;
+                // Values of a 64-bit or unsigned underlying type that do not fit in an int give
+                // null here; Name still carries them.
+                if (!_value.HasValue)
+                {
+                    return null;
+                }
+
+                try
+                {
+                    return Convert.ToInt32(_value.Value);
+                }
+                catch (OverflowException)
+                {
+                    return null;
+                }
             }
             private set
             {
@@ -267,9 +279,8 @@ namespace Enterprise
             }
             else if (string.Equals(format, "D", StringComparison.OrdinalIgnoreCase))
             {
-                // Goes through Id, so the same int overflow applies to large 64-bit or unsigned
-                // values.
-                return this.Id.GetValueOrDefault().ToString();
+                // Formats the full underlying value, so large 64-bit or unsigned values are kept.
+                return Enum.Format(typeof(T), _value.Value, "D");
             }
             else if (string.Equals(format, "X", StringComparison.OrdinalIgnoreCase))
             {
