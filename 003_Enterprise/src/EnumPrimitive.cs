@@ -92,13 +92,13 @@ namespace Enterprise
                         result = Enum.ToObject(TypeBase, (SByte)value);
                         return true;
                     case IdentifierType.Decimal:
-                        result = Enum.ToObject(TypeBase, (Decimal)value);
+                        result = Enum.ToObject(TypeBase, Convert.ToInt64((Decimal)value));
                         return true;
                     case IdentifierType.Single:
-                        result = Enum.ToObject(TypeBase, (Single)value);
+                        result = Enum.ToObject(TypeBase, Convert.ToInt64((Single)value));
                         return true;
                     case IdentifierType.Double:
-                        result = Enum.ToObject(TypeBase, (Double)value);
+                        result = Enum.ToObject(TypeBase, Convert.ToInt64((Double)value));
                         return true;
                 }
             }
