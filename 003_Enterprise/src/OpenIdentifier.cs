@@ -276,7 +276,7 @@ namespace Enterprise
 					padding = true;
 					break;
 				case IdentifierType.SByte:
-					bytes = BitConverter.GetBytes((sbyte)Value);
+					bytes = new byte[] { (byte)(sbyte)Value };
 					padding = true;
 					break;
 				case IdentifierType.Byte:
