@@ -543,7 +543,7 @@ namespace Enterprise.Reflection
 				case BinaryOperationType.LogicalExclusiveOr:
 					return left ^ right;
 				case BinaryOperationType.LogicalOr:
-					return (SByte)left | right;
+					return left | right;
 				default:
 					throw DynamicOperation.CannotPerform(left, operation, right);
 			}
