@@ -131,20 +131,16 @@ namespace Enterprise.Reflection
 		public bool TryExplicitCast( object value, Type resultType, out object result )
 		{
 			MethodInfo castMethod = null;
-			// The unlocked read can run while another thread adds under the lock, which Dictionary
-			// does not guard against; the second lookup inside the lock only prevents a duplicate
-			// Add.
-			if ( !_explicitCache.TryGetValue( resultType, out castMethod ) )
+			// Reads and adds both happen under the lock, since Dictionary does not guard a read
+			// running while another thread adds.
+			lock ( _explicitCache )
 			{
-				lock ( _explicitCache )
+				if ( !_explicitCache.TryGetValue( resultType, out castMethod ) )
 				{
-					if ( !_explicitCache.TryGetValue( resultType, out castMethod ) )
-					{
-						// The operator is looked up with this type as the source, so this instance
-						// must be the cast generator for the value's own type, not for the target.
-						castMethod = GenerateExplicitCastMethod( resultType, this.TypeBase );
-						_explicitCache.Add( resultType, castMethod );
-					}
+					// The operator is looked up with this type as the source, so this instance
+					// must be the cast generator for the value's own type, not for the target.
+					castMethod = GenerateExplicitCastMethod( resultType, this.TypeBase );
+					_explicitCache.Add( resultType, castMethod );
 				}
 			}
 
@@ -189,21 +185,22 @@ namespace Enterprise.Reflection
 		/// <returns>Retruns true if it can be cast; otherwise, false.</returns>
 		public bool TryImplicitCast( object value, out object result )
 		{
-			// A null value throws here, so TryImplicitCast never reports false for null; callers
-			// wanting null handling must check first.
+			// A null value has no runtime type to look up an operator for, so it reports false.
+			if ( value == null )
+			{
+				result = null;
+				return false;
+			}
 			Type valueType = value.GetType();
 			MethodInfo castMethod = null;
-			if ( !_implicitCache.TryGetValue( valueType, out castMethod ) )
+			lock ( _implicitCache )
 			{
-				lock ( _implicitCache )
+				if ( !_implicitCache.TryGetValue( valueType, out castMethod ) )
 				{
-					if ( !_implicitCache.TryGetValue( valueType, out castMethod ) )
-					{
-						// Here this type is the target and the value's runtime type is the source,
-						// the reverse of TryExplicitCast.
-						castMethod = GenerateImplicitCastMethod( this.TypeBase, valueType );
-						_implicitCache.Add( valueType, castMethod );
-					}
+					// Here this type is the target and the value's runtime type is the source,
+					// the reverse of TryExplicitCast.
+					castMethod = GenerateImplicitCastMethod( this.TypeBase, valueType );
+					_implicitCache.Add( valueType, castMethod );
 				}
 			}
 
@@ -310,9 +307,8 @@ namespace Enterprise.Reflection
 			// Implicit operators are preferred over explicit ones when both exist for the same
 			// pair.
 			if ( cast.TryImplicitCast( value, out result ) ) return true;
-			// value.GetType() throws for null, so TryOpenCast with a null value never reaches the
-			// nullable fallback below.
-			if ( DynamicCast.Get( value.GetType() ).TryExplicitCast( value, resultType, out result ) ) return true;
+			// A null value has no runtime type, so the explicit lookup is skipped for it.
+			if ( value != null && DynamicCast.Get( value.GetType() ).TryExplicitCast( value, resultType, out result ) ) return true;
 
 			//If the supplied type is nullable, attempt both casting in the nullable form, and in
 			//the value type form.
