@@ -53,13 +53,13 @@ namespace Enterprise.Reflection {
 		/// <param name="right">Right element used to evaluate.</param>
 		/// <returns>The resulting value of the operation.</returns>
 		public static object Perform( object left, BinaryOperationType operation, object right ) {
-			// When only the left side is null the operands are swapped so the operation runs on
-			// the non-null value's type; this reverses order for non-commutative operations such
-			// as Subtract or LessThan.
+			// When only the left side is null the operation runs on the non-null value's type,
+			// keeping the original operand order.
 			if ( left == null ) {
 				if ( right != null ) {
-					left = right;
-					right = null;
+					if ( operation == BinaryOperationType.NotEquals ) return true;
+					if ( IsRelational( operation ) ) return false;
+					return Get( right.GetType() ).PerformOperation( left, operation, right );
 				} else {
 					if ( operation == BinaryOperationType.Equals )
 						return true;
