@@ -57,7 +57,7 @@ namespace Enterprise.Reflection
 			MethodInfo method = null;
 
 			// Attempt to pull the conversion method from the cache
-			if(!_explicitCache.TryGetValue(resultType, out method))
+			if(!TryGetCached(_explicitCache, resultType, out method))
 			{
 				lock(_explicitCache)
 				{
@@ -104,7 +104,7 @@ namespace Enterprise.Reflection
 			MethodInfo method = null;
 
 			// Attempt to pull the conversion method from the cache
-			if(!_implicitCache.TryGetValue(valueType, out method))
+			if(!TryGetCached(_implicitCache, valueType, out method))
 			{
 				lock(_implicitCache)
 				{
@@ -139,6 +139,12 @@ namespace Enterprise.Reflection
 
 		private Dictionary<Type, MethodInfo> _explicitCache = new Dictionary<Type, MethodInfo>();
 		private Dictionary<Type, MethodInfo> _implicitCache = new Dictionary<Type, MethodInfo>();
+
+		private static bool TryGetCached(Dictionary<Type, MethodInfo> cache, Type key, out MethodInfo method)
+		{
+			lock(cache)
+				return cache.TryGetValue(key, out method);
+		}
 
 		#endregion
 	}
