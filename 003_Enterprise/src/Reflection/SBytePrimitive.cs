@@ -408,7 +408,7 @@ namespace Enterprise.Reflection
                 case BinaryOperationType.LogicalExclusiveOr:
                     return left ^ right;
                 case BinaryOperationType.LogicalOr:
-                    return left | (SByte)right;
+                    return left | right;
             }
             throw DynamicOperation.CannotPerform(left, operation, right);
         }
