@@ -97,7 +97,7 @@ namespace Enterprise.Security
 	/// </summary>
 	[
 	DataRoot("access_requests"),
-	System.Runtime.Serialization.DataContract(Name = "AccessRequestCollection", Namespace = "urn:enterprise:security")
+	System.Runtime.Serialization.CollectionDataContract(Name = "AccessRequestCollection", Namespace = "urn:enterprise:security")
 	]
 	public class AccessRequestCollection : List<AccessRequest>
 	{
