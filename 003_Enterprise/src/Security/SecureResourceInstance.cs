@@ -64,12 +64,12 @@ namespace Enterprise.Security
 		}
 
 		/// <summary>
-		/// The hash is per instance while Equals compares by value, so two equal instances can hash
-		/// differently and miss each other in a hash set.
+		/// The hash is taken from the type alone, without regard to case, so equal instances
+		/// always hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return this.Type == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.Type);
 		}
 		public override bool Equals(object obj)
 		{
