@@ -48,9 +48,9 @@ namespace Enterprise.Security
 
 		public override int GetHashCode()
 		{
-			// The hash is per instance while Equals compares domain and identifier by value, so
-			// equal contexts may hash differently.
-			return base.GetHashCode();
+			// The hash uses only the domain, without regard to case, so equal contexts
+			// hash the same.
+			return this.Domain == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(this.Domain);
 		}
 		public override bool Equals(object obj)
 		{
