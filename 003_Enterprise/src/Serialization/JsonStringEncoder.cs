@@ -173,8 +173,15 @@ namespace Enterprise.Serialization {
                   case '\\':
                      builder.Append('\\');
                      break;
+                  case '/':
+                     builder.Append('/');
+                     break;
                   case 'u':
                      int intVal;
+                     if (index + 4 >= value.Length) {
+                        throw new FormatException();
+                     }
+
                      if (int.TryParse(value.Substring(index + 1, 4), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out intVal)) {
                         builder.Append((char)intVal);
                      }
@@ -185,7 +192,7 @@ namespace Enterprise.Serialization {
                      break;
                   default:
                      builder.Append('\\');
-                     // Escapes not listed, such as \/, keep their backslash.
+                     // Escapes not listed keep their backslash.
                      builder.Append(currentChar);
                      break;
                }
