@@ -465,7 +465,7 @@ namespace Enterprise.Serialization
 
 		private bool PopulateItems( ref object destination, ICollection source, JsonDeserializerOptions options )
 		{
-			if( source is IDictionary )
+			if( source == null || source is IDictionary )
 			{
 				return false;
 			}
