@@ -209,8 +209,8 @@ namespace Enterprise.Serialization
             // TrySerializePrimitive has already turned into strings.
             if (IsNumeric(value))
             {
-                // This uses the current culture's ToString with no format.
-                output.Append(value.ToString());
+                // This uses JsonParser.NumericCulture with no format.
+                output.Append(((IFormattable)value).ToString(null, JsonParser.NumericCulture));
                 return;
             }
 
