@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.ConstrainedExecution;
 
 namespace Enterprise.ServiceModel
@@ -93,11 +94,11 @@ namespace Enterprise.ServiceModel
         }
         /// <summary>
         /// Builds the code through text, so sub-code 10 gives 404.10, which reads back as secondary
-        /// 10; parsing uses the current culture's decimal separator.
+        /// 10; parsing uses the invariant culture's decimal separator.
         /// </summary>
         public static decimal Build(int statusCode, int subStatusCode)
         {
-            return decimal.Parse(statusCode.ToString("0") + "." + subStatusCode.ToString("0"));
+            return decimal.Parse(statusCode.ToString("0", CultureInfo.InvariantCulture) + "." + subStatusCode.ToString("0", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
         }
         public static bool IsInformational(decimal statusCode)
         {
