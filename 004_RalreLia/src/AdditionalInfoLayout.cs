@@ -43,11 +43,12 @@ namespace RalreLia
         /// <summary>
         /// Rebuilds the row from iElements. Every element adds exactly one box, so boxes[i] and
         /// iElements[i] stay aligned for the separator loop below. Calling it again rebuilds the
-        /// box list, but Children is never cleared, so earlier views stay.
+        /// box list and clears Children, so earlier views are removed.
         /// </summary>
         public void Process(double parentWidth, List<AdditionalInfoElement> iElements)
         {
             boxes = new List<StackLayout>();
+            Children.Clear();
             // Padding is read here, so changing VerticalPadding or HorizontalPadding after Process
             // has no effect until Process runs again.
             Padding = new Thickness(HorizontalPadding, VerticalPadding);
