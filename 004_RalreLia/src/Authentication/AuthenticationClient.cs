@@ -503,12 +503,12 @@ namespace RalreLia.Authentication
 
         /// <summary>
         /// This returns true when the response has been routed to a page or an alert queued, and
-        /// false when ProcessResponse should keep going. Challenges may be null, which returns
-        /// false. If the list is empty, indexing [0] throws.
+        /// false when ProcessResponse should keep going. Challenges may be null or empty, which
+        /// returns false.
         /// </summary>
         private bool ReviewChallenge(Api<AuthenticationResponse> message, AuthenticationResponse response)
         {
-            if (response.Challenges == null) return false;
+            if (response.Challenges == null || response.Challenges.Count == 0) return false;
 
             Enterprise.Security.Authentication.Challenge challenge = response.Challenges[0];
             IReadOnlyList<Page> navStack = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack;
@@ -566,10 +566,10 @@ namespace RalreLia.Authentication
                             {
                                 modalStack[modalStack.Count - 1].Navigation.PopModalAsync(App.IsAnimationEnabled);
                             }
-                            // Severity.Value throws if the first message has no severity. Only a
+                            // A first message with no severity is not passed on. Only a
                             // None severity message is passed on here. Anything else falls through
                             // to the general routing.
-                            if (response.Messages != null && response.Messages.Count > 0 && response.Messages[0].Severity.Value == Enterprise.Security.Authentication.MessageSeverity.None)
+                            if (response.Messages != null && response.Messages.Count > 0 && response.Messages[0].Severity == Enterprise.Security.Authentication.MessageSeverity.None)
                             {
                                 ((ResetForgotPasswordPage)navStack[navStack.Count - 1]).ProcessServerMessage(response);
                                 return true;
