@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using RalreLia.Controls;
 using RalreLia.CustomRenderers;
@@ -109,14 +110,14 @@ namespace RalreLia.Authentication.ContactInformation
             // Only the first anomaly is inspected. A "conflict" code opens a popup; any other code
             // shows its description inline under the address field.
             var Anomaly = response as Foundation.Anomalies.Anomaly;
-            if (Anomaly.Anomalies != null && Anomaly.Anomalies[0].Code.Equals("conflict"))
+            if (Anomaly.Anomalies != null && Anomaly.Anomalies.Any() && Anomaly.Anomalies[0].Code.Equals("conflict"))
             {
                 // The popup is not awaited; the method returns a completed task right away.
                 PushPopupSYMEREX.PushPopupAsyncSYMEREX(new EmailAlreadyExistPage(Anomaly.Anomalies[0].Description));
             }
             else
             {
-                _vm.EmailErrorText = Anomaly.Anomalies[0].Description;
+                _vm.EmailErrorText = Anomaly.Anomalies?.FirstOrDefault()?.Description;
                 _vm.IsEmailInValid = true;
             }
 
