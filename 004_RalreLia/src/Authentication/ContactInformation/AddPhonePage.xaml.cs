@@ -185,13 +185,13 @@ namespace RalreLia.Authentication.ContactInformation
             var anomaly = (Foundation.Anomalies.Anomaly)response;
             // A "conflict" code in the first anomaly means the number already exists; any other
             // anomaly shows its own description under a generic invalid-request title.
-            if (anomaly.Anomalies != null && anomaly.Anomalies[0].Code.Equals("conflict"))
+            if (anomaly.Anomalies != null && anomaly.Anomalies.Count > 0 && anomaly.Anomalies[0].Code.Equals("conflict"))
             {
                 PushPopupSYMEREX.PushPopupAsyncSYMEREX(new EmailAlreadyExistPage(PreferencesResources.PhoneNumberAlreadyExistsTitleText, PreferencesResources.PhoneNumberExistsMessageText) );
             }
             else
             {
-                PushPopupSYMEREX.PushPopupAsyncSYMEREX(new EmailAlreadyExistPage(PreferencesResources.InvalidRequestTitleText, anomaly.Anomalies[0].Description));
+                PushPopupSYMEREX.PushPopupAsyncSYMEREX(new EmailAlreadyExistPage(PreferencesResources.InvalidRequestTitleText, anomaly.Anomalies?.FirstOrDefault()?.Description ?? string.Empty));
             }
             return Task.CompletedTask;
         }
