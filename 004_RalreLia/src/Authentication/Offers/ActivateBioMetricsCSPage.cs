@@ -467,7 +467,7 @@ namespace RalreLia.Authentication.Offers
                 }
 
                 // Registration is marked locally before the server answers; a failed server reply
-                // deletes the local profile but does not reset this flag.
+                // deletes the local profile and resets this flag.
                 App.IsBiometricsRegistered = true;
                 var key = result.EncodeCertificate();
 
@@ -563,6 +563,7 @@ namespace RalreLia.Authentication.Offers
                 // not keep a key the server never accepted.
                 var bioHelper = new BiometricsHelper();
                 bioHelper.DeleteProfile(loginUsername);
+                App.IsBiometricsRegistered = false;
             }
         }
 
@@ -581,6 +582,7 @@ namespace RalreLia.Authentication.Offers
             {
                 var bioHelper = new BiometricsHelper();
                 bioHelper.DeleteProfile(loginUsername);
+                App.IsBiometricsRegistered = false;
             }
         }
     }
