@@ -42,7 +42,7 @@ namespace RalreLia.Authentication {
             // The challenge is kept so SendAcceptance can answer the same object later.
             _issued = challenge as CredentialsChallenge;
 
-            if (!_issued.Type.Equals("terms"))
+            if (_issued == null || !_issued.Type.Equals("terms"))
                 return false;
 
             if (!string.IsNullOrWhiteSpace(_issued.Message))
