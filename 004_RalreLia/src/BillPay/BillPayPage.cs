@@ -64,6 +64,7 @@ namespace RalreLia.BillPay
             if (Device.RuntimePlatform == Device.Android)
             {
                 //Listen for Schedule Payments Complete
+                MessagingCenter.Unsubscribe<object>(this, "Payments Complete");
                 MessagingCenter.Subscribe<object>(this, "Payments Complete", (sender) =>
                     {
                         // Re-runs the load path; it only fetches if hasAppeared was reset to false
@@ -178,7 +179,7 @@ namespace RalreLia.BillPay
 
         /// <summary>
         /// Callback for ValidateConsumer. Sets hasAppeared first so that errors reported after this
-        /// do not replace the screen with the retry view.
+        /// do not replace an existing list with the retry view.
         /// </summary>
         internal async void GetConsumer(Api<PaymentProfileResponse> message, PaymentProfileResponse response)
         {
@@ -467,7 +468,7 @@ namespace RalreLia.BillPay
         {
             StopLoading();
 
-            if (hasAppeared == false)
+            if (hasAppeared == false || listview == null)
             {
                 ShowTryAgain();
             }
