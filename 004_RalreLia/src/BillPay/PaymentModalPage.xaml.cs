@@ -312,7 +312,7 @@ namespace RalreLia.BillPay
         void TogglePastCutoff(DateTime selectedDate)
         {
             //checks if the selected date is after cut off time
-            if (selectedDate == DateTime.Today && payee.payee.IsPastCutOffTime.Value)
+            if (selectedDate == DateTime.Today && payee.payee.IsPastCutOffTime == true)
             {
                 date.ShowHidePastCutOff(true, false, payee.payee.CutOffTime);
             }
@@ -363,12 +363,16 @@ namespace RalreLia.BillPay
                     {
                         SetDeliverByDate(AccountsHelper.CalculateDeliverByDate(payment.Schedule.From.Value, matched.LeadDays.Value));
                     }
+                    else if (date.deliverByDate != null)
+                    {
+                        date.deliverByDate.IsVisible = false;
+                    }
                     TogglePastCutoff(payment.Schedule.From.Value);
                 }
 
                 // The memo row and its borders show only for payees whose HasMemo is true; a null
-                // HasMemo throws.
-                border2.IsVisible = border1.IsVisible = memo.IsVisible = matched.HasMemo.Value;
+                // HasMemo hides them.
+                border2.IsVisible = border1.IsVisible = memo.IsVisible = matched.HasMemo == true;
 
             }
             
