@@ -118,15 +118,18 @@ namespace RalreLia.Cells
         }
 
         /// <summary>
-        /// A tap shows the selected mark at once, without waiting for the bound item to change.
-        /// Setting IsVisible directly replaces the value the binding set. A mark set this way is
-        /// not cleared on other rows when the tap selects a different item.
+        /// A tap sets the selected mark directly. Setting IsVisible directly replaces the binding,
+        /// so the IsSelected bindings are applied again and the marks keep following the bound
+        /// item, including when a tap selects a different item.
         /// </summary>
         protected override void OnTapped()
         {
             base.OnTapped();
             selectedCheckmark.IsVisible = true;
             checkmark.IsVisible = false;
+            checkmark.SetBinding(VisualElement.IsVisibleProperty, "IsSelected",
+                converter: new InvertBoolenConverter());
+            selectedCheckmark.SetBinding(VisualElement.IsVisibleProperty, "IsSelected");
         }
     }
 }
