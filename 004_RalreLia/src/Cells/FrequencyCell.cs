@@ -64,14 +64,14 @@ namespace RalreLia.Cells
         }
 
         /// <summary>
-        /// The mark changes at once on tap. This overwrites the bound visibility, as in
-        /// AccountCell.
+        /// The mark changes at once on tap. This sets the visibility while keeping the
+        /// bindings to Selected.
         /// </summary>
         protected override void OnTapped()
         {
             base.OnTapped();
-            selectedCheckmark.IsVisible = true;
-            checkmark.IsVisible = false;
+            ((IElementController)selectedCheckmark).SetValueFromRenderer(VisualElement.IsVisibleProperty, true);
+            ((IElementController)checkmark).SetValueFromRenderer(VisualElement.IsVisibleProperty, false);
         }
     }
 }
