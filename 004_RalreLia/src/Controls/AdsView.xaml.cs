@@ -80,7 +80,7 @@ namespace RalreLia.Controls
 
 		public AsyncCommand LinkButtonCommand
 		{
-			get { return (AsyncCommand)GetValue(LinkButtonCommandProperty); }
+			get { return GetValue(LinkButtonCommandProperty) as AsyncCommand; }
 			set
 			{
 				if (object.Equals(LinkButtonCommand, value))
@@ -175,7 +175,7 @@ namespace RalreLia.Controls
 			}
 			else if(propertyName == LinkButtonCommandProperty.PropertyName)
 			{
-				adLinkButton.Command = LinkButtonCommand;
+				adLinkButton.Command = (System.Windows.Input.ICommand)GetValue(LinkButtonCommandProperty);
 			}
 		}
 	}
