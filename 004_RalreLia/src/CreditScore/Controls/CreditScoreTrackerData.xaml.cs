@@ -16,7 +16,7 @@ namespace RalreLia.CreditScore.Controls
 
         public AsyncCommand Command
         {
-            get { return (AsyncCommand)GetValue(CommandProperty); }
+            get { return GetValue(CommandProperty) as AsyncCommand; }
             set
             {
                 // Skipping equal values avoids redundant change notifications and redundant
@@ -109,7 +109,7 @@ namespace RalreLia.CreditScore.Controls
             base.OnPropertyChanged(propertyName);
             if (propertyName == CommandProperty.PropertyName)
             {
-                showDetails.Command = Command;
+                showDetails.Command = (ICommand)GetValue(CommandProperty);
             }
             else if (propertyName == ScoreValueProperty.PropertyName)
             {
