@@ -52,7 +52,7 @@ namespace RalreLia.CreditScore
         public async Task<bool> ProcessCreditScore(CreditScoreUserStatus csUserStatus)
         {
             // Credit Score Feature Locked - Display feature locked page  and exit.
-            if (SessionCache.CreditScoreProfile.Enrollment.IsLocked || csUserStatus == CreditScoreUserStatus.csEnrollmentFeatureLockout)
+            if (SessionCache.CreditScoreProfile?.Enrollment.IsLocked == true || csUserStatus == CreditScoreUserStatus.csEnrollmentFeatureLockout)
             {
                 // Lockout is checked before anything else, so a locked user never reaches the
                 // terms or SSN pages.
@@ -61,13 +61,12 @@ namespace RalreLia.CreditScore
             }
 
             // Assign the nonce
-            SSNEnrollNonce = SessionCache.CreditScoreProfile.Nonce;
+            SSNEnrollNonce = SessionCache.CreditScoreProfile?.Nonce;
 
             // Check for second factor protection blocking
             bool sfa = false;
             bool sfaw = false;
-            // This null check comes after the profile has already been dereferenced above, so it
-            // cannot turn a missing profile into "not blocked".
+            // A missing profile is treated as "not blocked".
             if (SessionCache.CreditScoreProfile != null)
             {
                 sfa = SessionCache.CreditScoreProfile.SystemProtection.Blocking;
