@@ -197,7 +197,7 @@ namespace RalreLia.CreditScore.ViewModels
                     // Requires exactly four characters that parse as an int. "0123" passes,
                     // keeping its leading zero in Number; " 123" and "12.5" fail because of the
                     // length or the parse.
-                    if (Social.SSN.Number.Length != 4 || !int.TryParse(Social.SSN.Number, out int result))
+                    if (Social.SSN.Number.Length != 4 || !int.TryParse(Social.SSN.Number, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out int result))
                     {
                         Social.SSN.NotValidMessageError = CreditScoreResources.ScoreTrackerSSN4DigitsText;
                         Social.SSN.IsNotValid = true;
