@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Input;
 using RalreLia.Helpers;
 using Xamarin.Forms;
@@ -93,9 +94,9 @@ namespace RalreLia.CreditScore.ViewModels
                 }
                 else
                 {
-                    // Exactly four characters that int.TryParse accepts, e.g. "0042" passes and
+                    // Exactly four digit characters, e.g. "0042" passes and
                     // "42" fails.
-                    if (Social.SSN.Number.Length != 4 || !int.TryParse(Social.SSN.Number, out int result))
+                    if (Social.SSN.Number.Length != 4 || !int.TryParse(Social.SSN.Number, NumberStyles.None, CultureInfo.InvariantCulture, out int result))
                     {
                         Social.SSN.NotValidMessageError = CreditScoreResources.ScoreTrackerSSN4DigitsText;
                         Social.SSN.IsNotValid = true;
