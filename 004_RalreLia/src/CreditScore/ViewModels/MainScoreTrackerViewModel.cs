@@ -375,9 +375,9 @@ namespace RalreLia.CreditScore.ViewModels
         {
             get
             {
-                // True only when all four positive factors have text. A single blank one, for
-                // example three filled and one empty, hides the whole group.
-                return IsVisiblePositiveFactor1 && IsVisiblePositiveFactor2 && IsVisiblePositiveFactor3 && IsVisiblePositiveFactor4;
+                // True when any positive factor has text. The group hides only when all four are
+                // blank.
+                return IsVisiblePositiveFactor1 || IsVisiblePositiveFactor2 || IsVisiblePositiveFactor3 || IsVisiblePositiveFactor4;
             }
         }
 
@@ -385,8 +385,8 @@ namespace RalreLia.CreditScore.ViewModels
         {
             get
             {
-                // Same all-four rule as the positive group.
-                return IsVisibleNegativeFactor1 && IsVisibleNegativeFactor2 && IsVisibleNegativeFactor3 && IsVisibleNegativeFactor4;
+                // Same any-factor rule as the positive group.
+                return IsVisibleNegativeFactor1 || IsVisibleNegativeFactor2 || IsVisibleNegativeFactor3 || IsVisibleNegativeFactor4;
             }
         }
 
