@@ -11,6 +11,7 @@ namespace RalreLia.CreditScore.Views
     public partial class EnterSSNPage : SytadorDialogPage
     {
         EnterSSNViewModel _vm => BindingContext as EnterSSNViewModel;
+        bool _accepted;
         public EnterSSNPage()
         {
             // Set before InitializeComponent so the XAML bindings resolve against this view model.
@@ -23,15 +24,17 @@ namespace RalreLia.CreditScore.Views
                 // twice for this page.
                 MessagingCenter.Unsubscribe<Object>(this, "SSNValid");
                 CloseAfterAccept = false;
+                _accepted = true;
                 OnAccepted(new SytadorDialogEventArgs(_vm.Social.SSN.Number));
             });
         }
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // Runs on every disappearance, including after acceptance, so callers receive a cancel
-            // with an empty string after the accepted digits.
-            OnCanceled(new SytadorDialogEventArgs(string.Empty));
+            // Runs on every disappearance, but callers receive a cancel with an empty string
+            // only when the digits were not accepted.
+            if (!_accepted)
+                OnCanceled(new SytadorDialogEventArgs(string.Empty));
         }
     }
 }
