@@ -75,7 +75,7 @@ namespace RalreLia.CreditScore.Views
         {
             // No history, or an error without a code, leaves the user on this page so they can
             // retry.
-            if (response == null || response.ScoreHistory == null || response.ScoreHistory.Count == 0 || (response.ErrorGettingData && string.IsNullOrWhiteSpace(response.Code)))
+            if (response == null || (response.ErrorGettingData && string.IsNullOrWhiteSpace(response.Code)) || (!response.ErrorGettingData && (response.ScoreHistory == null || response.ScoreHistory.Count == 0)))
             {
                 return;
             }
