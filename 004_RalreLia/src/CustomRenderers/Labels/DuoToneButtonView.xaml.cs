@@ -113,12 +113,12 @@ namespace RalreLia.CustomRenderers.Labels
         }
 
         /// <summary>
-        /// Typed as AsyncCommand over an ICommand property, so the getter cast throws if a plain
+        /// Typed as AsyncCommand over an ICommand property, so the getter returns null if a plain
         /// ICommand is stored through the bindable property.
         /// </summary>
         public AsyncCommand ButtonCommand
         {
-            get => (AsyncCommand)GetValue(ButtonCommandProperty);
+            get => GetValue(ButtonCommandProperty) as AsyncCommand;
             set
             {
                 if (object.Equals(ButtonCommand, value)) return;
@@ -201,7 +201,7 @@ namespace RalreLia.CustomRenderers.Labels
             else if (propertyName == SecondaryFontTextColorProperty.PropertyName) FontLabel.SecondaryColor = SecondaryFontTextColor;
             else if (propertyName == FontTextSizeProperty.PropertyName) FontLabel.IconSize = FontTextSize;
 
-            else if (propertyName == ButtonCommandProperty.PropertyName) TapCommand.Command = ButtonCommand;
+            else if (propertyName == ButtonCommandProperty.PropertyName) TapCommand.Command = (ICommand)GetValue(ButtonCommandProperty);
 
             else if (propertyName == PrimaryOpacityProperty.PropertyName) FontLabel.PrimaryOpacity = PrimaryOpacity;
             else if (propertyName == SecondaryOpacityProperty.PropertyName) FontLabel.SecondaryOpacity = SecondaryOpacity;
