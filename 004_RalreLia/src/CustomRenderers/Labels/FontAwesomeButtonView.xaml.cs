@@ -149,7 +149,7 @@ namespace RalreLia.CustomRenderers.Labels
 			else if (propertyName == FontFamilyProperty.PropertyName)
 				FontLabel.FontFamily = FontFamily;
 			else if (propertyName == ButtonCommandProperty.PropertyName)
-				TapCommand.Command = ButtonCommand;
+				TapCommand.Command = (ICommand)GetValue(ButtonCommandProperty);
 		}
 	}
 }
