@@ -13,6 +13,7 @@ namespace RalreLia.CustomRenderers
 
             // Text comes from each item's Address property; without one the label stays empty.
             address.SetBinding(Label.TextProperty, "Address");
+            View = address;
         }
     }
 }
