@@ -138,7 +138,7 @@ namespace RalreLia.CustomRenderers
             else if (propertyName == ButtonCommandProperty.PropertyName)
             {
                 // A null command clears the tap action.
-                TapCommand.Command = ButtonCommand;
+                TapCommand.Command = (ICommand)GetValue(ButtonCommandProperty);
             }
 
         }
