@@ -140,7 +140,7 @@ namespace RalreLia.DebitCards.ViewModels
                 // Allows an optional "$", up to seven digits and up to two decimals; "1234567.89"
                 // passes, "12345678" or "1.234" is rejected and the previous text restored.
                 var monetaryNumberRegex = new Regex(@"^^\$?[0-9]{0,7}(\.[0-9]{0,2})?$");
-                if (!monetaryNumberRegex.IsMatch(s)) sentry.Text = e.OldTextValue;
+                if (!monetaryNumberRegex.IsMatch(s.Replace(",", string.Empty))) sentry.Text = e.OldTextValue;
             }
         }
 
