@@ -174,9 +174,9 @@ namespace RalreLia.DebitCards.ViewModels
 
             try
             {
-                // Convert.ToDecimal uses the current culture, so a "$" prefix or a
-                // culture-specific separator can throw and fall to the no-data message.
-                var s = Convert.ToDecimal(DollarLimit);
+                // Convert.ToDecimal uses the current culture, so a culture-specific separator
+                // can throw and fall to the no-data message.
+                var s = Convert.ToDecimal(DollarLimit.Trim().TrimStart('$'));
 
                 // Valid range is 0.01 to 100000.00 inclusive; 100000.01 reports exceeded, 0.00
                 // reports the general limit error.
