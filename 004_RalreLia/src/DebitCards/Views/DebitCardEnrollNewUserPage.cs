@@ -117,6 +117,7 @@ namespace RalreLia.DebitCards.Views
                         }
                         else
                         {
+                            await termsPage.Navigation.PopModalAsync();
                             await ExitNewUser(false);
                         }
                     });
