@@ -137,6 +137,10 @@ namespace RalreLia.Deposits
                 // With cached deposits, no search is made and the content is left as it was.
                 await client.ListDeposits(GetDeposits);
             }
+            else
+            {
+                StopLoading();
+            }
         }
         #region overrides
         protected override async void OnAppearing()
@@ -396,6 +400,10 @@ namespace RalreLia.Deposits
         public void OnApiGeneralError(Api<DepositSearchResponse> message, DepositSearchResponse response)
         {
             StopLoading();
+            if (listView != null && listView.IsRefreshing)
+            {
+                listView.EndRefresh();
+            }
             if (!hasAppeared)
             {
                 ShowTryAgain();
