@@ -302,6 +302,10 @@ namespace RalreLia.Locations
                 };
 
                 LoadPinsIntoMap(mapFullScreen);
+                mapFullScreen.MoveToRegion(MapSpan.FromCenterAndRadius(
+                    new Position(
+                        listItemSelected.DblLatitude, listItemSelected.DblLongitude),
+                    Distance.FromMiles(5)));
 
                 RelativeLayout fakeFullScreentStack = new RelativeLayout();
                 fakeFullScreentStack.Children.Add(mapFullScreen,
@@ -491,7 +495,7 @@ namespace RalreLia.Locations
 
             // Only the first entry's status is consulted; any status other than AlwaysOpen, and an
             // empty collection, both show the not-applicable text.
-            if (_hoursCollection.Count > 0)
+            if (_hoursCollection != null && _hoursCollection.Count > 0)
             {
                 returnStatus = (_hoursCollection[0].Status == LocationAvailability.AlwaysOpen)
                 ? LocationsResources.AlwaysOpen
@@ -505,8 +509,8 @@ namespace RalreLia.Locations
         private void BuildDailyHoursStack(StackLayout _stack, LocationHoursCollection _hoursCollection)
         {
             // A null, empty, or single day-less collection is shown as one centred status line
-            // instead of a weekly table. GetStatusText reads Count, so a null collection reaching
-            // it would throw.
+            // instead of a weekly table. GetStatusText treats a null collection like an empty
+            // one.
             if (_hoursCollection == null ||
                 _hoursCollection.Count == 0 ||
                 (_hoursCollection.Count == 1 &&
