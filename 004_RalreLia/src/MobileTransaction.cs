@@ -46,7 +46,7 @@ namespace RalreLia
                 if (!String.IsNullOrWhiteSpace(this.Description))
                     return this.Description;
                 else
-                    return String.Format("{0}", this.Type.Description);
+                    return this.Type != null ? String.Format("{0}", this.Type.Description) : string.Empty;
             }
         }
 
