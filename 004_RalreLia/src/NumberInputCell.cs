@@ -231,8 +231,8 @@ namespace RalreLia
                             entry.Text = CurrencyFormatter.ToCurrency(value);
                             // The amount is re-parsed from the formatted string, so the selector
                             // receives the value as displayed, after any rounding done by
-                            // CurrencyFormatter. This parse uses the current culture.
-                            selector.SetAmount(decimal.Parse(CurrencyFormatter.ToCurrency(value), NumberStyles.Number | NumberStyles.AllowCurrencySymbol));
+                            // CurrencyFormatter. This parse uses en-US, like the one above.
+                            selector.SetAmount(decimal.Parse(CurrencyFormatter.ToCurrency(value), NumberStyles.Number | NumberStyles.AllowCurrencySymbol, new System.Globalization.CultureInfo("en-US")));
                         }
                         else
                         {
