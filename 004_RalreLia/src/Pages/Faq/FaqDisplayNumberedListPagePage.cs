@@ -63,8 +63,8 @@ namespace RalreLia.Pages.Faq
             int index = 1;
             int i = 0;
 
-            // The two columns split the width 4:3, so the number column gets 4/7 of the width and
-            // the step text 3/7.
+            // The number column sizes to its label, and the step text takes the rest of the
+            // width.
             Grid grid = new Grid
             {
                 BackgroundColor = Color.White,
@@ -72,7 +72,7 @@ namespace RalreLia.Pages.Faq
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 ColumnDefinitions =
                 {
-                    new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) },
+                    new ColumnDefinition { Width = GridLength.Auto },
                     new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) },
                 },
                 Padding = new Thickness(17, 2),
