@@ -23,6 +23,9 @@ namespace RalreLia.Pages.Shared
     {
         IAccountSelector selector;
         ListView listView;
+        TransferDirection filter;
+        bool billPay;
+        bool deposit;
 
         public AccountSelectionPage ():
         this (TransfersResources.FromAccount, TransferDirection.From, null, 0)
@@ -38,6 +41,9 @@ namespace RalreLia.Pages.Shared
         {
             Title = title;
             this.selector = selector;
+            this.filter = filter;
+            this.billPay = billPay;
+            this.deposit = deposit;
             // Init builds the ListView, so it must run before anything touches listView;
             // GetSummaryData only sets ItemsSource once listView exists.
             Init (filter, selector, reference, billPay, deposit);
@@ -88,8 +94,8 @@ namespace RalreLia.Pages.Shared
                 if (filter == TransferDirection.From)
                 {
                     // The parameterless constructor passes a null selector, so a tap on that page
-                    // would throw here.
-                    selector.SetFromAccount ((BankAccount)e.Item);
+                    // only pops without passing the choice on.
+                    selector?.SetFromAccount ((BankAccount)e.Item);
                 }
                 else if (filter == TransferDirection.To)
                 {
@@ -167,8 +173,8 @@ namespace RalreLia.Pages.Shared
 
         internal void GetSummaryData ()
         {
-            // Shown unfiltered and without a selection mark, unlike GetFilteredAccounts.
-            var data = SessionCache.Accounts;
+            // Filtered like GetFilteredAccounts, but shown without a selection mark.
+            var data = SessionCache.Accounts == null ? null : GetFilteredAccounts (filter, selector, billPay, deposit);
 
             if (listView != null)
             {
