@@ -79,7 +79,7 @@ namespace RalreLia.Pages.Shared
 
                 if(!bInitDateValue)
                 {
-                    bNavFired = true;
+                    bNavFired = Device.RuntimePlatform == "Android";
                     await Task.Delay(200);
                     if(Device.RuntimePlatform == "Android")
                     {
@@ -107,7 +107,7 @@ namespace RalreLia.Pages.Shared
 
             if(!bNavFired)
             {
-                bNavFired = true;
+                bNavFired = Device.RuntimePlatform == "Android";
                 // Only Android pops the page automatically here; on other platforms the user
                 // leaves by hand.
                 if(Device.RuntimePlatform == "Android")
