@@ -561,9 +561,9 @@ namespace RalreLia.SendMoney.ViewModels
 
                 }
 
-                // Trim throws on null; the stored value is trimmed, so a later assignment of the
+                // Null is kept as null; the stored value is trimmed, so a later assignment of the
                 // untrimmed text is not equal and notifies again.
-                _phoneNumberText = value.Trim();
+                _phoneNumberText = value?.Trim();
 
                 OnPropertyChanged();
 
@@ -600,7 +600,7 @@ namespace RalreLia.SendMoney.ViewModels
 
                 }
 
-                _confirmPhoneNumberText = value.Trim();
+                _confirmPhoneNumberText = value?.Trim();
 
                 OnPropertyChanged();
 
@@ -638,9 +638,9 @@ namespace RalreLia.SendMoney.ViewModels
 
                 }
 
-                // Trim throws on null; the stored address has no surrounding spaces, which the
+                // Null is kept as null; the stored address has no surrounding spaces, which the
                 // later equality check relies on.
-                _eMailText = value.Trim();
+                _eMailText = value?.Trim();
 
                 OnPropertyChanged();
 
@@ -677,7 +677,7 @@ namespace RalreLia.SendMoney.ViewModels
 
                 }
 
-                _confirmEmailText = value.Trim();
+                _confirmEmailText = value?.Trim();
 
                 OnPropertyChanged();
 
