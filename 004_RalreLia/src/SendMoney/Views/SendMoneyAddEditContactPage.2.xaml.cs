@@ -178,16 +178,18 @@ namespace RalreLia.SendMoney.Views
 					if (mobile.IsChecked == true &&
 						vm.DeliveryMethodType != Models.SendMoneyDeliveryMethodType.MobilePhone)
 					{
-						vm.DeliveryMethodType = Models.SendMoneyDeliveryMethodType.MobilePhone;
-						// Subscribes after the type is set, so CheckDeliveryMethod runs only for
-						// later changes, and each switch adds another subscription.
+						// Subscribes before the type is set, so CheckDeliveryMethod runs for this
+						// change; removing first keeps a single subscription.
+						vm.DeliveryMethodTypeChangedEventTriggered -= DeliveryMethodTypeChanged;
 						vm.DeliveryMethodTypeChangedEventTriggered += DeliveryMethodTypeChanged;
+						vm.DeliveryMethodType = Models.SendMoneyDeliveryMethodType.MobilePhone;
 					}
 					else if (email.IsChecked == true &&
 						vm.DeliveryMethodType != Models.SendMoneyDeliveryMethodType.EMail)
 					{
-						vm.DeliveryMethodType = Models.SendMoneyDeliveryMethodType.EMail;
+						vm.DeliveryMethodTypeChangedEventTriggered -= DeliveryMethodTypeChanged;
 						vm.DeliveryMethodTypeChangedEventTriggered += DeliveryMethodTypeChanged;
+						vm.DeliveryMethodType = Models.SendMoneyDeliveryMethodType.EMail;
 					}
 				}
 			}
