@@ -330,13 +330,13 @@ namespace RalreLia.Services
         private async Task<TResponse> GetResponse(HttpResponseMessage response)
         {
             // Only a failed status without a content type skips parsing; a successful reply
-            // without one throws on ContentType below, outside the try.
+            // without one goes on with a null media type.
             if (!ResponseCode.IsSuccess((int)response.StatusCode) && response.Content.Headers.ContentType == null)
             {
                 return this.InvalidContentType(response);
             }
 
-            var mediaType = response.Content.Headers.ContentType.MediaType;
+            var mediaType = response.Content.Headers.ContentType?.MediaType;
             try
             {
                 if (this.ImageDeserializersHandlers != null)
