@@ -56,12 +56,12 @@ namespace RalreLia.Services
         {
             if (response != null && response.Backgrounds.Count > 0)
             {
-                // Settings.BackgroundImage must hold a valid serialized record here, since its
-                // fields are dereferenced without a null check.
+                // A missing or default stored record always leads to a download.
                 Helpers.DeviceBackground deviceBackgroundControl = StringHelper.Deserialize<Helpers.DeviceBackground>(Settings.BackgroundImage);
                 deviceBackground = response.Backgrounds[0];
 
-                if (!deviceBackgroundControl.Hash.Equals(deviceBackground.Hash) ||
+                if (deviceBackgroundControl == null || deviceBackgroundControl.IsDefaultImage ||
+                    !deviceBackgroundControl.Hash.Equals(deviceBackground.Hash) ||
                     !deviceBackgroundControl.Id.Equals(deviceBackground.Id) ||
                     !deviceBackgroundControl.ContentType.Equals(deviceBackground.ContentType) ||
                     deviceBackgroundControl.ContentLength != deviceBackground.ContentLength.GetValueOrDefault())
