@@ -89,8 +89,9 @@ namespace RalreLia.Statements.Views
 
         internal void BuildStatementList(Services.Api<Bank.Online.Accounts.Statements.EStatementSearchResponse> message, Bank.Online.Accounts.Statements.EStatementSearchResponse response)
         {
-            // LoadStatements adds to the view model's collection rather than replacing it, so the
-            // count returned here covers everything loaded since the view model was created.
+            // LoadStatements adds to the view model's collection rather than replacing it, so a
+            // fresh view model is made for each load and the count covers only this response.
+            BindingContext = new ViewStatementsViewModel(Navigation);
             _StatementCount = _vm.LoadStatements(response.Results, response.Account.Reference);
             BuildPage();
         }
