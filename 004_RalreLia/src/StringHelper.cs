@@ -39,9 +39,10 @@ namespace RalreLia
                 else { 
                     returnStr += " ";
                 }
-                // An empty word, from a leading, trailing or doubled space, makes Substring(0, 1)
-                // throw.
-                returnStr += s.Substring(0, 1).ToUpper() + s.Substring(1, s.Length - 1);
+                // An empty word, from a leading, trailing or doubled space, adds nothing but its
+                // separator.
+                if (s.Length > 0)
+                    returnStr += s.Substring(0, 1).ToUpper() + s.Substring(1, s.Length - 1);
             }
             return returnStr;
         }
