@@ -38,6 +38,11 @@ namespace RalreLia.Transactions
         private void GetTransactions(Api<TransactionSearchResponse> message, TransactionSearchResponse response)
         {
             RefreshTransactions(message, response);
+            if (!firstLoad && ViewModel.Account != null)
+            {
+                firstLoad = true;
+                LayoutControls();
+            }
         }
 
         public event EventHandler<FilterEventArgs> FilterUpdated;
@@ -350,7 +355,7 @@ namespace RalreLia.Transactions
             {
                 // Only an empty, unfiltered, non-query page that the server marks as the end
                 // counts as the end of history; once set, isEnd stops ListView_ItemAppearing from
-                // requesting more pages for the life of this page.
+                // requesting more pages until a pull-to-refresh.
                 if (response.IsEnd.Value &&
                     response.Transactions.Count == 0 &&
                     ViewModel.Filter == TransactionFilter.All &&
@@ -483,7 +488,7 @@ namespace RalreLia.Transactions
                 response.Criteria != null &&
                 response.Criteria.AfterTransaction != null)
             {
-                ViewModel.Transactions = response;
+                ViewModel.Transactions.Criteria = response.Criteria;
 
                 if (searchmore != null)
                 {
@@ -532,6 +537,7 @@ namespace RalreLia.Transactions
             simpleCriteria.Max = 50;
 
             // When refreshing, we don't want to say that it is end of transactions.
+            isEnd = false;
             if (searchmore != null)
             {
                 searchmore.IsVisible = true;
@@ -645,8 +651,7 @@ namespace RalreLia.Transactions
             // fetched and CheckDepositProfile applies the same rules.
             if (SessionCache.DepositProfile != null)
             {
-                // The blocking alert does not stop the flow; the terms check below still runs
-                // after it.
+                // The blocking alert ends the flow; the terms check below is skipped.
                 if (SessionCache.DepositProfile.Profile.SystemProtection.Blocking)
                 {
                     SytadorDialogPage wdppAlertDialog =
@@ -656,6 +661,7 @@ namespace RalreLia.Transactions
                     {
                     };
                     await PushPopupSYMEREX.PushPopupAsyncSYMEREX(wdppAlertDialog);
+                    return;
                 }
                 // Having any acceptance value counts as accepted, and the deposit screen opens for
                 // the account this page was created for.
@@ -698,7 +704,7 @@ namespace RalreLia.Transactions
             Api<Bank.Online.Deposits.DepositProfileResponse> message,
             Bank.Online.Deposits.DepositProfileResponse response)
         {
-            // Unlike the cached path, blocking here ends the flow: the terms check and the deposit
+            // As in the cached path, blocking here ends the flow: the terms check and the deposit
             // screen are skipped.
             if (response.Profile.SystemProtection.Blocking)
             {
