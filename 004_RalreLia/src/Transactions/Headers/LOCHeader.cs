@@ -43,6 +43,10 @@ namespace RalreLia.Transactions.Headers
             Bank.Online.Accounts.Features.LineOfCredit fre = account.Features.Where(f => { return f is LineOfCredit; }).FirstOrDefault() as LineOfCredit;
 
             closedLineOfCreditStack.Children.Add(closedMaskLabel);
+            if (fre == null)
+            {
+                return closedLineOfCreditStack;
+            }
             HeaderFactory.AddInformationRow(TransactionsResources.CreditLimit, string.Format(new CultureInfo("en"), "{0:C}", fre.CreditLimit), closedLineOfCreditStack);
             // A rate of 1 or more is treated as a whole percentage and scaled to a fraction for
             // the P format, so 7.5 becomes 0.075 and shows as "7.50 %". A value below 1 is taken
