@@ -221,7 +221,7 @@ namespace RalreLia.Transactions.Headers
                 additionalInfo1.Add(new AdditionalInfoElement
                 {
                     Caption = TransactionsResources.InterestRate,
-                    Value = string.Format(new System.Globalization.CultureInfo("en"), "{0:P}", loanInfo.InterestRate),  
+                    Value = string.Format(new System.Globalization.CultureInfo("en"), "{0:P}", loanInfo.InterestRate < 1 ? loanInfo.InterestRate : loanInfo.InterestRate / 100),  
                 });
 
                 // payments made
