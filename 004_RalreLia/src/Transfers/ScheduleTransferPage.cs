@@ -56,8 +56,8 @@ namespace RalreLia.Transfers
                     hasAppeared = false;
                 }; ;
             }
-            // Each Init call adds this subscription again with no matching unsubscribe shown, so
-            // the handler can run once per Init.
+            // Any earlier subscription is removed first, so the handler runs once per message.
+            MessagingCenter.Unsubscribe<object>(this, "Transfers Complete");
             MessagingCenter.Subscribe<object>(this, "Transfers Complete", (sender) =>
             {
                 IsRefreshReqired = true;
@@ -321,9 +321,11 @@ namespace RalreLia.Transfers
         public void OnApiGeneralError(Api<TransferSearchResponse> message, TransferSearchResponse response)
         {
             StopLoading();
-            // The retry screen replaces content only before the first load; later failures just
-            // hide the spinner and keep the current list.
-            if(!hasAppeared)
+            if (listview != null && listview.IsRefreshing)
+                listview.EndRefresh();
+            // The retry screen replaces content before the first load or while no list has been
+            // built; later failures just hide the spinner and keep the current list.
+            if(!hasAppeared || listview == null)
             {
                 ShowTryAgain();
             }
