@@ -90,7 +90,7 @@ namespace RalreLia.Transfers
                         // reading .Value throws if StateModified is also empty.
                         UpcomingTransferModel listItem = new UpcomingTransferModel()
                         {
-                            TransferDate = ((TaskOccurrence)transferItem).ScheduledFor.GetValueOrDefault(transferItem.StateModified.Value),
+                            TransferDate = ((TaskOccurrence)transferItem).ScheduledFor ?? transferItem.StateModified.Value,
                             Amount = transferItem.Amount,
                             OccurranceId = listItemSelected.OccurranceId,
                             IsSuccessful = (((TaskOccurrence)transferItem).State == TaskOccurrenceState.Complete),
