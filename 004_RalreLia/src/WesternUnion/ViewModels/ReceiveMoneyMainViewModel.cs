@@ -457,7 +457,7 @@ namespace RalreLia.WesternUnion.ViewModels
                     this.ToAccount = this.SenderProfile.SelectedRecieveAccount.GetAccountLabel(12);
                     this.AccountReference = this.SenderProfile.SelectedRecieveAccount.Reference;
                     // The account limit is refreshed here, but StateReceiveMaxDefault is only
-                    // recomputed when states load or an address is picked.
+                    // recomputed when states load, an address is picked or the account changes.
                     AccountReceiveMaxDefault = GetWUReceiveTransactionLimit(AccountReference);
                 }
             }
@@ -679,9 +679,10 @@ namespace RalreLia.WesternUnion.ViewModels
                     this.ToAccount = ex.SelectedAccount.GetAccountLabel(12);
                     this.SenderProfile.SelectedRecieveAccount = ex.SelectedAccount;
                     this.AccountReference = ex.SelectedAccount.Reference;
-                    // Changing the account updates only the account limit. The state maximum keeps
-                    // its previous value until the states load again or an address is picked.
+                    // Changing the account updates the account limit, and the maximum and hint are
+                    // recomputed from it.
                     AccountReceiveMaxDefault = GetWUReceiveTransactionLimit(AccountReference);
+                    GetReceiveLimitForState();
                 };
                 await _nav.PushAsyncSingle(accountSelectPage, true);
             }
@@ -797,22 +798,22 @@ namespace RalreLia.WesternUnion.ViewModels
         private void GetMaxReceiveLimit(string sState)
         {
             // Start from the account limit so a blank state or an empty state list still leaves a
-            // usable maximum. The branches below only ever raise the maximum to the state's own
+            // usable maximum. The branches below only ever lower the maximum to the state's own
             // value or keep the account value.
             StateReceiveMaxDefault = AccountReceiveMaxDefault;
             if (!string.IsNullOrWhiteSpace(sState) &&
                 SessionCache.WUHelperData.ListOfUSAStates != null &&
                 SessionCache.WUHelperData.ListOfUSAStates.Count > 0)
             {
-                // Single throws if no loaded state has this ISO code, or if more than one does, so
-                // the state list must hold exactly one entry per code before an address with a
-                // state is picked.
-                States state = SessionCache.WUHelperData.ListOfUSAStates.Single(c => c.DestinationRegion.Codes.ISO == sState);
-                // A state's own maximum wins over the account limit. For example, with an account
+                // When no loaded state has this ISO code, the account limit is kept.
+                States state = SessionCache.WUHelperData.ListOfUSAStates.FirstOrDefault(c => c.DestinationRegion.Codes.ISO == sState);
+                // The lower of the state's own maximum and the account limit applies. For example, with an account
                 // limit of 2500 and a state maximum of 1000, the amount is checked against 1000.
-                if (state.DestinationRegion.ReceiveMaxAmount != null)
+                if (state != null && state.DestinationRegion.ReceiveMaxAmount != null)
                 {
-                    StateReceiveMaxDefault = state.DestinationRegion.ReceiveMaxAmount.Value;
+                    StateReceiveMaxDefault = AccountReceiveMaxDefault != null
+                        ? Math.Min(state.DestinationRegion.ReceiveMaxAmount.Value, AccountReceiveMaxDefault.Value)
+                        : state.DestinationRegion.ReceiveMaxAmount.Value;
                 }
                 else if (AccountReceiveMaxDefault != null)
                 {
