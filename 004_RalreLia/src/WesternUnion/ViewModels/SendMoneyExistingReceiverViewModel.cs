@@ -439,7 +439,7 @@ namespace RalreLia.WesternUnion.ViewModels
                         // never blocked.
                         if (!Regex.IsMatch(newText, "^^\\$?[0-9]{0,10}(\\.[0-9]{0,2})?$"))
                         {
-                            if (e.OldTextValue.Length <= newText.Length)
+                            if ((e.OldTextValue?.Length ?? 0) <= newText.Length)
                             {
                                 entry.Text = e.OldTextValue;
                             }
@@ -469,7 +469,7 @@ namespace RalreLia.WesternUnion.ViewModels
                             bUseDestinationCurrency = true;
                             if (!Regex.IsMatch(newText, "^^\\$?[0-9]{0,10}(\\.[0-9]{0,2})?$"))
                             {
-                                if (e.OldTextValue.Length <= newText.Length)
+                                if ((e.OldTextValue?.Length ?? 0) <= newText.Length)
                                 {
                                     entry.Text = e.OldTextValue;
                                 }
@@ -478,13 +478,14 @@ namespace RalreLia.WesternUnion.ViewModels
                             {
                                 // An empty entry or a lone "." is copied as is, because it cannot
                                 // be converted to a number yet.
-                                if (string.IsNullOrWhiteSpace(newText) || newText.Equals("."))
+                                string numberText = newText.TrimStart('$');
+                                if (string.IsNullOrWhiteSpace(numberText) || numberText.Equals("."))
                                 {
-                                    Amount = newText;
+                                    Amount = numberText;
                                 }
                                 else
                                 {
-                                    decimal aDecimalValue = Convert.ToDecimal(newText);
+                                    decimal aDecimalValue = Convert.ToDecimal(numberText);
                                     // Converts the destination amount back to the sender amount by
                                     // dividing by the rate. For example, 1850 / 18.5 gives
                                     // "100.00".
@@ -655,12 +656,12 @@ namespace RalreLia.WesternUnion.ViewModels
             // is derived from the receiver country's ISO codes.
             if (response.Transfer?.TxnCorridor !=  null)
             {
-                SenderProfile.PendingTransaction.IsInternational = response.Transfer?.TxnCorridor.CompareTo("IN-COUNTRY") == 0;
+                SenderProfile.PendingTransaction.IsInternational = response.Transfer?.TxnCorridor.CompareTo("IN-COUNTRY") != 0;
             }
             else
             {
-                SenderProfile.PendingTransaction.IsInternational = response.Transfer?.Receiver.Country.Codes?.ISO == "US" ||
-                                                               response.Transfer?.Receiver.Country.Codes?.ISOLong == "USA"; 
+                SenderProfile.PendingTransaction.IsInternational = !(response.Transfer?.Receiver.Country.Codes?.ISO == "US" ||
+                                                               response.Transfer?.Receiver.Country.Codes?.ISOLong == "USA"); 
             }
 
             // The service offering's rate and principal take priority. Without an offering, the
