@@ -1254,7 +1254,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     runningTotalSendFees += sendXfer.ServiceOffering.OriginatorFees.ExchangeFee.GetValueOrDefault(0.0M);
                     runningTotalSendFees += sendXfer.ServiceOffering.OriginatorFees.OtherCharges.GetValueOrDefault(0.0M);
                     runningTotalSendFees += sendXfer.ServiceOffering.OriginatorFees.SecondExchangeFee.GetValueOrDefault(0.0M);
-                    runningTotalSendFees += sendXfer.ServiceOffering.PromotionDiscount.GetValueOrDefault(0.0M);
                 }
 
                 // The sum is formatted even when OriginatorFees is null, in which case the fee
