@@ -90,7 +90,17 @@ namespace RalreLia.WesternUnion.ViewModels
 			listView.SelectedItem = null;
 
 			int selectedIndex = AccountList.IndexOf((Accounts)e.Item);
-			// Earlier selections are not cleared, so tapping several rows leaves several marked.
+			// The earlier selection is cleared first, so only one row stays marked.
+			if (SelectedAccount != null)
+			{
+				int previousIndex = AccountList.IndexOf(SelectedAccount);
+				SelectedAccount.IsSelectedCheckmarkVisible = false;
+				SelectedAccount.IsCheckmarkVisible = true;
+				if (previousIndex >= 0)
+				{
+					AccountList[previousIndex] = SelectedAccount;
+				}
+			}
 			// An item not in the list gives index -1 and the indexer throws.
 			SelectedAccount = AccountList[selectedIndex];
 			SelectedAccount.IsSelectedCheckmarkVisible = true;
