@@ -97,7 +97,7 @@ namespace RalreLia.WesternUnion.ViewModels
 
 		/// <summary>
 		/// Selection works as in the account list: the native highlight is cleared, the tapped item
-		/// gets the selected mark, and earlier marks stay.
+		/// gets the selected mark, and the previously selected item's mark is cleared.
 		/// </summary>
 		public void TransferList_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
@@ -105,6 +105,16 @@ namespace RalreLia.WesternUnion.ViewModels
 			listView.SelectedItem = null;
 
 			int selectedIndex = AddressList.IndexOf((Addresses)e.Item);
+			if (SelectedAddress != null && !ReferenceEquals(SelectedAddress, AddressList[selectedIndex]))
+			{
+				int previousIndex = AddressList.IndexOf(SelectedAddress);
+				SelectedAddress.IsSelectedCheckmarkVisible = false;
+				SelectedAddress.IsCheckmarkVisible = true;
+				if (previousIndex >= 0)
+				{
+					AddressList[previousIndex] = SelectedAddress;
+				}
+			}
 			SelectedAddress = AddressList[selectedIndex];
 			SelectedAddress.IsSelectedCheckmarkVisible = true;
 			SelectedAddress.IsCheckmarkVisible = false;
