@@ -441,6 +441,10 @@ namespace RalreLia.WesternUnion.ViewModels
                     ValidationName = WesternUnionResources.ReceiverValidationHasValidId
                 };
             }
+            else if (!IsTestQuestionSelectedCheckmarkVisible)
+            {
+                SelectionRequiredErrorText = WesternUnionResources.ReceiverValidationSelectionRequired;
+            }
             else
             {
                 var isValid = true;
