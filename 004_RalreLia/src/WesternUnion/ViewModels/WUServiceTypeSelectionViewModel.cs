@@ -65,10 +65,20 @@ namespace RalreLia.WesternUnion.ViewModels
 
         public void TransferList_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            // The tapped row gets the selected checkmark, but earlier selected rows are not
+            // The tapped row gets the selected checkmark, and earlier selected rows are
             // unchecked here. Assigning the row back into the collection raises a replace
             // notification, so the list redraws it.
             var index = ServiceTypeList.IndexOf((ServiceTypes)e.Item);
+            for (int i = 0; i < ServiceTypeList.Count; i++)
+            {
+                var item = ServiceTypeList[i];
+                if (i != index && item.IsSelectedCheckmarkVisible)
+                {
+                    item.IsSelectedCheckmarkVisible = false;
+                    item.IsCheckmarkVisible = true;
+                    ServiceTypeList[i] = item;
+                }
+            }
             SelectedServiceType = ServiceTypeList[index];
             SelectedServiceType.IsSelectedCheckmarkVisible = true;
             SelectedServiceType.IsCheckmarkVisible = false;
