@@ -197,7 +197,7 @@ namespace RalreLia.WesternUnion.Views
                     },
                     new StackLayout
                     { 
-                        Orientation = StackOrientation.Horizontal, 
+                        Orientation = StackOrientation.Vertical, 
                         Padding = new Thickness(15, 15), 
                         BackgroundColor = Color.White,
                         Spacing = iContainerStackSpacing,
