@@ -487,6 +487,7 @@ namespace RalreLia.WesternUnion.Views
             SessionCache.ResetWesternUnion();
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
             await client.ValidateConsumer(new ApiCallback<WesternUnionProfileResponse>(GetConsumer));
+            ((ListView)sender).IsRefreshing = false;
         }
 
 
