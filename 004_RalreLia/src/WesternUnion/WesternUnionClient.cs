@@ -222,9 +222,9 @@ namespace RalreLia.WesternUnion
             call.OnSuccess = (m, r) =>
             {
                 SessionCache.WUSendMoneyTransfer = r;
-                // On success the nonce is taken as returned, even if null. OnFinalize then
-                // restores the cached nonce only when the response nonce is null.
-                SessionCache.WUNonce = r.Nonce;
+                // On success a returned nonce replaces the cached one. A null response nonce
+                // keeps the cached nonce, as in OnFinalize.
+                SessionCache.WUNonce = r.Nonce ?? SessionCache.WUNonce;
                 success?.Invoke(m, r);
             };
             call.OnFinalize = (m, r) =>
