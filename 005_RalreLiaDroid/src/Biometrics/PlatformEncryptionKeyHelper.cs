@@ -221,6 +221,8 @@ namespace RalreLia.Droid.Biometrics
                         // Throws a Java exception if the alias is missing or the key is
                         // invalidated, which lands in the catch below and returns null.
                         var privateKey = (KeyStore.PrivateKeyEntry)_androidKeyStore.GetEntry(_keyName, null);
+                        if (privateKey == null)
+                            throw new Java.Security.KeyStoreException("No key entry for alias " + _keyName);
 
                         signature = ProvidesSignature(_androidKeyStore);
                         signature.InitSign(privateKey.PrivateKey);
@@ -275,6 +277,8 @@ namespace RalreLia.Droid.Biometrics
                 // created since construction.
                 _androidKeyStore.Load(null);
                 var privateKey = (KeyStore.PrivateKeyEntry)_androidKeyStore.GetEntry(_keyName, null);
+                if (privateKey == null)
+                    throw new Java.Security.KeyStoreException("No key entry for alias " + _keyName);
 
                 _signature.InitSign(privateKey.PrivateKey);
             }
