@@ -183,13 +183,14 @@ namespace RalreLia.Droid
             }
             catch (Java.IO.FileNotFoundException ex)
             {
-                // On an error no write callback is made, so the print framework is not told of the
-                // failure.
+                // On an error the print framework is told of the failure through the write callback.
                 System.Console.WriteLine("Error [" + ex.Message + "] - File not found");
+                callback.OnWriteFailed(ex.Message);
             }
             catch (Exception ex)
             {
                 System.Console.WriteLine("Error [" + ex.Message + "]");
+                callback.OnWriteFailed(ex.Message);
             }
             finally
             {
