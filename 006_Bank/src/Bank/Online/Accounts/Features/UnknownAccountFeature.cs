@@ -11,7 +11,7 @@ namespace Bank.Online.Accounts.Features
 	/// in Type.
 	/// </summary>
 	[DataRoot("unknown")]
-	[DataContract(Name="UnknownAccountFeature", Namespace="urn:bank:online:acounts:features")]
+	[CollectionDataContract(Name="UnknownAccountFeature", Namespace="urn:bank:online:acounts:features")]
     public class UnknownAccountFeature : Dictionary<String, Object>, IAccountFeature
     {
         [DataAttribute("$type")]
