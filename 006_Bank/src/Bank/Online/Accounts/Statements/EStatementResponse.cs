@@ -72,9 +72,16 @@ namespace Bank.Online.Accounts.Statements
             // captured in full.
             content.Seek(0, SeekOrigin.Begin);
             this._model = new byte[content.Length];
-            // A single Read may return fewer bytes than requested; any shortfall leaves zeros at
-            // the end of the buffer.
-            content.Read(this._model, 0, this._model.Length);
+            // A single Read may return fewer bytes than requested, so reading repeats until the
+            // buffer is full or the stream ends.
+            int offset = 0;
+            while (offset < this._model.Length)
+            {
+                int read = content.Read(this._model, offset, this._model.Length - offset);
+                if (read <= 0)
+                    break;
+                offset += read;
+            }
         }
 
         /// <summary>
