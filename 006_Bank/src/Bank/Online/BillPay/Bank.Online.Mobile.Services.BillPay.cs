@@ -90,12 +90,12 @@ namespace Bank.Online.BillPay
 		public BankAccountCollection FundingAccounts { get; set; }
 
 		/// <summary>
-		/// Unlike TryGet this indexes Parameters directly, so it assumes Parameters was
+		/// Unlike TryGet this indexes Parameters directly, once it has checked that Parameters was
 		/// deserialized; a response without a parameters element leaves it null.
 		/// </summary>
 		public string GetParameter( string key )
 		{
-			return Parameters.ContainsKey( key ) ? Parameters[key] : null;
+			return Parameters != null && Parameters.ContainsKey( key ) ? Parameters[key] : null;
 		}
 	}
 
