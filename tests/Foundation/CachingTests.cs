@@ -49,5 +49,17 @@ namespace Tests.Foundation
             Assert.Null(await cache.GetAsync("branch", preventFetch: true));
             Assert.False(cache.TryPeek("branch", out _));
         }
+
+        [Fact]
+        public async Task ExcludedDefaultIsFetchedAgainOnTheNextRead()
+        {
+            var fetches = 0;
+            var settings = new CacheSettings { Expiration = TimeSpan.FromMinutes(5), ExcludeIfDefault = true };
+            var cache = new Cache<int, string>(key => { fetches++; return Task.FromResult<string>(null); }, settings);
+
+            Assert.Null(await cache.GetAsync(4));
+            Assert.Null(await cache.GetAsync(4));
+            Assert.Equal(2, fetches);
+        }
     }
 }

@@ -37,5 +37,18 @@ namespace Tests.Foundation
         {
             Assert.Equal("(missing)", Catalog().Get("Messages", "balance", "en-US", "(missing)"));
         }
+
+        [Fact]
+        public void DottedGroupNameTakesTheCultureAfterTheName()
+        {
+            var folder = Directory.CreateTempSubdirectory("foundation-resources").FullName;
+            File.WriteAllText(Path.Combine(folder, "Bank.Messages.resx"), Resx(("greeting", "Welcome")));
+            File.WriteAllText(Path.Combine(folder, "Bank.Messages.es.resx"), Resx(("greeting", "Bienvenido")));
+            var catalog = new DirectoryBasedResourceCatalog { RootDirectory = folder };
+            catalog.Directories.Add(".");
+
+            Assert.Equal("Welcome", catalog.Get("Bank.Messages", "greeting", "fr-FR"));
+            Assert.Equal("Bienvenido", catalog.Get("Bank.Messages", "greeting", "es-MX"));
+        }
     }
 }
