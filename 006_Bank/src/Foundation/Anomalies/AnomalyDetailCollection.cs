@@ -15,8 +15,8 @@ namespace Foundation.Anomalies {
 
         /// <summary>
         /// An empty list counts as informational, and null entries are ignored. With includeInner,
-        /// a non-informational entry is excused when its inner list is null or fully informational,
-        /// because "!= false" lets null pass.
+        /// a non-informational entry is excused only when its inner list exists and is fully
+        /// informational.
         /// </summary>
         public virtual bool IsInformational(bool includeInner = false) {
             if (this.Count == 0) {
@@ -24,7 +24,7 @@ namespace Foundation.Anomalies {
             }
             foreach (var entry in this) {
                 if (entry != null && entry.IsInformational != true) {
-                    if (includeInner && entry.InnerAnomalies?.IsInformational(false) != false) {
+                    if (includeInner && entry.InnerAnomalies?.IsInformational(false) == true) {
                         continue;
                     }
                     return false;
