@@ -229,9 +229,9 @@ namespace Foundation.Serialization.Json
             }
             destination = MapDeserializer.InitCollection(map,                                  destination,  options, out var items,
                                                          out var manager, out var property, out var target);
-            // No item holder means there is nothing to fill; the destination is returned without
-            // reading the items, and the closing bracket check below is skipped.
-            if (null == items) {
+            // No item holder means there is nothing to fill, except for an array, which is built by
+            // PopulateArray below; otherwise the destination is returned without reading the items.
+            if (null == items && !manager.IsArray) {
                 return destination;
             }
             // Element type comes from the map first, then the first generic argument, and finally
