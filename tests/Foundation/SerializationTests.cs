@@ -73,6 +73,14 @@ namespace Tests.Foundation
         }
 
         [Fact]
+        public void DateTimeOffsetIsWrittenWithItsTimeOfDay()
+        {
+            var json = JsonSerializer.Serialize(new DateTimeOffset(2024, 5, 1, 10, 30, 0, TimeSpan.FromHours(2)));
+
+            Assert.Equal("\"2024-05-01T10:30:00+02:00\"", json);
+        }
+
+        [Fact]
         public void BinaryFieldsAreReadBackInOrder()
         {
             var id = Guid.NewGuid();
