@@ -81,6 +81,14 @@ namespace Tests.Foundation
         }
 
         [Fact]
+        public void MapListIsDeserializedIntoAnArray()
+        {
+            var tags = MapDeserializer.Deserialize<string[]>(new List<object> { "fees", "interest" });
+
+            Assert.Equal(new[] { "fees", "interest" }, tags);
+        }
+
+        [Fact]
         public void BinaryFieldsAreReadBackInOrder()
         {
             var id = Guid.NewGuid();
