@@ -58,11 +58,12 @@ namespace RalreLia.Deposits
             }
 
             // Android only: the "Deposits Complete" message replays OnAppearing. Init runs on
-            // every reload while hasAppeared is false, and each run adds another subscription for
-            // this page.
+            // every reload while hasAppeared is false; the earlier subscription is removed first,
+            // so the handler runs once per message.
             if (Device.RuntimePlatform == Device.Android)
             {
                 //// these need to be here so if activated from external trigger, these actions will happen
+                MessagingCenter.Unsubscribe<Object>(this, "Deposits Complete");
                 MessagingCenter.Subscribe<Object>(this, "Deposits Complete", (sender) =>
                 {
                     OnAppearing();
