@@ -293,7 +293,7 @@ namespace RalreLia.CreditScore
 
             // Every failure path clears the cached score history, so a later panel does not
             // restore a stale or rejected score.
-            if (response == null || response.ScoreHistory == null || response.ScoreHistory.Count == 0 || ((response.ErrorGettingData == true) && string.IsNullOrWhiteSpace(response.Code)))
+            if (response == null || ((response.ErrorGettingData == true) && string.IsNullOrWhiteSpace(response.Code)) || (response.ErrorGettingData == false && (response.ScoreHistory == null || response.ScoreHistory.Count == 0)))
             {
                 errorStack.IsVisible = true;
 
