@@ -251,7 +251,7 @@ namespace RalreLia.CreditScore
             // This covers a missing or empty history, or an error without a code; those go to the
             // generic error page. An error with a code goes to the exception page, which receives
             // the code.
-            if (response == null || response.ScoreHistory == null || response.ScoreHistory.Count == 0 || ((response.ErrorGettingData == true) && string.IsNullOrWhiteSpace(response.Code)))
+            if (response == null || ((response.ErrorGettingData == true) && string.IsNullOrWhiteSpace(response.Code)) || (response.ErrorGettingData == false && (response.ScoreHistory == null || response.ScoreHistory.Count == 0)))
             {
                 OnSignaled(new CreditScoreEnrollmentEventArgs(CreditScoreEnrollmentSignal.cseNewUserProcessFailure));
 
