@@ -72,7 +72,7 @@ namespace RalreLia.WesternUnion.ViewModels
 
 
 		/// <summary>
-		/// Marks the tapped number as selected without unmarking others; the native highlight is
+		/// Marks the tapped number as selected and unmarks the earlier one; the native highlight is
 		/// cleared so only the check marks show the choice.
 		/// </summary>
 		public void TransferList_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -81,6 +81,16 @@ namespace RalreLia.WesternUnion.ViewModels
 		    listView.SelectedItem = null;
 
 			int selectedIndex = PhoneNumberList.IndexOf((PhoneNumbers)e.Item);
+			if (SelectedPhoneNumber != null)
+			{
+				int previousIndex = PhoneNumberList.IndexOf(SelectedPhoneNumber);
+				SelectedPhoneNumber.IsSelectedCheckmarkVisible = false;
+				SelectedPhoneNumber.IsCheckmarkVisible = true;
+				if (previousIndex >= 0)
+				{
+					PhoneNumberList[previousIndex] = SelectedPhoneNumber;
+				}
+			}
 			SelectedPhoneNumber = PhoneNumberList[selectedIndex];
 			SelectedPhoneNumber.IsSelectedCheckmarkVisible = true;
 			SelectedPhoneNumber.IsCheckmarkVisible = false;
