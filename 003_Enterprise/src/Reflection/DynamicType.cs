@@ -153,10 +153,11 @@ namespace Enterprise.Reflection
             if (type == null)
                 throw new ArgumentException("Provide the type to get the dynamic helper for.");
             DynamicType cacheObject = null;
-            // The first lookup runs without the lock, so a type that is already cached costs no
-            // locking.
-            if (_cache.TryGetValue(type, out cacheObject))
-                return cacheObject;
+            // The first lookup also takes the lock, since Dictionary does not guard a read running
+            // while another thread adds.
+            lock (_cache)
+                if (_cache.TryGetValue(type, out cacheObject))
+                    return cacheObject;
             // If entry on _cache fails, this throws. It never builds a helper that is not
             // registered.
             if (!Lock.TryEnter(_cache, 1000))
