@@ -86,10 +86,14 @@ namespace Enterprise.Reflection
 
 			DynamicProperty result = null;
 			// Cached instances are shared per MemberInfo, so all callers for one member see the
-			// same object.
-			if ( _cache.TryGetValue( member, out result ) )
+			// same object. The lookup takes the lock, since Dictionary does not guard a read
+			// running while another thread adds.
+			lock ( _cache )
 			{
-				return result;
+				if ( _cache.TryGetValue( member, out result ) )
+				{
+					return result;
+				}
 			}
 
 			// Waits at most 1000 ms for the cache lock and reports a timeout as an
