@@ -378,7 +378,7 @@ namespace Enterprise.Serialization
             SerializationMap data = null;
 
             // locate existing
-            if (_maps.TryGetValue(graph, out data))
+            if (TryGetMap(graph, out data))
             {
                 return data;
             }
@@ -386,7 +386,7 @@ namespace Enterprise.Serialization
             if (!fromBackground)
             {
                 GenerateMappings(graph.GetTypeInfo().Assembly);
-                if (_maps.TryGetValue(graph, out data))
+                if (TryGetMap(graph, out data))
                 {
                     return data;
                 }
@@ -1207,6 +1207,15 @@ namespace Enterprise.Serialization
         /// Also used as the lock that guards additions to the cache.
         /// </summary>
         readonly static Dictionary<Type, SerializationMap> _maps = new Dictionary<Type, SerializationMap>();
+
+        // Reads take the lock too, since Dictionary does not guard a read running while another
+        // thread adds.
+        private static bool TryGetMap(Type graph, out SerializationMap data)
+        {
+            lock (_maps)
+                return _maps.TryGetValue(graph, out data);
+        }
+
         static HashSet<System.Reflection.Assembly> _loaded = new HashSet<System.Reflection.Assembly>();
         static Type _ignoreAttr = typeof(IgnoreDataAttribute);
         static Type _keyAttr = typeof(DataKeyAttribute);
