@@ -8,7 +8,7 @@ namespace Bank.Online.DebitCards.Features
     /// Represents a placeholder for unknown debit card account features.
     /// </summary>
     [DataRoot("unknown")]
-    [DataContract(Name = "UnknownDebitCardFeature", Namespace = "urn:bank:online:debitcards:features")]
+    [CollectionDataContract(Name = "UnknownDebitCardFeature", Namespace = "urn:bank:online:debitcards:features")]
     public class UnknownDebitCardFeature : Dictionary<string, object>, IDebitCardFeature
     {
         /// <summary>
