@@ -9,7 +9,7 @@ namespace Enterprise.ServiceModel
     /// Carries arbitrary key/value entries alongside the usual acknowledgement fields; the status
     /// code defaults to 200.
     /// </summary>
-    [DataContract(Namespace = "urn:enterprise:entities", Name = "AnomalyDictionary")]
+    [CollectionDataContract(Namespace = "urn:enterprise:entities", Name = "AnomalyDictionary")]
     [DataRoot("anomaly_dictionary")]
     public class AnomalyDictionary : Dictionary<string, object>, IAnomaly, IAck
     {
