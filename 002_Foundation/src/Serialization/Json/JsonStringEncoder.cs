@@ -159,6 +159,9 @@ namespace Foundation.Serialization.Json
 					case '\\':
 						builder.Append('\\');
 						break;
+					case '/':
+						builder.Append('/');
+						break;
 					case 'u':
 						// An escape needs four hex digits after the u. A short or invalid sequence
 						// is dropped and its characters are still skipped.
