@@ -113,15 +113,15 @@ namespace Foundation.Reflection.Primitives
                         result = Enum.ToObject(enumType, (SByte)value);
                         return true;
                     case TypeCode.Decimal:
-                        // Enum.ToObject only accepts integral types; Decimal, Single and Double
-                        // throw here and the catch returns false.
-                        result = Enum.ToObject(enumType, (Decimal)value);
+                        // Enum.ToObject only accepts integral types, so Decimal, Single and Double
+                        // are converted to Int64 first.
+                        result = Enum.ToObject(enumType, Convert.ToInt64((Decimal)value));
                         return true;
                     case TypeCode.Single:
-                        result = Enum.ToObject(enumType, (Single)value);
+                        result = Enum.ToObject(enumType, Convert.ToInt64((Single)value));
                         return true;
                     case TypeCode.Double:
-                        result = Enum.ToObject(enumType, (Double)value);
+                        result = Enum.ToObject(enumType, Convert.ToInt64((Double)value));
                         return true;
                 }
             }
