@@ -78,6 +78,26 @@ namespace Tests.Enterprise
             Assert.Equal(TimeSpan.FromHours(2), back.At.Offset);
         }
 
+        [Fact]
+        public void NumbersAreWrittenWithADotWhateverTheCulture()
+        {
+            var saved = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var feature = new global::Bank.Online.Accounts.Features.UnknownAccountFeature();
+                feature["rate"] = 12.5m;
+
+                var back = Deserializer.JsonContract<global::Bank.Online.Accounts.Features.UnknownAccountFeature>(Serializer.JsonContract(feature));
+
+                Assert.Equal(12.5m, Convert.ToDecimal(back["rate"]));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = saved;
+            }
+        }
+
         [DataRoot("sample")]
         public class Sample
         {
