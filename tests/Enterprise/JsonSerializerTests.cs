@@ -98,6 +98,14 @@ namespace Tests.Enterprise
             }
         }
 
+        [Fact]
+        public void EscapedSlashIsReadAsASlash()
+        {
+            var sample = Deserializer.JsonContract<Sample>("{\"note\":\"https:\\/\\/www.bank.example\\/\"}");
+
+            Assert.Equal("https://www.bank.example/", sample.Note);
+        }
+
         [DataRoot("sample")]
         public class Sample
         {
