@@ -70,5 +70,23 @@ namespace Tests.App
                 Assert.Equal(250m, card.Limit);
             }
         }
+
+        [Fact]
+        public void DecliningTheTermsLeavesForTheOverview()
+        {
+            // Not yet enrolled, whichever test of this class ran first.
+            fixture.Service.Bank().FindUser("alice").CardManagementEnrolled = false;
+            using (var phone = fixture.SignIn(out _))
+            {
+                phone.Do("tap MainMenu_More");
+                phone.Do("tap DebitCardManagement");
+                Assert.Contains("== DebitCardManagementTermPage", phone.Do("tap GetStartedButtonText"));
+                Assert.Contains("== SytadorDialogPage", phone.Do("tap Close"));
+                string screen = phone.Do("tap ExitText");
+                Assert.Contains("== AccountOverviewPage", screen);
+                Assert.DoesNotContain("(modal", screen);
+                Assert.False(fixture.Service.Bank().FindUser("alice").CardManagementEnrolled);
+            }
+        }
     }
 }
