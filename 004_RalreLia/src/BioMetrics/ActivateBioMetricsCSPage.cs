@@ -53,7 +53,7 @@ namespace RalreLia.BioMetrics
 
         #region fields
 
-        bool esc = false;
+        bool isWesternUnion = false;
         /// <summary>
         /// Set by TryChallenge; when null the page enrolls a new credential instead of answering a
         /// challenge.
@@ -84,12 +84,12 @@ namespace RalreLia.BioMetrics
         /// </summary>
         public bool IsWesternUnion
         {
-            get => esc;
+            get => isWesternUnion;
             set
             {
-                if (esc == value)
+                if (isWesternUnion == value)
                     return;
-                esc = value;
+                isWesternUnion = value;
                 OnPropertyChanged(nameof(IsWesternUnion));
             }
         }

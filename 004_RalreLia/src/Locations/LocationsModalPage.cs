@@ -27,20 +27,20 @@ namespace RalreLia.Locations
         private readonly double parentWidth = App.ScreenSize.Width;
         private Image androidScrollToTop;
 
-        SytadorCustomMap dql;
+        SytadorCustomMap _customMap;
         /// <summary>
         /// Setting this raises PropertyChanged, but only when the map instance actually changes.
         /// </summary>
         SytadorCustomMap customMap
         {
-            get => dql;
+            get => _customMap;
 
             set
             {
-                if (object.Equals(dql, value))
+                if (object.Equals(_customMap, value))
                     return;
 
-                dql = value;
+                _customMap = value;
                 OnPropertyChanged(nameof(customMap));
             }
         }

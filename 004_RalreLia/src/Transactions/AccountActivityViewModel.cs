@@ -22,15 +22,15 @@ namespace RalreLia.Transactions
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        TransactionSearchResponse cds;
+        TransactionSearchResponse transactions;
         internal TransactionSearchResponse Transactions
         {
-            get => cds;
+            get => transactions;
             set
             {
-                if (object.Equals(cds, value))
+                if (object.Equals(transactions, value))
                     return;
-                cds = value;
+                transactions = value;
                 OnPropertyChanged();
             }
         }

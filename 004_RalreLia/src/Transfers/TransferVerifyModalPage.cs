@@ -24,18 +24,18 @@ namespace RalreLia.Transfers
     /// </summary>
     public class TransferVerifyModalPage : ContentPage, IApiGeneralError<TransferSetupResponse>
     {
-        private Page bzc;
+        private Page parentPage;
         /// <summary>
         /// Page removed from the navigation stack once the transfer succeeds or the user confirms a
         /// cancel. It may be null, in which case nothing is removed.
         /// </summary>
         public Page parent
         {
-            get => bzc;
+            get => parentPage;
             set
             {
-                if (Equals(bzc, value)) return;
-                bzc = value;
+                if (Equals(parentPage, value)) return;
+                parentPage = value;
                 OnPropertyChanged(nameof(parent));
             }
         }

@@ -34,7 +34,7 @@ namespace RalreLia.WesternUnion.ViewModels
 
         private ObservableCollection<Receivers> _prevTransactions;
 
-        private Receivers bkj;
+        private Receivers _firstItem;
         private Page page;
 
 
@@ -155,12 +155,12 @@ namespace RalreLia.WesternUnion.ViewModels
 
         public Receivers FirstItem
         {
-            get => bkj;
+            get => _firstItem;
             private set
             {
-                if (Equals(bkj, value)) return;
+                if (Equals(_firstItem, value)) return;
 
-                bkj = value;
+                _firstItem = value;
                 OnPropertyChanged();
             }
         }

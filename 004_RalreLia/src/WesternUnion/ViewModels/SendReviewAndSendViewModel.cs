@@ -11,16 +11,16 @@ namespace RalreLia.WesternUnion.ViewModels
     public class SendReviewAndSendViewModel : BaseWesternUnionViewModel
     {
         #region Properties
-        WUPendingTransaction bmo;
+        WUPendingTransaction _pendingTrans;
 
         public WUPendingTransaction PendingTrans
         {
-            get { return bmo; }
+            get { return _pendingTrans; }
             set
             {
-                if (object.Equals(bmo, value))
+                if (object.Equals(_pendingTrans, value))
                     return;
-                bmo = value;
+                _pendingTrans = value;
                 // The visibility flags depend on the pending transaction, so they are announced
                 // again whenever it is replaced.
                 OnPropertyChanged("IsTestQuestionAndAnswerVisible");
@@ -41,281 +41,281 @@ namespace RalreLia.WesternUnion.ViewModels
             get { return PendingTrans.ReceiverValidation.ValidationName.Equals(WesternUnionResources.ReceiverValidationHasValidId); }
         }
 
-        string bmp;
+        string _sendingAmountText;
 
         public string SendingAmountText
         {
-            get { return bmp; }
+            get { return _sendingAmountText; }
             set
             {
-                if (string.Equals(bmp, value, StringComparison.Ordinal))
+                if (string.Equals(_sendingAmountText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmp = value;
+                _sendingAmountText = value;
                 OnPropertyChanged("SendingAmountText");
             }
         }
 
-        string bmq;
+        string _sendingFeesText;
 
         public string SendingFeesText
         {
-            get { return bmq; }
+            get { return _sendingFeesText; }
             set
             {
-                if (string.Equals(bmq, value, StringComparison.Ordinal))
+                if (string.Equals(_sendingFeesText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmq = value;
+                _sendingFeesText = value;
                 OnPropertyChanged("SendingFeesText");
             }
         }
 
-        string bmr;
+        string _sendingTaxesText;
 
         public string SendingTaxesText
         {
-            get { return bmr; }
+            get { return _sendingTaxesText; }
             set
             {
-                if (string.Equals(bmr, value, StringComparison.Ordinal))
+                if (string.Equals(_sendingTaxesText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmr = value;
+                _sendingTaxesText = value;
                 OnPropertyChanged("SendingTaxesText");
             }
         }
 
-        string bms;
+        string _sendingDiscountsText;
 
         public string SendingDiscountsText
         {
-            get { return bms; }
+            get { return _sendingDiscountsText; }
             set
             {
-                if (string.Equals(bms, value, StringComparison.Ordinal))
+                if (string.Equals(_sendingDiscountsText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bms = value;
+                _sendingDiscountsText = value;
                 OnPropertyChanged("SendingDiscountsText");
             }
         }
 
-        string bmt;
+        string _sendingTotalText;
 
         public string SendingTotalText
         {
-            get { return bmt; }
+            get { return _sendingTotalText; }
             set
             {
-                if (string.Equals(bmt, value, StringComparison.Ordinal))
+                if (string.Equals(_sendingTotalText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmt = value;
+                _sendingTotalText = value;
                 OnPropertyChanged("SendingTotalText");
             }
         }
 
-        string bmu;
+        string _exchangeRate;
 
         public string ExchangeRate
         {
-            get { return bmu; }
+            get { return _exchangeRate; }
             set
             {
-                if (string.Equals(bmu, value, StringComparison.Ordinal))
+                if (string.Equals(_exchangeRate, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmu = value;
+                _exchangeRate = value;
                 OnPropertyChanged("ExchangeRate");
             }
         }
 
-        string bmv;
+        string _receivingAmountText;
 
         public string ReceivingAmountText
         {
-            get { return bmv; }
+            get { return _receivingAmountText; }
             set
             {
-                if (string.Equals(bmv, value, StringComparison.Ordinal))
+                if (string.Equals(_receivingAmountText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmv = value;
+                _receivingAmountText = value;
                 OnPropertyChanged("ReceivingAmountText");
             }
         }
 
-        string bmw;
+        string _receivingFeesText;
 
         public string ReceivingFeesText
         {
-            get { return bmw; }
+            get { return _receivingFeesText; }
             set
             {
-                if (string.Equals(bmw, value, StringComparison.Ordinal))
+                if (string.Equals(_receivingFeesText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmw = value;
+                _receivingFeesText = value;
                 OnPropertyChanged("ReceivingFeesText");
             }
         }
 
-        string bmx;
+        string _receivingTaxesText;
 
         public string ReceivingTaxesText
         {
-            get { return bmx; }
+            get { return _receivingTaxesText; }
             set
             {
-                if (string.Equals(bmx, value, StringComparison.Ordinal))
+                if (string.Equals(_receivingTaxesText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmx = value;
+                _receivingTaxesText = value;
                 OnPropertyChanged("ReceivingTaxesText");
             }
         }
 
-        string bmy;
+        string _receivingTotalText;
 
         public string ReceivingTotalText
         {
-            get { return bmy; }
+            get { return _receivingTotalText; }
             set
             {
-                if (string.Equals(bmy, value, StringComparison.Ordinal))
+                if (string.Equals(_receivingTotalText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmy = value;
+                _receivingTotalText = value;
                 OnPropertyChanged("ReceivingTotalText");
             }
         }
 
-        string bmz;
+        string _senderSMSNotify;
 
         public string SenderSMSNotify
         {
-            get { return bmz; }
+            get { return _senderSMSNotify; }
             set
             {
-                if (string.Equals(bmz, value, StringComparison.Ordinal))
+                if (string.Equals(_senderSMSNotify, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bmz = value;
+                _senderSMSNotify = value;
                 OnPropertyChanged("SenderSMSNotify");
             }
         }
 
-        string bna;
+        string _senderEmailNotify;
 
         public string SenderEmailNotify
         {
-            get { return bna; }
+            get { return _senderEmailNotify; }
             set
             {
-                if (string.Equals(bna, value, StringComparison.Ordinal))
+                if (string.Equals(_senderEmailNotify, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bna = value;
+                _senderEmailNotify = value;
                 OnPropertyChanged("SenderEmailNotify");
             }
         }
 
-        string bnb;
+        string _transferAmountText;
 
         public string TransferAmountText
         {
-            get { return bnb; }
+            get { return _transferAmountText; }
             set
             {
-                if (string.Equals(bnb, value, StringComparison.Ordinal))
+                if (string.Equals(_transferAmountText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bnb = value;
+                _transferAmountText = value;
                 OnPropertyChanged("TransferAmountText");
             }
         }
-        string bnc;
+        string _totalToReceiverText;
 
         public string TotalToReceiverText
         {
-            get { return bnc; }
+            get { return _totalToReceiverText; }
             set
             {
-                if (string.Equals(bnc, value, StringComparison.Ordinal))
+                if (string.Equals(_totalToReceiverText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bnc = value;
+                _totalToReceiverText = value;
                 OnPropertyChanged("TotalToReceiverText");
             }
         }
 
-        bool bnd = true;
+        bool _isServiceStackVisible = true;
 
         public bool IsServiceStackVisible
         {
-            get { return bnd; }
+            get { return _isServiceStackVisible; }
             set
             {
-                if (bnd == value)
+                if (_isServiceStackVisible == value)
                     return;
-                bnd = value;
+                _isServiceStackVisible = value;
                 OnPropertyChanged(nameof(IsServiceStackVisible));
             }
         }
 
-        bool bne = true;
+        bool _isExchangeRateStackVisible = true;
 
         public bool IsExchangeRateStackVisible
         {
-            get { return bne; }
+            get { return _isExchangeRateStackVisible; }
             set
             {
-                if (bne == value)
+                if (_isExchangeRateStackVisible == value)
                     return;
-                bne = value;
+                _isExchangeRateStackVisible = value;
                 OnPropertyChanged(nameof(IsExchangeRateStackVisible));
             }
         }
 
-        bool bnf = true;
+        bool _isReceiverValidationStackVisible = true;
 
         public bool IsReceiverValidationStackVisible
         {
-            get { return bnf; }
+            get { return _isReceiverValidationStackVisible; }
             set
             {
-                if (bnf == value)
+                if (_isReceiverValidationStackVisible == value)
                     return;
-                bnf = value;
+                _isReceiverValidationStackVisible = value;
                 OnPropertyChanged(nameof(IsReceiverValidationStackVisible));
             }
         }
 
-        bool bng = false;
+        bool _isDomesticDisclosureStackVisible = false;
 
         public bool IsDomesticDisclosureStackVisible
         {
-            get { return bng; }
+            get { return _isDomesticDisclosureStackVisible; }
             set
             {
-                if (bng == value)
+                if (_isDomesticDisclosureStackVisible == value)
                     return;
-                bng = value;
+                _isDomesticDisclosureStackVisible = value;
                 OnPropertyChanged(nameof(IsDomesticDisclosureStackVisible));
             }
         }
@@ -453,50 +453,50 @@ namespace RalreLia.WesternUnion.ViewModels
             }
         }
 
-        string bnh;
+        string _otherFeeText;
 
         public string OtherFeeText
         {
-            get { return bnh; }
+            get { return _otherFeeText; }
             set
             {
-                if (string.Equals(bnh, value, StringComparison.Ordinal))
+                if (string.Equals(_otherFeeText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bnh = value;
+                _otherFeeText = value;
                 OnPropertyChanged("OtherFeeText");
             }
         }
 
-        string bni;
+        string _taxesText;
 
         public string TaxesText
         {
-            get { return bni; }
+            get { return _taxesText; }
             set
             {
-                if (string.Equals(bni, value, StringComparison.Ordinal))
+                if (string.Equals(_taxesText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bni = value;
+                _taxesText = value;
                 OnPropertyChanged("TaxesText");
             }
         }
 
-        string bnj;
+        string _exchangeRateText;
 
         public string ExchangeRateText
         {
-            get { return bnj; }
+            get { return _exchangeRateText; }
             set
             {
-                if (string.Equals(bnj, value, StringComparison.Ordinal))
+                if (string.Equals(_exchangeRateText, value, StringComparison.Ordinal))
                 {
                     return;
                 }
-                bnj = value;
+                _exchangeRateText = value;
                 OnPropertyChanged("ExchangeRateText");
             }
         }
