@@ -74,14 +74,14 @@ namespace Enterprise.Geography
 		/// </summary>
 		public static Decimal CalculateDistance(GeographicPoint from, GeographicPoint to, GeographicUnit unit)
 		{
-			var    stop1   =   (Double)(Decimal)from.Latitude;
-			var    ston1   =   (Double)(Decimal)from.Longitude;
-			var    stop2   =   (Double)(Decimal)to.Latitude;
-			var    ston2   =   (Double)(Decimal)to.Longitude;
+			var lat1 = (Double)from.Latitude;
+			var lon1 = (Double)from.Longitude;
+			var lat2 = (Double)to.Latitude;
+			var lon2 = (Double)to.Longitude;
 
 			// Math.Min caps the root at 1, so rounding cannot push Asin outside its domain. A NaN
 			// result would make the Decimal cast throw.
-			return (Decimal)((unit == GeographicUnit.Kilometers ? GeographicPoint.EarthRadiusInKilometers : GeographicPoint.EarthRadiusInMiles) * 2D * Math.Asin(Math.Min(1D, Math.Sqrt((Math.Pow(Math.Sin((GeographicPoint.DiffRadian(stop1, stop2)) / 2.0), 2.0) + Math.Cos(GeographicPoint.ToRadian(stop1)) * Math.Cos(GeographicPoint.ToRadian(stop2)) * Math.Pow(Math.Sin((GeographicPoint.DiffRadian(ston1, ston2)) / 2.0), 2.0))))));
+			return (Decimal)((unit == GeographicUnit.Kilometers ? GeographicPoint.EarthRadiusInKilometers : GeographicPoint.EarthRadiusInMiles) * 2D * Math.Asin(Math.Min(1D, Math.Sqrt((Math.Pow(Math.Sin((GeographicPoint.DiffRadian(lat1, lat2)) / 2.0), 2.0) + Math.Cos(GeographicPoint.ToRadian(lat1)) * Math.Cos(GeographicPoint.ToRadian(lat2)) * Math.Pow(Math.Sin((GeographicPoint.DiffRadian(lon1, lon2)) / 2.0), 2.0))))));
 		}
 
 		/// <summary>
