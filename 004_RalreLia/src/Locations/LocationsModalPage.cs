@@ -168,7 +168,7 @@ namespace RalreLia.Locations
                                             };
             // The search bar asks for 60% of the screen width captured at construction, for
             // example 240 on a 400 wide screen.
-            SearchLocations.WidthRequest = Convert.ToDouble(parentWidth) * 0.6;
+            SearchLocations.WidthRequest = parentWidth * 0.6;
             if (Device.RuntimePlatform == Device.Android)
             {
                 SearchLocations.HorizontalOptions = LayoutOptions.StartAndExpand;
