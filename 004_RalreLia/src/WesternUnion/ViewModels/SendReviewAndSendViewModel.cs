@@ -448,8 +448,7 @@ namespace RalreLia.WesternUnion.ViewModels
         {
             get
             {
-                var result = !IsInternational ? WesternUnionResources.ReceiverMayReceiveLessDomestic : WesternUnionResources.ReceiverMayReceiveLess;
-                return result;
+                return !IsInternational ? WesternUnionResources.ReceiverMayReceiveLessDomestic : WesternUnionResources.ReceiverMayReceiveLess;
             }
         }
 
