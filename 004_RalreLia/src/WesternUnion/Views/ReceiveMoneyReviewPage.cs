@@ -140,7 +140,7 @@ namespace RalreLia.WesternUnion.Views
                         Orientation = StackOrientation.Vertical,
                         Padding = new Thickness(15, 15),
                         BackgroundColor = Color.White,
-                        Spacing = 15,
+                        Spacing = iContainerStackSpacing,
                         Children = { new StackLayout() {
                                 // The string keys passed to WUHelper.CreateLabel below are also
                                 // binding paths on the view model.

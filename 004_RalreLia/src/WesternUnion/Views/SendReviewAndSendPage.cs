@@ -139,7 +139,7 @@ namespace RalreLia.WesternUnion.Views
                 Orientation = StackOrientation.Vertical,
                 Padding = new Thickness(15, 15),
                 BackgroundColor = Color.White,
-                Spacing = 15,
+                Spacing = iContainerStackSpacing,
                 Children =
                 {
                   new StackLayout
