@@ -56,7 +56,7 @@ namespace RalreLia.Authentication
 
         // The authentication client.
         AuthenticationClient authClient = null;
-        AccounceClient accounceClient = null;
+        AnnounceClient announceClient = null;
         #endregion
         #region Constructor
 
@@ -81,7 +81,7 @@ namespace RalreLia.Authentication
                 Crashes.FailedToSendErrorReport += FailedToSendErrorReportHandler;
             }
 
-            accounceClient = new AccounceClient(this);
+            announceClient = new AnnounceClient(this);
         }  
 
         #endregion
@@ -166,7 +166,7 @@ namespace RalreLia.Authentication
             if (!bAnnounceDone)
             {
                 bAnnounceDone = true;
-                await accounceClient.GetAccouncements(GetAccouncementsSuccess, GetAccouncementsFailure);
+                await announceClient.GetAnnouncements(GetAnnouncementsSuccess, GetAnnouncementsFailure);
             }
             else
             {
@@ -179,7 +179,7 @@ namespace RalreLia.Authentication
         /// Only the first notice is shown. An empty list leaves the alert area as it is, and the
         /// page still moves on to login.
         /// </summary>
-        private Task GetAccouncementsSuccess(Services.ApiCore<Core.Consumer.Announce.Notice.IPlatformNoticePage, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly> message, Core.Consumer.Announce.Notice.IPlatformNoticePage response)
+        private Task GetAnnouncementsSuccess(Services.ApiCore<Core.Consumer.Announce.Notice.IPlatformNoticePage, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly> message, Core.Consumer.Announce.Notice.IPlatformNoticePage response)
         {
             if (response.Notices.Count > 0)
             {
@@ -257,7 +257,7 @@ namespace RalreLia.Authentication
             return Task.CompletedTask;
         }
 
-        private Task GetAccouncementsFailure(Services.ApiCore<Core.Consumer.Announce.Notice.IPlatformNoticePage, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly> message, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly response)
+        private Task GetAnnouncementsFailure(Services.ApiCore<Core.Consumer.Announce.Notice.IPlatformNoticePage, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly> message, Core.Consumer.Announce.Notice.PlatformNoticePageAnomaly response)
         {
             // The page moves on to login even when the announcements call fails; the failure is
             // only passed to AnomalyHelper.

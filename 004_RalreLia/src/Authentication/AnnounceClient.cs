@@ -10,11 +10,11 @@ namespace RalreLia.Authentication
     /// <summary>
     /// Fetches the current announcements for the device platform and language.
     /// </summary>
-    class AccounceClient : ApiClientBase
+    class AnnounceClient : ApiClientBase
     {
         #region Construction
 
-        public AccounceClient(Page caller = null)
+        public AnnounceClient(Page caller = null)
         {
             Caller = caller;
         }
@@ -23,7 +23,7 @@ namespace RalreLia.Authentication
 
         #region Public Methods
 
-        public Task GetAccouncements(ApiCoreCallback<IPlatformNoticePage, PlatformNoticePageAnomaly> success, ApiCoreFailureCallback<IPlatformNoticePage, PlatformNoticePageAnomaly> failure = null, bool silent = false)
+        public Task GetAnnouncements(ApiCoreCallback<IPlatformNoticePage, PlatformNoticePageAnomaly> success, ApiCoreFailureCallback<IPlatformNoticePage, PlatformNoticePageAnomaly> failure = null, bool silent = false)
         {
             // A POST to "announce/notice/current".
             ApiCore<IPlatformNoticePage, PlatformNoticePageAnomaly> api = ApiCore<IPlatformNoticePage, PlatformNoticePageAnomaly>.Create(Caller, HttpMethod.Post, "announce/notice/current");
