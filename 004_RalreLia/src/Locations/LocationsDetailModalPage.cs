@@ -87,8 +87,8 @@ namespace RalreLia.Locations
             bHasAppeared = false;
             // Day and hours labels each take 40% of the screen width, leaving room between them
             // for the event icon; e.g. a 375-wide screen gives 150 for each.
-            dDayWidth = Convert.ToDouble(parentWidth) * 0.4;
-            dHoursWidth = Convert.ToDouble(parentWidth) * 0.4;
+            dDayWidth = parentWidth * 0.4;
+            dHoursWidth = parentWidth * 0.4;
         }
 
         private bool bHasAppeared;
