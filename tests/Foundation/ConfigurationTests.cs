@@ -41,5 +41,19 @@ namespace Tests.Foundation
 
             Assert.Throws<System.ArgumentException>(() => manager.GetConfigurationRoot());
         }
+
+        [Fact]
+        public void AReadOnlySectionTakesAPatchWhileItsReadOnlyIsDeferred()
+        {
+            var value = new ConfigurationValue("old");
+            value.MakeReadOnly();
+
+            value.DeferReadOnly(true);
+            value.SetValue("patched");
+            value.DeferReadOnly(false);
+
+            Assert.Equal("patched", value.GetLocalValue());
+            Assert.Throws<System.InvalidOperationException>(() => value.SetValue("again"));
+        }
     }
 }

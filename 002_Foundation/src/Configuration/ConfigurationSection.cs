@@ -258,13 +258,6 @@ namespace Foundation.Configuration
         /// </summary>
         public void DeferReadOnly(bool shouldDefer)
         {
-            // Deferral cannot be switched on for a section that is already read-only and not
-            // deferring; it has to be requested before MakeReadOnly.
-            if (_readOnly && shouldDefer && !_deferReadOnly)
-            {
-                throw new InvalidOperationException("The configuration is already read-only.");
-            }
-
             _deferReadOnly = shouldDefer;
         }
 
