@@ -43,10 +43,11 @@ namespace Enterprise.Serialization {
       /// </summary>
       /// <returns>JsonDeserializationOptions.</returns>
       public JsonDeserializationOptions Copy() {
-         // SkipKeys is not carried over, so the copy starts with an empty set.
+         // SkipKeys is carried over in a set of its own, so keys added to the copy stay out of this one.
          return new JsonDeserializationOptions {
             AllowDerivedTypes = AllowDerivedTypes,
-            ThrowOnUnknown = ThrowOnUnknown
+            ThrowOnUnknown = ThrowOnUnknown,
+            SkipKeys = new HashSet<string>(SkipKeys, StringComparer.OrdinalIgnoreCase)
          };
       }
    }
