@@ -69,8 +69,8 @@ namespace Enterprise.Collections
         /// </summary>
         public TValue Get<TValue>(string key) where TValue : TObject
         {
-            // Unlike TryGet, a missing key throws KeyNotFoundException. A value that is present
-            // but fails conversion is still returned as default.
+            // Unlike TryGet, a missing key, or a value that fails conversion, throws
+            // KeyNotFoundException.
             TValue value;
             if (TryGet<TValue>(key, out value))
             {
@@ -112,8 +112,7 @@ namespace Enterprise.Collections
                 return true;
             }
             // Other values go through a JSON conversion, for example a stored string turned into a
-            // typed object. A failed conversion is swallowed and still returns true with the
-            // default value, so true means only that the key exists.
+            // typed object. A failed conversion returns false with the default value.
             try
             {
                 value = Deserializer.JsonObject<TValue>(bagValue);
@@ -121,6 +120,7 @@ namespace Enterprise.Collections
             catch
             {
                 value = default(TValue);
+                return false;
             }
             return true;
         }
