@@ -122,8 +122,7 @@ namespace Enterprise
 
 		/// <summary>
 		/// DateTime and DateTimeOffset both map to DateTime. Utf16String is never returned here, so
-		/// that code only comes from a byte form. Decimal has a code but no byte layout in
-		/// ToByteArray.
+		/// that code only comes from a byte form.
 		/// </summary>
 		public static IdentifierType GetIdentifierCode(object value)
 		{
@@ -315,6 +314,17 @@ namespace Enterprise
 				case IdentifierType.Double:
 					bytes = BitConverter.GetBytes((double)Value);
 					break;
+				case IdentifierType.Decimal:
+					bytes = DecimalPrimitive.GetBytes((decimal)Value);
+					break;
+				case IdentifierType.DateTime:
+					// A DateTimeOffset keeps its UTC instant, and reads back as a UTC DateTime.
+					bytes = BitConverter.GetBytes((Value is DateTimeOffset offset ? offset.UtcDateTime : ((DateTime)Value).ToUniversalTime()).ToBinary());
+					padding = true;
+					break;
+				case IdentifierType.Empty:
+					bytes = new byte[0];
+					break;
 				case IdentifierType.TimeSpan:
 					bytes = BitConverter.GetBytes(((TimeSpan)Value).Ticks);
 					padding = true;
@@ -354,10 +364,9 @@ namespace Enterprise
 				}
 			}
 
-			// The extra byte holds the code. The cast to byte assumes every code value fits in 0
-			// to 255.
+			// The extra byte holds the code as a signed byte, so Empty (-1) is written as 255.
 			var outBytes = new byte[bytes.Length - shrink + 1];
-			outBytes[0] = (byte)Code;
+			outBytes[0] = (byte)(sbyte)Code.Value;
 			Array.Copy(bytes, 0, outBytes, 1, bytes.Length - shrink);
 			return outBytes;
 		}
@@ -389,7 +398,7 @@ namespace Enterprise
 
 			// Assigns the backing field directly rather than the Value setter, so Code comes from
 			// the first byte and not from the runtime type of the value.
-			this.Code = (IdentifierType)(int)bytes[0];
+			this.Code = (IdentifierType)(sbyte)bytes[0];
 
 			var valBytes = new byte[bytes.Length - 1];
 			Array.Copy(bytes, 1, valBytes, 0, valBytes.Length);
@@ -433,6 +442,12 @@ namespace Enterprise
 					break;
 				case IdentifierType.Double:
 					_value = BitConverter.ToDouble(valBytes, 0);
+					break;
+				case IdentifierType.Decimal:
+					_value = DecimalPrimitive.ToDecimal(valBytes);
+					break;
+				case IdentifierType.DateTime:
+					_value = DateTime.FromBinary(BitConverter.ToInt64(PadTo(valBytes, 8), 0));
 					break;
 				case IdentifierType.TimeSpan:
 					_value = TimeSpan.FromTicks(BitConverter.ToInt64(PadTo(valBytes, 8), 0));
