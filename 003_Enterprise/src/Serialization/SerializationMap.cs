@@ -867,7 +867,7 @@ namespace Enterprise.Serialization
             }
             // Unattributed members are kept only when every public member is to be serialized.
             // Order -1 sorts them ahead of members with default or positive order.
-            if (serializeAllPublic)
+            if (serializeAllPublic && (member as FieldInfo)?.IsPublic != false)
             {
                 var list = new DataListMap()
                 {
