@@ -3,10 +3,9 @@ using System.Runtime.Serialization;
 namespace Enterprise.ServiceModel
 {
   /// <summary>
-  /// The HTTP response class as a code from 0 to 3, where Unknown is -1. The contract name differs
-  /// from the enum name.
+  /// The HTTP response class as a code from 0 to 3, where Unknown is -1.
   /// </summary>
-  [DataContract(Name = "ResponseCodeDetail", Namespace = "urn:enterprise:entities")]
+  [DataContract(Name = "ResponseCodeClass", Namespace = "urn:enterprise:entities")]
   public enum ResponseCodeClass
   {
     [EnumMember]
