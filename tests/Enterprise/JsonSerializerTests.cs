@@ -106,6 +106,27 @@ namespace Tests.Enterprise
             Assert.Equal("https://www.bank.example/", sample.Note);
         }
 
+        [Fact]
+        public void SkippedKeysAreSkippedInNestedValuesToo()
+        {
+            var options = new JsonDeserializationOptions();
+            options.SkipKeys.Add("meta");
+
+            var back = Deserializer.JsonContract<System.Collections.Generic.Dictionary<string, System.Collections.Generic.Dictionary<string, string>>>(
+                "{\"a\":{\"x\":\"1\",\"meta\":\"m\"},\"meta\":{}}", options);
+
+            Assert.Equal(new[] { "a" }, back.Keys);
+            Assert.Equal(new[] { "x" }, back["a"].Keys);
+        }
+
+        [Fact]
+        public void KeyValuePairIsMappedByItsPublicMembersOnly()
+        {
+            var map = SerializationMap.Generate(typeof(System.Collections.Generic.KeyValuePair<string, int>));
+
+            Assert.Equal(new[] { "Key", "Value" }, map.Lists.ConvertAll(list => list.Name));
+        }
+
         [DataRoot("sample")]
         public class Sample
         {
