@@ -229,7 +229,7 @@ namespace Bank.Online.Security
 		public Bank.Online.Enrollment.CardManagementEnrollment CardManagement { get; protected internal set; }
 	}
 
-	[DataContract(Name = "EligibleFeatures", Namespace = "hurn:bank:online:security")]
+	[DataContract(Name = "EligibleFeatures", Namespace = "urn:bank:online:security")]
 	[DataRoot("permissions")]
 	public class EligibleFeatures
 	{
