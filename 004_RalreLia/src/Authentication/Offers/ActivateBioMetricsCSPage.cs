@@ -541,10 +541,8 @@ namespace RalreLia.Authentication.Offers
         {
             if (response.Success)
             {
-                // Both Success and Failed count as finished: the page reports activation and
-                // closes either way.
-                if(response.Result == AuthenticationResult.Success ||
-                   response.Result == AuthenticationResult.Failed)
+                // Only Success counts as finished: the page reports activation and closes.
+                if(response.Result == AuthenticationResult.Success)
                 {
                     OnActivated(new ActivateBioMetricsEventArgs(true));
                     // The toast flag is set only when nobody subscribed to Activated and the user
