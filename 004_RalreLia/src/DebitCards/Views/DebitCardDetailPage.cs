@@ -692,10 +692,9 @@ namespace RalreLia.DebitCards.Views
 
             LoadingPageTitle.Title = DebitCardResources.UpdatingCardText + " - " + selectedCard.CardNumber;
             DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
-            await client.ManageDebitCard(ProcessUpdatedCard, request);
-            // Set after the awaited call returns. If ProcessUpdatedCard runs and exits the page
-            // before this line, the exit message is still the old value.
+            // Set before the call, since ProcessUpdatedCard exits the page with this message.
             sToastMessage = _vm.CardOnOffToastTitle;
+            await client.ManageDebitCard(ProcessUpdatedCard, request);
         }
 
         /// <summary>
@@ -734,9 +733,10 @@ namespace RalreLia.DebitCards.Views
                 DebitCardManagementRequest request = _vm.SetRestrictions(); 
                 LoadingPageTitle.Title = DebitCardResources.UpdatingCardText + " - " + selectedCard.CardNumber;
                 DependencyService.Get<ILoadingPageService>().ShowLoadingPage();
-                await client.ManageDebitCard(ProcessUpdatedCard, request); 
-                // Set only once the awaited call returns, so it reflects this save.
+                // Set before the call, since ProcessUpdatedCard exits the page with this message
+                // and a failure clears it.
                 sToastMessage = _vm.CardUpdatedMessage;
+                await client.ManageDebitCard(ProcessUpdatedCard, request); 
         }
 
         private async void Toolbar_BlockingClicked(object sender, EventArgs e)
