@@ -206,6 +206,7 @@ namespace RalreLia.WesternUnion
             // Reads the session's country list, so SessionCache.WUHelperData must be populated
             // before any receiver is created. With no region set yet, Country is the UnitedStates
             // text, so this matches the country entry with that display name.
+            DefaultSurnameFormat = WU.SurnameFormat.WesternStandard;
             foreach (var item in Services.SessionCache.WUHelperData.ListOfCountries)
             {
                 // Stops at the first country whose name matches exactly, using case-sensitive
@@ -217,7 +218,6 @@ namespace RalreLia.WesternUnion
                     break;
                 }
             }
-            DefaultSurnameFormat = WU.SurnameFormat.WesternStandard;
         }
         #endregion
         #endregion
