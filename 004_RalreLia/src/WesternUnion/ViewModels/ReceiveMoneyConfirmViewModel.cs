@@ -196,9 +196,7 @@ namespace RalreLia.WesternUnion.ViewModels
             SenderCityStateZip = pendingTrans.SenderCityStateZip;
             Account = pendingTrans.AccountNamewMask;
             SendingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.Amount, false, false)} {pendingTrans.SendingCurrency}";
-            // This line is built from Amount and SendingCurrency, the same values as the sending
-            // line.
-            ReceivingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.Amount, false, false)} {pendingTrans.SendingCurrency}";
+            ReceivingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.ReceiverAmount, false, false)} {pendingTrans.ReceivingCurrency}";
             PersonalMessageText = receiveTrans.Message;
         }
         #endregion

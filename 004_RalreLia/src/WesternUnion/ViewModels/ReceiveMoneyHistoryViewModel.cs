@@ -214,9 +214,7 @@ namespace RalreLia.WesternUnion.ViewModels
             SenderCityStateZip = pendingTrans.SenderCityStateZip;
             Account = pendingTrans.AccountNamewMask;
             SendingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.Amount, false, false)} {pendingTrans.SendingCurrency}";
-            // The amount comes from ReceiverAmount, while the currency label comes from
-            // SendingCurrency.
-            ReceivingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.ReceiverAmount, false, false)} {pendingTrans.SendingCurrency}";
+            ReceivingAmountText = $"{CurrencyFormatter.ToCurrency(pendingTrans.ReceiverAmount, false, false)} {pendingTrans.ReceivingCurrency}";
             PersonalMessageText = pendingTrans.Message;
         }
         #endregion

@@ -154,9 +154,7 @@ namespace RalreLia.WesternUnion.ViewModels
             // Amounts are formatted by CurrencyFormatter with both flags false and then followed
             // by a currency code.
             SendingAmountText = string.Format("{0} {1}", CurrencyFormatter.ToCurrency(pendingTrans.Amount, false, false), pendingTrans.SendingCurrency);
-            // This line also uses SendingCurrency as its suffix, so the sent and received amounts
-            // always show the same currency code.
-            ReceivingAmountText = string.Format("{0} {1}", CurrencyFormatter.ToCurrency(pendingTrans.ReceiverAmount, false, false), pendingTrans.SendingCurrency);
+            ReceivingAmountText = string.Format("{0} {1}", CurrencyFormatter.ToCurrency(pendingTrans.ReceiverAmount, false, false), pendingTrans.ReceivingCurrency);
 
         }
 
