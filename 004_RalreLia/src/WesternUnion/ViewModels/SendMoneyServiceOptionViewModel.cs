@@ -1047,9 +1047,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     taxToAdd += serviceOffering.OriginatorTaxes.Amount.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.OriginatorTaxes.County.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.OriginatorTaxes.Municipal.GetValueOrDefault(0.0M);
-                    // Rate is added into the tax total as a plain amount alongside the currency
-                    // amounts, so a rate of 0.08 adds 0.08 to Taxes.
-                    taxToAdd += serviceOffering.OriginatorTaxes.Rate.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.OriginatorTaxes.State.GetValueOrDefault(0.0M);
                 }
 
@@ -1092,7 +1089,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     taxToAdd += serviceOffering.DestinationTaxes.Amount.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.DestinationTaxes.County.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.DestinationTaxes.Municipal.GetValueOrDefault(0.0M);
-                    taxToAdd += serviceOffering.DestinationTaxes.Rate.GetValueOrDefault(0.0M);
                     taxToAdd += serviceOffering.DestinationTaxes.State.GetValueOrDefault(0.0M);
                 }
 

@@ -769,9 +769,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     taxes += offering.OriginatorTaxes.Amount ?? 0.0M;
                     taxes += offering.OriginatorTaxes.County ?? 0.0M;
                     taxes += offering.OriginatorTaxes.Municipal ?? 0.0M;
-                    // Rate is summed together with the tax amounts, so a rate value here adds
-                    // straight into the taxes total.
-                    taxes += offering.OriginatorTaxes.Rate ?? 0.0M;
                     taxes += offering.OriginatorTaxes.State ?? 0.0M;
                 }
                 // Serivce Origination Fees
@@ -811,7 +808,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     taxes += offering.DestinationTaxes.Amount ?? 0.0M;
                     taxes += offering.DestinationTaxes.County ?? 0.0M;
                     taxes += offering.DestinationTaxes.Municipal ?? 0.0M;
-                    taxes += offering.DestinationTaxes.Rate ?? 0.0M;
                     taxes += offering.DestinationTaxes.State ?? 0.0M;
                 }
 

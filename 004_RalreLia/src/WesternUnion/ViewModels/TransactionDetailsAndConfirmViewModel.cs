@@ -1265,7 +1265,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     runningTotalSendTaxes += sendXfer.ServiceOffering.OriginatorTaxes.Amount.GetValueOrDefault(0.0M);
                     runningTotalSendTaxes += sendXfer.ServiceOffering.OriginatorTaxes.County.GetValueOrDefault(0.0M);
                     runningTotalSendTaxes += sendXfer.ServiceOffering.OriginatorTaxes.Municipal.GetValueOrDefault(0.0M);
-                    runningTotalSendTaxes += sendXfer.ServiceOffering.OriginatorTaxes.Rate.GetValueOrDefault(0.0M);
                     runningTotalSendTaxes += sendXfer.ServiceOffering.OriginatorTaxes.State.GetValueOrDefault(0.0M);
                 }
 
@@ -1302,7 +1301,6 @@ namespace RalreLia.WesternUnion.ViewModels
                     runningTotalRcvTaxes += sendXfer.ServiceOffering.DestinationTaxes.Amount.GetValueOrDefault(0.0M);
                     runningTotalRcvTaxes += sendXfer.ServiceOffering.DestinationTaxes.County.GetValueOrDefault(0.0M);
                     runningTotalRcvTaxes += sendXfer.ServiceOffering.DestinationTaxes.Municipal.GetValueOrDefault(0.0M);
-                    runningTotalRcvTaxes += sendXfer.ServiceOffering.DestinationTaxes.Rate.GetValueOrDefault(0.0M);
                     runningTotalRcvTaxes += sendXfer.ServiceOffering.DestinationTaxes.State.GetValueOrDefault(0.0M);
                 }
 
