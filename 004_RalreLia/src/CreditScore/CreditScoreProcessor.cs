@@ -223,7 +223,7 @@ namespace RalreLia.CreditScore
         async Task initialStackCommandExecuted()
         {
             // Credit Score Feature Locked - Display feature locked page and exit.
-            if (SessionCache.CreditScoreProfile.Enrollment.IsLocked)
+            if (SessionCache.CreditScoreProfile?.Enrollment.IsLocked == true)
             {
                 PopupPage _flp = new FeatureLockedPage();
 
