@@ -567,11 +567,11 @@ namespace RalreLia.Locations
         {
             await GetLocationsPermission();
             SearchBar searchBar = (SearchBar)sender;
-            // This is saved before the text check, so even a blank search keeps the Unfocused
-            // handler from restoring the button.
-            bResetSearchBar = searchBar;
+            // Saved only when a search is sent, so a blank search leaves the Unfocused handler to
+            // restore the button.
             if (!string.IsNullOrWhiteSpace(searchBar.Text))
             {
+                bResetSearchBar = searchBar;
                 bLoadToViewModel = true;
                 // A typed search replaces any position-based result, so the current-location flag
                 // is cleared.
