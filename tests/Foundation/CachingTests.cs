@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Foundation.Caching;
 using Xunit;
@@ -39,6 +40,35 @@ namespace Tests.Foundation
             Assert.Equal(2, (await cache.GetIndexKeyAsync("SAV")));
             Assert.False((await cache.TryGetAsync(3)).Success);
             Assert.Equal(1, loads);
+        }
+
+        [Fact]
+        public async Task AnIndexLookupMadeAsTheFirstStoreIsPushedFindsItsValue()
+        {
+            var cache = new LookupOnPushCache(append =>
+            {
+                append(1, "Checking", "CHK");
+                return Task.CompletedTask;
+            });
+
+            Assert.Equal("Checking", await cache.GetAsync(1));
+            Assert.Equal("Checking", await cache.LookupMadeOnPush);
+        }
+
+        /// <summary>
+        /// Looks up by index the moment a store is pushed, as another caller may.
+        /// </summary>
+        private sealed class LookupOnPushCache : BatchPopulatedCache<int, string, string>
+        {
+            public Task<string> LookupMadeOnPush;
+
+            public LookupOnPushCache(LoadCachedBatchAsync<int, string, string> load) : base(load, TimeSpan.FromMinutes(5)) { }
+
+            protected override void Push(Dictionary<int, string> store)
+            {
+                base.Push(store);
+                LookupMadeOnPush = GetIndexAsync("CHK");
+            }
         }
 
         [Fact]

@@ -94,11 +94,11 @@ namespace Foundation.Caching
 
             await this._fetch(update);
 
-            // The store is pushed before the index is assigned. Between the two steps, a reader
-            // can pair the new store with the previous index, and a lookup that misses in the
-            // store returns default.
-            Push(store);
+            // The index is assigned before the store is pushed, so a reader that finds the store
+            // also finds its index. Between the two steps, a reader can pair the new index with the
+            // previous store, and a lookup that misses in the store returns default.
             this._index = index;
+            Push(store);
         }
         #endregion
 
